@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using LoadLevelManager.Signals;
+using Observer.Interfaces;
+using Observer.Models;
+
+namespace Observer
+{
+   /// <summary>
+   /// Keeps one Observable per type and Uid. Missing ones are created on demand by GetObserver.
+   /// </summary>
+   public class ObserverManager
+   {
+      private readonly UnloadLevel _unLoadLevel;
+      private readonly Dictionary<Type, Dictionary<string, object>> _typesObservable;
+      private Action _remove;
+
+      public ObserverManager(UnloadLevel unLoadLevel)
+      {
+         _unLoadLevel = unLoadLevel;
+         _typesObservable = new Dictionary<Type, Dictionary<string, object>>();
+      }
+
+      public void RegisterObservable<T>(ref Observable<T> obj)
+      {
+         // The unload subscription is set up before the duplicate check, so a discarded duplicate
+         // still listens and will remove the stored entry's Uid on unload.
+         if (obj.DisposeInNewScene)
+         {
+            obj.Listen(_unLoadLevel, Remove<T>);
+         }
+         
+         if (_typesObservable.ContainsKey(typeof(T)))
+         {
+            Dictionary<string, object> objects = _typesObservable[typeof(T)];
+            if (objects.ContainsKey(obj.Uid))
+            {
+               D.Warning($"[ObserverManager] Dublicate key added: {obj.Uid}");
+               // On a duplicate, the caller's reference is replaced with the already-registered
+               // instance, so both sides share one observable.
+               obj = (Observable<T>) objects[obj.Uid];
+            }
+            else
+            {
+               objects.Add(obj.Uid, obj);
+            }
+         }
+         else
+         {
+            Dictionary<string, object> list = new Dictionary<string, object>
+            {
+               {obj.Uid, obj}
+            };
+
+            _typesObservable.Add(typeof(T), list);
+         }
+      }
+
+      /// <summary>
+      /// Never returns null. An unknown type or Uid creates and registers a new observable that is
+      /// disposed on level unload.
+      /// </summary>
+      public Interfaces.IObserver<T> GetObserver<T>(string uid)
+      {
+         if (!_typesObservable.ContainsKey(typeof(T)))
+         {
+            Observable<T> observableTemp = new Observable<T>(uid);
+            RegisterObservable(ref observableTemp);
+         }
+         else if (!_typesObservable[typeof(T)].ContainsKey(uid))
+         {
+            Observable<T> observableTemp = new Observable<T>(uid);
+            RegisterObservable(ref observableTemp);
+         }
+
+         return (Interfaces.IObserver<T>) _typesObservable[typeof(T)][uid];
+      }
+
+      private void Remove<T>(string uid)
+      {
+         _typesObservable[typeof(T)].Remove(uid);
+      }
+   }
+}
