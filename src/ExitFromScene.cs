@@ -1,6 +1,5 @@
 using Acme.Gui.Controllers;
 using Acme.Gui.Signals;
-using Markers.Components;
 using Markers.Models;
 using Markers.Signals;
 using Quests;

@@ -7,7 +7,6 @@ using Acme.Gui.Signals;
 using Advertising;
 using Advertising.Enums;
 using MobileToolkit.Runtime.CodeBase.Advertisment.Enums;
-using MobileToolkit.Runtime.CodeBase.Advertisment.Models.Configs;
 using Other;
 using Survival.Signals;
 using Survival.Windows;

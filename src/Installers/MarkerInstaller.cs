@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Markers.Components;
 using Markers.Models;
 using Markers.Signals;
 using Survival.Components;

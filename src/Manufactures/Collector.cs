@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Acme.Analytics;
 using Containers.Models;
-using DG.DeExtensions;
 using Survival.Models;
 using Things.Models;
 using UnityEngine;

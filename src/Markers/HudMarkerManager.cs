@@ -1,11 +1,9 @@
 using Acme.Gui.Interfaces;
 using LoadLevelManager.Signals;
-using Markers.Emum;
 using Markers.Models;
 using Markers.Signals;
 using Spreadsheets.Stepables;
 using Survival;
-using Survival.Resources;
 using Survival.Views.Panels;
 using UnityEngine;
 using Zenject;

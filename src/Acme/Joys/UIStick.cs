@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Zenject;
 using UnityEngine.UI;
-using Utils;
 using UnityEngine.EventSystems;
 using Acme.Interfaces;
 using Acme.Helpers;

@@ -1,5 +1,4 @@
 using System;
-using Markers.Emum;
 using UnityEngine;
 
 namespace Markers.Models

@@ -1,4 +1,3 @@
-using Markers.Emum;
 using Markers.Models;
 using Zenject;
 

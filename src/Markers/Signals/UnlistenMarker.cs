@@ -1,4 +1,3 @@
-using Markers.Emum;
 using Zenject;
 
 namespace Markers.Signals

@@ -8,7 +8,6 @@ using DamageSystem;
 using Installers;
 using Other;
 using Setting.Models;
-using Setting.Views;
 using Statistics.Signals;
 using Survival.Controllers;
 using Survival.Drawers;

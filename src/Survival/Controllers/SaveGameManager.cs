@@ -63,8 +63,8 @@ namespace Survival.Controllers
         private PlayerJson _playerJson;
         private Action _stepDone;
 
-        private IObserver<float> _worldTime;
-        private IObserver<float> _totalPlayerTime;
+        private Observer.Interfaces.IObserver<float> _worldTime;
+        private Observer.Interfaces.IObserver<float> _totalPlayerTime;
         private CellContainer _inventory;
 
         public SaveGameManager(ContainersFactory containers, Builder builder, IDataService dataService,

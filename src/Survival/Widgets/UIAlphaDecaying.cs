@@ -3,9 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Acme.Helpers;
-using Acme.Observer;
-using Abstract.Commands;
-using Abstract.Adapters;
 using Survival.Widgets.UI.Cells_Controllers;
 using Survival.Widgets.UI.Button;
 

@@ -1,7 +1,4 @@
 using System;
-using Abstract.Commands;
-using Acme.Observer;
-using Acme.AbstractMVC;
 using Survival.Models;
 using UnityEngine;
 using Zenject;

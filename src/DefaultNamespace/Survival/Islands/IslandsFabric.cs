@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DefaultNamespace.Survival.Islands.Data;
 using UnityEngine;
 using Survival.Components;
-using UnityEngine.Assertions;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using System.Linq;

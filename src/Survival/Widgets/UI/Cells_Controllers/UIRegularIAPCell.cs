@@ -2,7 +2,6 @@ using System;
 using Acme.Market;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using Zenject;
 using Survival.Widgets.UI.Button;
 using Survival.Widgets.UI;

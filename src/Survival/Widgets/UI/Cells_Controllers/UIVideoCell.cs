@@ -2,7 +2,6 @@ using System;
 using Survival.Widgets.UI.Button;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using Zenject;
 using Survival.Widgets.UI;
 

@@ -4,7 +4,6 @@ using Survival.Signals;
 using Survival.Weapon.Models;
 using Survival.Widgets.UI.Button;
 using Survival.Widgets.UI.Controll;
-using Survival.Widgets.UI.Stack;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.UI;

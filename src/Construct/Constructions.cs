@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Construct.Model;
+
+namespace Construct
+{
+    /// <summary>
+    /// The raft constructions of the game, looked up by uid.
+    /// </summary>
+    public class Constructions
+    {
+        public List<Construction> List = new List<Construction>();
+
+        public Construction Find(string uid)
+        {
+            foreach (var construction in List)
+            {
+                if (construction.Uid == uid)
+                {
+                    return construction;
+                }
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using Acme.Analytics;
+using Acme.Cloud.DataService;
+using Acme.Cloud.DataService.Interfaces;
+using Acme.Gui.Controllers;
+using Acme.Localization.Controllers;
+using Acme.Utils;
+using Advertising;
+using Construct;
+using Containers.Controllers;
+using DamageSystem;
+using DamageSystem.HelthBar;
+using DefaultNamespace;
+using DefaultNamespace.Survival.Ai.Enemy;
+using DefaultNamespace.Survival.Islands;
+using DefaultNamespace.Survival.Islands.Data;
+using DefaultNamespace.Survival.Islands.View;
+using Dublons;
+using Dublons.Signals;
+using InteractableTutorial;
+using LoadLevelManager;
+using Markers;
+using Observer;
+using Other;
+using Other.Controllers;
+using Push.Local;
+using Quests;
+using Quests.Signals;
+using Setting.Models;
+using Statistics;
+using Survival.Activities;
+using Survival.Controllers;
+using Survival.Drawers;
+using Survival.Helpers;
+using Survival.MapEvents;
+using Survival.Models;
+using Survival.ScriptableObjects;
+using Survival.Signals;
+using Survival.Views;
+using Survival.Views.Panels;
+using Survival.Views.UIPanels;
+using Survival.Views.UIView;
+using Survival.Weapon.Models;
+using Survival.Windows.Panels;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.Audio;
+using Zenject;
+
+namespace Installers
+{
+    /// <summary>
+    /// The Game scene's installer: binds the game's classes, signals, scene views and data (read
+    /// from the data folder), loads the game once the scene runs, and raises OnQuit when the
+    /// application quits.
+    /// </summary>
+    public class SurvivalInstaller : MonoInstaller
+    {
+        public static event Action OnQuit;
+
+        [SerializeField] private string _dataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+        [SerializeField] private AudioMixer _audioMixer;
+
+        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true };
+
+        public override void InstallBindings()
+        {
+            foreach (var type in typeof(SurvivalInstaller).Assembly.GetTypes())
+            {
+                if (typeof(SignalBase).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition)
+                {
+                    Container.Bind(type).AsSingle();
+                }
+            }
+            Container.Bind<DublonSignals>().AsSingle();
+            Container.Bind<QuestSignals>().AsSingle();
+            Container.Bind<StatusSignals>().AsSingle();
+            Container.Bind<TextMessageSignals>().AsSingle();
+
+            BindData();
+            BindScene();
+
+            Container.Bind<IDataService>().To<LocalDataService>().AsSingle();
+            Container.Bind<ILocalPush>().To<LocalPushAndroidProvider>().AsSingle();
+            Container.BindInterfacesAndSelfTo<WindowsController>().AsSingle();
+            Container.BindInterfacesAndSelfTo<StationManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<GameTimer>().AsSingle();
+            Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<FloatingItemsManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<HookDrawer>().AsSingle();
+            Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<DublonsManager>().AsSingle();
+            Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
+            Container.BindInterfacesAndSelfTo<MarkerInstaller>().AsSingle();
+            Container.BindInterfacesAndSelfTo<HudMarkerManager>().AsSingle().NonLazy();
+            foreach (var type in new[]
+            {
+                typeof(PlayerManager), typeof(MovementController), typeof(ProcessesManager), typeof(PickablesManager),
+                typeof(ContainersFactory), typeof(StackContainer), typeof(Builder), typeof(StatisticsManager),
+                typeof(QuestManager), typeof(TutorialManager), typeof(InteractableTutorialManager), typeof(LevelManager),
+                typeof(EnemyFabric), typeof(HealthBarManager), typeof(DamageManager), typeof(MapEventsManager),
+                typeof(LocalPushController), typeof(AnalyticsManager), typeof(GameSettings), typeof(UnityHelper),
+                typeof(Caster), typeof(UiPointer), typeof(AdvertiseManager), typeof(AdvertiseSplash), typeof(Loading),
+                typeof(ObserverManager), typeof(IslandsGenerator), typeof(IslandsFabric), typeof(IslandSwimSaver),
+                typeof(DropContainerManager), typeof(StatusManager), typeof(StationUpgradableManager),
+                typeof(StatusStorageManager), typeof(DropContainerManager.Transitions), typeof(DublonsManager.Transitions),
+                typeof(AdvertiseShow.Transitions), typeof(StationUpgradableManager.Transitions),
+                typeof(StatusStorageManager.Transitions), typeof(Hook), typeof(Spear), typeof(Pickup),
+                typeof(PickupContainer), typeof(Station), typeof(Survival.Activities.Swimming), typeof(Nothing)
+            })
+            {
+                Container.Bind(type).AsSingle();
+            }
+            Container.BindInstance(new Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") });
+            Container.BindInstance(new PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("DropContainer") });
+            Container.BindInstance(new Station.Settings { RayCastLayer = LayerMask.GetMask("Station") });
+        }
+
+        /// <summary>
+        /// The scene's own objects: the player and its hands, the boat, the HUD and the panels.
+        /// </summary>
+        private void BindScene()
+        {
+            Container.Bind<Movement>().FromComponentInHierarchy();
+            Container.Bind<Arms>().FromComponentInHierarchy();
+            Container.Bind<AudioPlayer>().FromComponentInHierarchy();
+            Container.Bind<Boat>().FromComponentInHierarchy();
+            Container.Bind<Opening>().FromComponentInHierarchy();
+            Container.Bind<UIHudBeltPanel>().FromComponentInHierarchy();
+            Container.Bind<UIHudStatusBar>().FromComponentInHierarchy();
+            Container.Bind<UIHudControlsPanel>().FromComponentInHierarchy();
+            Container.Bind<UIHudMarkerView>().FromComponentInHierarchy();
+            Container.Bind<UIStationUpgradablePanel>().FromComponentInHierarchy();
+            Container.Bind<UIStatusStoragePanel>().FromComponentInHierarchy();
+            if (_audioMixer == null)
+            {
+                _audioMixer = new AudioMixer();
+                _audioMixer.Expose("Volume", 0);
+            }
+            Container.BindInstance(_audioMixer);
+        }
+
+        /// <summary>
+        /// The data Unity keeps in assets, one file each in the data folder.
+        /// </summary>
+        private void BindData()
+        {
+            var items = Load<Items>();
+            Container.BindInstance(items);
+            var startKit = Load<StartIngridients>();
+            Link(items, startKit.Backpack);
+            Link(items, startKit.Belt);
+            Container.BindInstance(startKit);
+            Container.BindInstance(Load<Constructions>());
+            Container.BindInstance(Load<PlayerLevels>());
+            Container.BindInstance(Load<WeaponModels>());
+            Container.BindInstance(Load<EnemyModels>());
+            Container.BindInstance(Load<DropContainers>());
+            Container.BindInstance(Load<IslandsEnvironmentObjects>());
+            Container.BindInstance(Load<EnemyOnIslands>());
+            Container.BindInstance(Load<QuestModels>());
+            Container.BindInstance(Load<ArmsData>());
+            Container.BindInstance(Load<FloatingItemsManager.Settings>());
+            var localization = new LocalizationManager();
+            foreach (var pair in Load<Dictionary<string, string>>("Localization"))
+            {
+                localization.Translations[pair.Key] = pair.Value;
+            }
+            Container.BindInstance(localization);
+        }
+
+        private T Load<T>(string name = null)
+        {
+            var path = Path.Combine(_dataFolder, (name ?? typeof(T).Name) + ".json");
+            return JsonSerializer.Deserialize<T>(File.ReadAllText(path), JsonOptions);
+        }
+
+        private static void Link(Items items, IEnumerable<Ingredient> ingredients)
+        {
+            foreach (var ingredient in ingredients)
+            {
+                ingredient.Item = items.Get(ingredient.Thing.Uid);
+            }
+        }
+
+        private void Start()
+        {
+            Container.Resolve<SaveGameManager>().Load();
+        }
+
+        private void OnApplicationQuit()
+        {
+            if (OnQuit != null)
+            {
+                OnQuit();
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace InteractableInterface.StandartView
+{
+    /// <summary>
+    /// A widget the player interacts with, known by Uid; selecting it shows its highlight.
+    /// </summary>
+    public class InteractableComponent : MonoBehaviour
+    {
+        [SerializeField] private GameObject _highlight;
+        [SerializeField] private string _uid;
+
+        public string Uid
+        {
+            get { return _uid; }
+            protected set { _uid = value; }
+        }
+
+        public bool IsSelected { get; private set; }
+
+        public virtual void Select()
+        {
+            IsSelected = true;
+            if (_highlight != null)
+            {
+                _highlight.SetActive(true);
+            }
+        }
+
+        public virtual void Deselect()
+        {
+            IsSelected = false;
+            if (_highlight != null)
+            {
+                _highlight.SetActive(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Other
+{
+    /// <summary>The loading screen, handed to the ad service.</summary>
+    public class Loading
+    {
+    }
+}

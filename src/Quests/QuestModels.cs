@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+
+namespace Quests
+{
+    /// <summary>
+    /// The quests in the order they run: each finishes when its Step is reported done
+    /// (TutorialStepDone). EndTutorialQuest names the quest that ends the tutorial.
+    /// </summary>
+    public class QuestModels
+    {
+        [Serializable]
+        public class Quest
+        {
+            public string Name;
+            public string Step;
+        }
+
+        public List<Quest> Quests = new List<Quest>();
+        public string EndTutorialQuest;
+    }
+}

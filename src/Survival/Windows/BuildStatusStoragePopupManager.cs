@@ -1,0 +1,7 @@
+namespace Survival.Windows
+{
+    /// <summary>Popup that asks to build a status storage, opened with its name.</summary>
+    public class BuildStatusStoragePopupManager
+    {
+    }
+}

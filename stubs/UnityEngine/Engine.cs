@@ -1,0 +1,582 @@
+// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: the frame loop the host and tests
+// drive (Engine, stand-in only), message dispatch, coroutines and yield instructions, and Time.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    /// <summary>Stand-in only: the registry of live objects and the frame loop (Step, Run, Pause, Focus, Quit, Reset).</summary>
+    public static class Engine
+    {
+        private const double TimeEpsilon = 1e-5;
+
+        private class InvokeTimer
+        {
+            public MonoBehaviour Owner;
+            public string Method;
+            public double Due;
+            public float Repeat;
+            public bool Cancelled;
+        }
+
+        private static readonly List<GameObject> _gameObjects = new List<GameObject>();
+        private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
+        private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+        private static readonly List<InvokeTimer> _invokes = new List<InvokeTimer>();
+        private static readonly List<KeyValuePair<double, Object>> _delayedDestroys = new List<KeyValuePair<double, Object>>();
+        private static readonly List<Object> _destroyQueue = new List<Object>();
+        private static bool _quitting;
+
+        /// <summary>Raised after each FixedUpdate pass (physics steps here).</summary>
+        public static event Action FixedStep;
+        /// <summary>Raised each frame before Update.</summary>
+        public static event Action BeforeUpdate;
+        /// <summary>Raised each frame after LateUpdate, before the end-of-frame destruction.</summary>
+        public static event Action AfterUpdate;
+        /// <summary>Raised by Reset so stand-ins can drop their static state.</summary>
+        public static event Action Resetting;
+
+        public static bool InFrame { get; private set; }
+
+        internal static Action PendingSceneLoad;
+
+        internal static IReadOnlyList<GameObject> GameObjects => _gameObjects;
+
+        internal static void Register(GameObject go) => _gameObjects.Add(go);
+
+        internal static void Register(MonoBehaviour mb) => _behaviours.Add(mb);
+
+        /// <summary>One frame: Time, Start, FixedUpdate, Update, coroutines, Invoke timers, LateUpdate, end of frame, destruction.</summary>
+        public static void Step(float deltaTime = 0.02f)
+        {
+            ProcessDestroyQueue();
+            InFrame = true;
+            try
+            {
+                Time.Advance(deltaTime);
+                foreach (MonoBehaviour mb in _behaviours.ToArray())
+                {
+                    if (mb._on && !mb._started)
+                    {
+                        mb._started = true;
+                        Messages.Send(mb, "Start");
+                    }
+                }
+                while (Time.timeScale > 0f && Time._fixedTime + Time.fixedDeltaTime <= Time._time + TimeEpsilon)
+                {
+                    Time._fixedTime += Time.fixedDeltaTime;
+                    Time._inFixedStep = true;
+                    try
+                    {
+                        SendToStarted("FixedUpdate");
+                        Raise(FixedStep);
+                    }
+                    finally
+                    {
+                        Time._inFixedStep = false;
+                    }
+                }
+                Raise(BeforeUpdate);
+                SendToStarted("Update");
+                RunCoroutines(false);
+                RunTimers();
+                SendToStarted("LateUpdate");
+                Raise(AfterUpdate);
+                RunCoroutines(true);
+            }
+            finally
+            {
+                InFrame = false;
+            }
+            ProcessDestroyQueue();
+            Action load = PendingSceneLoad;
+            PendingSceneLoad = null;
+            load?.Invoke();
+            Input.EndFrame();
+        }
+
+        /// <summary>Steps frames until that much game time has passed.</summary>
+        public static void Run(float seconds, float deltaTime = 0.02f)
+        {
+            for (double t = 0; t + TimeEpsilon < seconds; t += deltaTime)
+            {
+                Step(deltaTime);
+            }
+        }
+
+        public static void Pause(bool paused) => SendToAll("OnApplicationPause", paused);
+
+        public static void Focus(bool focus) => SendToAll("OnApplicationFocus", focus);
+
+        /// <summary>OnApplicationQuit to every behaviour, Application.quitting, then every object is destroyed.</summary>
+        public static void Quit()
+        {
+            if (_quitting) return;
+            _quitting = true;
+            try
+            {
+                SendToAll("OnApplicationQuit", null);
+                Application.RaiseQuitting();
+                DestroyAll();
+                Application.isPlaying = false;
+            }
+            finally
+            {
+                _quitting = false;
+            }
+        }
+
+        /// <summary>Destroys every object now and resets Time, Input, Screen, SceneManager, Application and the loop, for the next test.</summary>
+        public static void Reset()
+        {
+            DestroyAll();
+            _gameObjects.Clear();
+            _behaviours.Clear();
+            _coroutines.Clear();
+            _invokes.Clear();
+            _delayedDestroys.Clear();
+            _destroyQueue.Clear();
+            PendingSceneLoad = null;
+            Time.Reset();
+            Input.Reset();
+            Screen.Reset();
+            SceneManager.Reset();
+            Application.Reset();
+            Raise(Resetting);
+        }
+
+        private static void Raise(Action hook)
+        {
+            if (hook == null) return;
+            foreach (Action a in hook.GetInvocationList())
+            {
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        private static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour mb in _behaviours.ToArray())
+            {
+                if (mb._on && mb._started) Messages.Send(mb, message);
+            }
+        }
+
+        private static void SendToAll(string message, object arg)
+        {
+            foreach (MonoBehaviour mb in _behaviours.ToArray())
+            {
+                if (mb._on) Messages.Send(mb, message, 1, arg);
+            }
+        }
+
+        // Destruction
+
+        internal static void QueueDestroy(Object obj, float delay)
+        {
+            if (obj == null) return;
+            if (delay > 0f) _delayedDestroys.Add(new KeyValuePair<double, Object>(Time._time + delay, obj));
+            else if (!_destroyQueue.Contains(obj)) _destroyQueue.Add(obj);
+        }
+
+        private static void ProcessDestroyQueue()
+        {
+            while (_destroyQueue.Count > 0)
+            {
+                Object obj = _destroyQueue[0];
+                _destroyQueue.RemoveAt(0);
+                DestroyNow(obj);
+            }
+        }
+
+        private static void DestroyAll()
+        {
+            foreach (GameObject go in _gameObjects.ToArray())
+            {
+                if (go._transform._parent == null) DestroyNow(go);
+            }
+        }
+
+        internal static void DestroyAllExceptDontDestroyOnLoad()
+        {
+            foreach (GameObject go in _gameObjects.ToArray())
+            {
+                if (go._transform._parent == null && !go._dontDestroyOnLoad) DestroyNow(go);
+            }
+        }
+
+        /// <summary>OnDisable then OnDestroy (a GameObject: its whole hierarchy), then the object compares equal to null.</summary>
+        internal static void DestroyNow(Object obj)
+        {
+            if (ReferenceEquals(obj, null) || obj._destroyed || obj._dying) return;
+            if (obj is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                return;
+            }
+            if (obj is Component component)
+            {
+                component._dying = true;
+                SendGoodbye(new[] { component });
+                component._destroyed = true;
+                component._gameObject._components.Remove(component);
+                Forget(component as MonoBehaviour);
+                return;
+            }
+            if (!(obj is GameObject go))
+            {
+                obj._dying = true;
+                Messages.Send(obj, "OnDisable");
+                Messages.Send(obj, "OnDestroy");
+                obj._destroyed = true;
+                return;
+            }
+            List<GameObject> all = go.SelfAndDescendants().ToList();
+            all.ForEach(g => g._dying = true);
+            SendGoodbye(all.SelectMany(g => g._components).ToArray());
+            foreach (GameObject g in all)
+            {
+                g._destroyed = true;
+                foreach (Component c in g._components)
+                {
+                    c._destroyed = true;
+                    Forget(c as MonoBehaviour);
+                }
+            }
+            Transform parent = go._transform._parent;
+            if (parent != null) parent._children.Remove(go._transform);
+            _gameObjects.RemoveAll(g => g._destroyed);
+        }
+
+        private static void SendGoodbye(Component[] components)
+        {
+            foreach (Component c in components)
+            {
+                if (c is MonoBehaviour mb && mb._on)
+                {
+                    mb._on = false;
+                    Messages.Send(mb, "OnDisable");
+                }
+            }
+            foreach (Component c in components)
+            {
+                if (c is MonoBehaviour mb && mb._awoken) Messages.Send(mb, "OnDestroy");
+            }
+        }
+
+        private static void Forget(MonoBehaviour mb)
+        {
+            if (ReferenceEquals(mb, null)) return;
+            _behaviours.Remove(mb);
+            StopCoroutines(mb, null);
+            CancelInvokes(mb, null);
+        }
+
+        // Coroutines
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            Coroutine co = new Coroutine(owner, routine);
+            _coroutines.Add(co);
+            co.Advance();
+            return co;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (Coroutine co in _coroutines)
+            {
+                if (co._owner == owner && (routine == null || co._routine == routine)) co._done = true;
+            }
+        }
+
+        private static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine co in _coroutines.ToArray())
+            {
+                if (co._owner._destroyed) co._done = true;
+                if (endOfFrame ? co.ReadyAtEndOfFrame : co.Ready) co.Advance();
+            }
+            _coroutines.RemoveAll(co => co._done);
+        }
+
+        // Invoke timers and delayed destruction
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        {
+            if (Messages.Find(owner.GetType(), method, 0) == null)
+            {
+                Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
+                return;
+            }
+            _invokes.Add(new InvokeTimer { Owner = owner, Method = method, Due = Time._time + time, Repeat = repeat });
+        }
+
+        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        {
+            foreach (InvokeTimer t in _invokes)
+            {
+                if (t.Owner == owner && (method == null || t.Method == method)) t.Cancelled = true;
+            }
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
+            _invokes.Any(t => !t.Cancelled && t.Owner == owner && (method == null || t.Method == method));
+
+        private static void RunTimers()
+        {
+            foreach (InvokeTimer t in _invokes.ToArray())
+            {
+                while (!t.Cancelled && !t.Owner._destroyed && Time._time + TimeEpsilon >= t.Due)
+                {
+                    if (t.Repeat > 0f) t.Due += t.Repeat;
+                    else t.Cancelled = true;
+                    Messages.Send(t.Owner, t.Method);
+                }
+            }
+            _invokes.RemoveAll(t => t.Cancelled || t.Owner._destroyed);
+            foreach (KeyValuePair<double, Object> d in _delayedDestroys.ToArray())
+            {
+                if (Time._time + TimeEpsilon < d.Key) continue;
+                _delayedDestroys.Remove(d);
+                QueueDestroy(d.Value, 0f);
+            }
+        }
+    }
+
+    /// <summary>Calls engine messages by name on methods declared in the class or its bases, any access level.</summary>
+    internal static class Messages
+    {
+        private static readonly Dictionary<(Type, string, int), MethodInfo> _cache = new Dictionary<(Type, string, int), MethodInfo>();
+
+        private static readonly HashSet<Type> _engineBases = new HashSet<Type>
+        {
+            typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject)
+        };
+
+        /// <summary>The most derived method of that name taking at most maxParams parameters (one parameter preferred), or null.</summary>
+        internal static MethodInfo Find(Type type, string name, int maxParams)
+        {
+            if (_cache.TryGetValue((type, name, maxParams), out MethodInfo found)) return found;
+            for (Type t = type; t != null && !_engineBases.Contains(t) && found == null; t = t.BaseType)
+            {
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= maxParams)
+                    .OrderByDescending(m => m.GetParameters().Length)
+                    .FirstOrDefault();
+            }
+            _cache[(type, name, maxParams)] = found;
+            return found;
+        }
+
+        /// <summary>Sends a parameterless message (Awake, Start, Update...). Exceptions are logged, like Unity.</summary>
+        internal static bool Send(object target, string name) => Send(target, name, 0, null);
+
+        internal static bool Send(object target, string name, int maxParams, object arg)
+        {
+            MethodInfo m = Find(target.GetType(), name, maxParams);
+            if (m == null) return false;
+            ParameterInfo[] ps = m.GetParameters();
+            object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
+            try
+            {
+                object result = m.Invoke(target, args);
+                if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+            }
+            catch (ArgumentException e)
+            {
+                Debug.LogException(e);
+            }
+            return true;
+        }
+    }
+
+    public class YieldInstruction
+    {
+    }
+
+    /// <summary>Started by MonoBehaviour.StartCoroutine and resumed by the loop; a nested IEnumerator runs to its end first.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour _owner;
+        internal readonly IEnumerator _routine;
+        private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal bool _done;
+        private int _frame;
+        private double _resumeAt = -1;
+        private Coroutine _waitFor;
+        private bool _endOfFrame;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            _owner = owner;
+            _routine = routine;
+            _stack.Push(routine);
+        }
+
+        internal bool Ready
+        {
+            get
+            {
+                if (_done || _endOfFrame) return false;
+                if (_waitFor != null) return _waitFor._done;
+                if (Time.frameCount <= _frame) return false;
+                return _resumeAt < 0 || Time._time + 1e-5 >= _resumeAt;
+            }
+        }
+
+        internal bool ReadyAtEndOfFrame => !_done && _endOfFrame;
+
+        internal void Advance()
+        {
+            _waitFor = null;
+            _resumeAt = -1;
+            _endOfFrame = false;
+            while (_stack.Count > 0 && !_done)
+            {
+                IEnumerator top = _stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    _done = true;
+                    return;
+                }
+                if (!moved)
+                {
+                    _stack.Pop();
+                    continue;
+                }
+                object yielded = top.Current;
+                if (yielded is IEnumerator inner)
+                {
+                    _stack.Push(inner);
+                    continue;
+                }
+                _frame = Time.frameCount;
+                if (yielded is WaitForSeconds wait) _resumeAt = Time._time + wait._seconds;
+                else if (yielded is Coroutine other) _waitFor = other;
+                else if (yielded is WaitForEndOfFrame) _endOfFrame = true;
+                return;
+            }
+            _done = true;
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float _seconds;
+
+        public WaitForSeconds(float seconds) { _seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    /// <summary>A yield instruction that holds the coroutine while keepWaiting is true (checked once a frame).</summary>
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public virtual void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private double _waitUntil = -1;
+
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+
+        public float waitTime { get; set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (_waitUntil < 0) _waitUntil = Time._realtime + waitTime;
+                bool wait = Time._realtime + 1e-5 < _waitUntil;
+                if (!wait) _waitUntil = -1;
+                return wait;
+            }
+        }
+
+        public override void Reset() { _waitUntil = -1; }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+
+        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
+
+        public override bool keepWaiting => !_predicate();
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+
+        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
+
+        public override bool keepWaiting => _predicate();
+    }
+
+    /// <summary>Game time, advanced only by Engine.Step (deterministic; realtimeSinceStartup advances with it).</summary>
+    public static class Time
+    {
+        internal static double _time, _unscaledTime, _realtime, _fixedTime;
+        internal static bool _inFixedStep;
+        private static float _deltaTime, _unscaledDeltaTime;
+
+        public static float time => (float)(_inFixedStep ? _fixedTime : _time);
+        public static float deltaTime => _inFixedStep ? fixedDeltaTime : _deltaTime;
+        public static float unscaledTime => (float)_unscaledTime;
+        public static float unscaledDeltaTime => _unscaledDeltaTime;
+        public static float realtimeSinceStartup => (float)_realtime;
+        public static float fixedTime => (float)_fixedTime;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float dt)
+        {
+            _unscaledDeltaTime = dt;
+            _deltaTime = dt * timeScale;
+            _time += _deltaTime;
+            _unscaledTime += dt;
+            _realtime += dt;
+            frameCount++;
+        }
+
+        internal static void Reset()
+        {
+            _time = _unscaledTime = _realtime = _fixedTime = 0;
+            _deltaTime = _unscaledDeltaTime = 0f;
+            _inFixedStep = false;
+            fixedDeltaTime = 0.02f;
+            timeScale = 1f;
+            frameCount = 0;
+        }
+    }
+}

@@ -1,0 +1,236 @@
+// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: GameObject with its component list,
+// activation, tags, layers and SendMessage.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver,
+        DontRequireReceiver
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> _components = new List<Component>();
+        internal Transform _transform;
+        internal bool _activeSelf = true;
+        internal bool _building;
+        internal bool _dontDestroyOnLoad;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, Type.EmptyTypes) { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            _transform = (Transform)AttachNew(typeof(Transform));
+            Engine.Register(this);
+            foreach (Type type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public Transform transform => _transform;
+        public GameObject gameObject => this;
+        public bool activeSelf => _activeSelf;
+        public bool activeInHierarchy => _activeSelf && !_building && !_destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
+        public Scene scene => _dontDestroyOnLoad ? new Scene("DontDestroyOnLoad", -1) : SceneManager.GetActiveScene();
+
+        public bool CompareTag(string tag) => this.tag == tag;
+
+        /// <summary>Activation sends Awake (first time) and OnEnable / OnDisable to the behaviours whose state changes.</summary>
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value) return;
+            _activeSelf = value;
+            RefreshHierarchy();
+        }
+
+        internal void RefreshHierarchy()
+        {
+            foreach (GameObject go in SelfAndDescendants().ToList())
+            {
+                foreach (Component c in go._components.ToArray())
+                {
+                    (c as MonoBehaviour)?.Refresh();
+                }
+            }
+        }
+
+        internal IEnumerable<GameObject> SelfAndDescendants()
+        {
+            yield return this;
+            foreach (Transform child in _transform._children.ToArray())
+            {
+                foreach (GameObject go in child.gameObject.SelfAndDescendants()) yield return go;
+            }
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        /// <summary>Adds the components named by [RequireComponent] first; Awake and OnEnable follow when the object is active.</summary>
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(Transform)) return _transform;
+            if (componentType == typeof(RectTransform)) return _transform as RectTransform ?? ReplaceTransform();
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
+                }
+            }
+            Component c = AttachNew(componentType);
+            (c as MonoBehaviour)?.Refresh();
+            return c;
+        }
+
+        internal Component AttachNew(Type componentType)
+        {
+            Component c = (Component)Activator.CreateInstance(componentType, true);
+            c._gameObject = this;
+            _components.Add(c);
+            if (c is MonoBehaviour mb) Engine.Register(mb);
+            return c;
+        }
+
+        private RectTransform ReplaceTransform()
+        {
+            RectTransform rt = new RectTransform { _gameObject = this };
+            rt.TakeOver(_transform);
+            _transform._destroyed = true;
+            _components[_components.IndexOf(_transform)] = rt;
+            _transform = rt;
+            return rt;
+        }
+
+        public Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in _components)
+            {
+                if (!c._destroyed && c is T t) return t;
+            }
+            return default(T);
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+
+        public T[] GetComponents<T>() => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) => InChildren<T>(includeInactive).FirstOrDefault();
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren<T>(includeInactive).ToArray();
+
+        public T GetComponentInParent<T>(bool includeInactive = false)
+        {
+            for (Transform t = _transform; t != null; t = t._parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                T found = t.gameObject.GetComponent<T>();
+                if (found != null) return found;
+            }
+            return default(T);
+        }
+
+        private IEnumerable<T> InChildren<T>(bool includeInactive)
+        {
+            foreach (GameObject go in SelfAndDescendants())
+            {
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                foreach (T found in go.GetComponents<T>()) yield return found;
+            }
+        }
+
+        public void SendMessage(string methodName, object value = null) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+
+        /// <summary>Calls the method of that name (any access level, 0 or 1 parameter) on every MonoBehaviour of this object.</summary>
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component c in _components.ToArray())
+            {
+                if (c is MonoBehaviour mb && !mb._destroyed) received |= Messages.Send(mb, methodName, 1, value);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        /// <summary>The active object of that name; a path "a/b" looks below the root object "a".</summary>
+        public static GameObject Find(string name)
+        {
+            string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
+            foreach (GameObject go in Engine.GameObjects.ToArray())
+            {
+                if (!go.activeInHierarchy || go.name != parts[0]) continue;
+                if (parts.Length == 1) return go;
+                if (go._transform._parent != null) continue;
+                Transform t = go._transform.Find(parts[1]);
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.GameObjects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
+    }
+
+    public class Component : Object
+    {
+        internal GameObject _gameObject;
+
+        public GameObject gameObject => _gameObject;
+        public Transform transform => _gameObject._transform;
+        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
+        public override string name { get => _gameObject.name; set => _gameObject.name = value; }
+
+        public bool CompareTag(string tag) => _gameObject.tag == tag;
+        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
+        public T GetComponent<T>() => _gameObject.GetComponent<T>();
+        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>(bool includeInactive = false) => _gameObject.GetComponentInParent<T>(includeInactive);
+        public void SendMessage(string methodName, object value = null) => _gameObject.SendMessage(methodName, value);
+        public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, null, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool _enabled = true;
+
+        /// <summary>Toggling sends OnEnable / OnDisable when the object is active.</summary>
+        public bool enabled
+        {
+            get => _enabled;
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                (this as MonoBehaviour)?.Refresh();
+            }
+        }
+
+        public bool isActiveAndEnabled => _enabled && _gameObject.activeInHierarchy;
+    }
+}

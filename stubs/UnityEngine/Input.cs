@@ -1,0 +1,202 @@
+// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: Input (set by the host and tests),
+// KeyCode, Screen, Application and Debug.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    /// <summary>Keys, axes and mouse set by the host and tests (PressKey, ReleaseKey, SetAxis, SetMousePosition); "down" and "up" last one frame.</summary>
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; private set; }
+        public static int touchCount => 0;
+        public static bool anyKey => _held.Count > 0;
+        public static bool anyKeyDown => _down.Count > 0;
+
+        public static float GetAxis(string axisName) => _axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
+        public static bool GetKey(KeyCode key) => _held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+
+        /// <summary>Stand-in only: the key is held from now on; GetKeyDown is true until the end of the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            if (_held.Add(key)) _down.Add(key);
+        }
+
+        /// <summary>Stand-in only: the key is released; GetKeyUp is true until the end of the next frame.</summary>
+        public static void ReleaseKey(KeyCode key)
+        {
+            if (_held.Remove(key)) _up.Add(key);
+        }
+
+        /// <summary>Stand-in only.</summary>
+        public static void SetAxis(string axisName, float value) => _axes[axisName] = value;
+
+        /// <summary>Stand-in only.</summary>
+        public static void SetMousePosition(Vector3 position) => mousePosition = position;
+
+        internal static void EndFrame()
+        {
+            _down.Clear();
+            _up.Clear();
+        }
+
+        internal static void Reset()
+        {
+            _held.Clear();
+            EndFrame();
+            _axes.Clear();
+            mousePosition = Vector3.zero;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+        public static float dpi => 96f;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+
+        internal static void Reset() => SetResolution(1920, 1080, true);
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+
+    public static class Application
+    {
+        private static string _persistentDataPath;
+
+        public static string version => "1.0";
+        public static bool isPlaying { get; internal set; } = true;
+        public static int targetFrameRate { get; set; } = -1;
+        public static string dataPath => AppContext.BaseDirectory;
+        public static NetworkReachability internetReachability { get; private set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>Stand-in only: the last address handed to OpenURL.</summary>
+        public static string LastOpenedUrl { get; private set; }
+
+        public static event Action quitting;
+
+        /// <summary>A writable folder (created on first use); by default under the temp path. Tests set it with SetPersistentDataPath.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (_persistentDataPath == null) _persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
+                Directory.CreateDirectory(_persistentDataPath);
+                return _persistentDataPath;
+            }
+        }
+
+        /// <summary>Stand-in only.</summary>
+        public static void SetPersistentDataPath(string path) => _persistentDataPath = path;
+
+        /// <summary>Stand-in only.</summary>
+        public static void SetInternetReachability(NetworkReachability reachability) => internetReachability = reachability;
+
+        public static void OpenURL(string url)
+        {
+            LastOpenedUrl = url;
+            Debug.Log("OpenURL: " + url);
+        }
+
+        public static void Quit() => Engine.Quit();
+
+        internal static void RaiseQuitting()
+        {
+            if (quitting == null) return;
+            try
+            {
+                quitting();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        internal static void Reset()
+        {
+            isPlaying = true;
+            quitting = null;
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            LastOpenedUrl = null;
+            targetFrameRate = -1;
+        }
+    }
+
+    /// <summary>Writes each message as a line to Console.Out ("Error: " / "Warning: " prefixes) and raises the stand-in event logged.</summary>
+    public static class Debug
+    {
+        /// <summary>Stand-in only: every line written.</summary>
+        public static event Action<string> logged;
+
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogError(object message, Object context) => Write("Error: ", message);
+        public static void LogException(Exception exception) => Write("Error: ", Describe(exception));
+        public static void LogException(Exception exception, Object context) => Write("Error: ", Describe(exception));
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
+        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
+
+        // The exception with its stack, without the frames of the reflection call that delivered the message.
+        private static string Describe(Exception e)
+        {
+            if (e == null) return null;
+            IEnumerable<string> frames = (e.StackTrace ?? "").Split('\n')
+                .Where(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_")).Select(l => l.TrimEnd('\r'));
+            return e.GetType().FullName + ": " + e.Message + "\n" + string.Join("\n", frames);
+        }
+
+        private static void Write(string prefix, object message)
+        {
+            string line = prefix + (message == null ? "Null" : message.ToString());
+            Console.Out.WriteLine(line);
+            logged?.Invoke(line);
+        }
+    }
+}

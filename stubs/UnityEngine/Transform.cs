@@ -1,0 +1,213 @@
+// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: Transform with a real hierarchy
+// (world pose through the parents) and RectTransform.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World,
+        Self
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Vector3 _localPosition;
+        internal Quaternion _localRotation = Quaternion.identity;
+        internal Vector3 _localScale = Vector3.one;
+        internal Transform _parent;
+        internal readonly List<Transform> _children = new List<Transform>();
+
+        protected Transform() { }
+
+        public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
+        public Quaternion localRotation { get => _localRotation; set => _localRotation = value.normalized; }
+        public Vector3 localScale { get => _localScale; set => _localScale = value; }
+        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
+
+        public Vector3 position
+        {
+            get => _parent == null ? _localPosition : _parent.TransformPoint(_localPosition);
+            set => _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+        }
+
+        public Quaternion rotation
+        {
+            get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
+            set => _localRotation = (_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value).normalized;
+        }
+
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+
+        public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+
+        public Transform root => _parent == null ? this : _parent.root;
+        public int childCount => _children.Count;
+
+        public Transform parent
+        {
+            get => _parent;
+            set => SetParent(value);
+        }
+
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+        {
+            this.position = position;
+            this.rotation = rotation;
+        }
+
+        public void SetParent(Transform parent) => SetParent(parent, true);
+
+        /// <summary>Moves under the new parent, keeping the world pose when worldPositionStays (else the local values).</summary>
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == _parent) return;
+            for (Transform t = parent; t != null; t = t._parent)
+            {
+                if (t == this) return;
+            }
+            Vector3 worldPosition = position, worldScale = lossyScale;
+            Quaternion worldRotation = rotation;
+            _parent?._children.Remove(this);
+            _parent = parent;
+            _parent?._children.Add(this);
+            if (worldPositionStays)
+            {
+                this.rotation = worldRotation;
+                this.position = worldPosition;
+                Vector3 ps = _parent == null ? Vector3.one : _parent.lossyScale;
+                _localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+            }
+            gameObject.RefreshHierarchy();
+        }
+
+        private static float Div(float a, float b) => b == 0f ? a : a / b;
+
+        public Transform GetChild(int index) => _children[index];
+
+        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
+
+        public void SetSiblingIndex(int index)
+        {
+            if (_parent == null) return;
+            _parent._children.Remove(this);
+            _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
+        }
+
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t._parent)
+            {
+                if (t == parent) return true;
+            }
+            return false;
+        }
+
+        /// <summary>The child of that name; "a/b" walks down the path.</summary>
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in current._children)
+                {
+                    if (child.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if (next == null) return null;
+                current = next;
+            }
+            return current;
+        }
+
+        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
+
+        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
+
+        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = _localRotation * q;
+            else rotation = q * rotation;
+        }
+
+        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+
+        public void Translate(Vector3 translation, Space relativeTo) =>
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+
+        /// <summary>Local point to world, through this transform and its parents (scale, rotation, position).</summary>
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 inParent = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
+            return _parent == null ? inParent : _parent.TransformPoint(inParent);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 inParent = _parent == null ? p : _parent.InverseTransformPoint(p);
+            Vector3 v = Quaternion.Inverse(_localRotation) * (inParent - _localPosition);
+            return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
+        }
+
+        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
+
+        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
+
+        // Used when a RectTransform replaces this transform: same pose, parent and children.
+        internal void TakeOver(Transform old)
+        {
+            _localPosition = old._localPosition;
+            _localRotation = old._localRotation;
+            _localScale = old._localScale;
+            _parent = old._parent;
+            if (_parent != null) _parent._children[_parent._children.IndexOf(old)] = this;
+            _children.AddRange(old._children);
+            foreach (Transform child in _children) child._parent = this;
+        }
+    }
+
+    /// <summary>Transform of UI objects; the layout values are kept as plain values (anchoredPosition is the local x/y).</summary>
+    public sealed class RectTransform : Transform
+    {
+        internal RectTransform() { }
+
+        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(localPosition.x, localPosition.y);
+            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+        }
+
+        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+    }
+}

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using Acme.Analytics;
+using Containers.Models;
+using Manufactures;
+using Survival.Models;
+using Things.Models;
+using Xunit;
+
+namespace Game.Tests.Stations
+{
+    public class ManufactureTests
+    {
+        private static Item MakeItem(string uid, int stackSize)
+        {
+            return new Item { Uid = new ThingType(uid), StackSize = stackSize };
+        }
+
+        private static Ingredient Need(Item item, int amount)
+        {
+            return new Ingredient { Thing = item.Uid, Item = item, Amount = amount };
+        }
+
+        private static Cell Holding(Item item, int quantity)
+        {
+            var cell = new Cell();
+            cell.Put(item, quantity);
+            return cell;
+        }
+
+        [Fact]
+        public void ExecuteTakesInputsStacksOutputsAndCarriesProgress()
+        {
+            var wood = MakeItem("Wood", 20);
+            var rope = MakeItem("Rope", 20);
+            var plank = MakeItem("Plank", 5);
+            var crafted = new List<string>();
+            var analytics = new AnalyticsManager();
+            var manufacture = new Manufacture("Workbench", analytics, (uid, count) => crafted.Add(uid + ":" + count))
+            {
+                Recipe = new StationRecipe
+                {
+                    Consume = new[] { Need(wood, 2), Need(rope, 1) },
+                    Result = new[] { Need(plank, 1) },
+                    Duration = 10
+                },
+                Input = new[] { Holding(wood, 7), Holding(rope, 10) },
+                Output = new[] { new Cell() },
+                Progress = new LongEntry("Progress")
+            };
+
+            // 25 s make two batches and leave 5 s of progress.
+            manufacture.Execute(25);
+            Assert.Equal(3, manufacture.Input[0].Quantity);
+            Assert.Equal(8, manufacture.Input[1].Quantity);
+            Assert.Equal(2, manufacture.Output[0].Quantity);
+            Assert.Equal(5, manufacture.Progress.Value);
+
+            // Wood for one more batch only: production stops at the input limit.
+            manufacture.Execute(30);
+            Assert.Equal(1, manufacture.Input[0].Quantity);
+            Assert.Equal(3, manufacture.Output[0].Quantity);
+            Assert.Equal(0, manufacture.Progress.Value);
+
+            // Too little wood: nothing runs and the time is handed back.
+            Assert.Equal(10, manufacture.Execute(10));
+            Assert.Equal(-1, manufacture.CalculateSteps());
+            Assert.Equal(new[] { "Plank:2", "Plank:1" }, crafted);
+            Assert.Equal(2, analytics.Sent.Count);
+        }
+
+        [Fact]
+        public void OutputStopsAtStackSize()
+        {
+            var wood = MakeItem("Wood", 50);
+            var plank = MakeItem("Plank", 5);
+            var manufacture = new Manufacture("Workbench", new AnalyticsManager(), (uid, count) => { })
+            {
+                Recipe = new StationRecipe
+                {
+                    Consume = new[] { Need(wood, 1) },
+                    Result = new[] { Need(plank, 2) },
+                    Duration = 10
+                },
+                Input = new[] { Holding(wood, 40) },
+                Output = new[] { Holding(plank, 1) },
+                Progress = new LongEntry("Progress")
+            };
+
+            manufacture.Execute(100);
+
+            Assert.Equal(5, manufacture.Output[0].Quantity);
+            Assert.Equal(38, manufacture.Input[0].Quantity);
+            Assert.Equal(-1, manufacture.CalculateSteps());
+        }
+    }
+}
