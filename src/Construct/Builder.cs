@@ -43,6 +43,7 @@ namespace Construct
 
             _sections.Add(section);
             _objects.Add(go);
+            Debug.Log("[Builder] " + construction.Uid + " at " + section.Position);
         }
 
         /// <summary>

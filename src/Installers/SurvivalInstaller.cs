@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using Acme.Analytics;
 using Acme.Cloud.DataService;
 using Acme.Cloud.DataService.Interfaces;
@@ -64,7 +65,11 @@ namespace Installers
         [SerializeField] private string _dataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
         [SerializeField] private AudioMixer _audioMixer;
 
-        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true };
+        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            Converters = { new JsonStringEnumConverter() }
+        };
 
         public override void InstallBindings()
         {
@@ -91,7 +96,6 @@ namespace Installers
             Container.BindInterfacesAndSelfTo<WorldTimeManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<FloatingItemsManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<HookDrawer>().AsSingle();
-            Container.BindInterfacesAndSelfTo<PlayerStatus>().AsSingle();
             Container.BindInterfacesAndSelfTo<SaveGameManager>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<DublonsManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<AdvertiseShow>().AsSingle();
@@ -164,7 +168,8 @@ namespace Installers
             Container.BindInstance(Load<EnemyOnIslands>());
             Container.BindInstance(Load<QuestModels>());
             Container.BindInstance(Load<ArmsData>());
-            Container.BindInstance(Load<FloatingItemsManager.Settings>());
+            Container.BindInstance(Load<FloatingItemsManager.Settings>("FloatingItems"));
+            Container.BindInterfacesAndSelfTo<PlayerStatus>().FromInstance(Load<PlayerStatus>());
             var localization = new LocalizationManager();
             foreach (var pair in Load<Dictionary<string, string>>("Localization"))
             {
@@ -190,13 +195,18 @@ namespace Installers
         private void Start()
         {
             Container.Resolve<SaveGameManager>().Load();
+            Container.Resolve<IslandsGenerator>().Load();
         }
 
+        /// <summary>
+        /// The application ends here, so the handlers are let go once they have run.
+        /// </summary>
         private void OnApplicationQuit()
         {
             if (OnQuit != null)
             {
                 OnQuit();
+                OnQuit = null;
             }
         }
     }

@@ -64,6 +64,7 @@ namespace Statistics
         {
             Add(_local, name, amount);
             Add(_global, name, amount);
+            UnityEngine.Debug.Log("[Statistics] " + name + " +" + amount);
         }
 
         private static void Add(Dictionary<string, StatisticsEntry> entries, string name, double amount)

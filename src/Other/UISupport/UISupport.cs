@@ -6,7 +6,7 @@ namespace Other.UISupport
 {
     /// <summary>
     /// Sets images by sprite name. The art is missing, so each name gets one blank sprite of
-    /// that name.
+    /// that name; no name clears the image.
     /// </summary>
     public static class UISupport
     {
@@ -14,8 +14,8 @@ namespace Other.UISupport
 
         public static void SetSprite(Image image, string name)
         {
-            Sprite sprite;
-            if (!Sprites.TryGetValue(name, out sprite) || sprite == null)
+            Sprite sprite = null;
+            if (name != null && (!Sprites.TryGetValue(name, out sprite) || sprite == null))
             {
                 sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
                 sprite.name = name;

@@ -79,7 +79,6 @@ namespace Acme.Cloud.DataService
         {
             Directory.CreateDirectory(Path.GetDirectoryName(_path));
             File.WriteAllText(_path, JsonSerializer.Serialize(_values, Options));
-            UnityEngine.Debug.Log("[DataService] saved " + _values.Count + " keys to " + _path);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace DefaultNamespace.Survival.Islands.Data
             public int DropPlaces;
             public int TrashPlaces;
             public int EnemiesPlaces;
-            public List<DropContainerComponent> DropContainers = new List<DropContainerComponent>();
+            public List<DropContainersForIsland> DropContainers = new List<DropContainersForIsland>();
         }
 
         public List<IslandPlaces> Islands = new List<IslandPlaces>();
@@ -54,7 +54,7 @@ namespace DefaultNamespace.Survival.Islands.Data
         public List<DropContainerComponent> GetAvailableDropContainers(IslandTypes type)
         {
             var places = Find(type);
-            return places == null ? null : places.DropContainers;
+            return places == null ? null : places.DropContainers.ConvertAll(c => c.Container);
         }
 
         public int GetMaxDropPlacesForIsland(IslandTypes type)
