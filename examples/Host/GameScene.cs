@@ -11,8 +11,10 @@ using Survival.Views.Panels;
 using Survival.Views.UIView;
 using Survival.Widgets;
 using Survival.Widgets.UI.Controll;
+using Tutorial;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Zenject;
 
 namespace Host
@@ -51,6 +53,18 @@ namespace Host
             Child<UIHudBeltPanel>(hud, "BeltPanel").GetComponentInChildren<UIContainerDisplay>(true).gameObject.AddComponent<UIButtons>();
             Child<UIHudStatusBar>(hud, "StatusBar");
             Child<UIHudControlsPanel>(hud, "ControlsPanel");
+            Child<UIHudTextMessage>(hud, "TextMessage");
+            var tutorial = Child<UITutorialView>(hud, "Tutorial");
+            tutorial.GetComponentInChildren<Image>(true).gameObject.SetActive(false);
+            var steps = new List<UITutorialElement>();
+            foreach (var uid in new[] { "Look", "HookDrop", "HookPull" })
+            {
+                var step = Child<UITutorialElement>(tutorial.transform, uid);
+                step.Uid = uid;
+                step.gameObject.SetActive(false);
+                steps.Add(step);
+            }
+            Set(tutorial, "_tutorial", steps.ToArray());
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };

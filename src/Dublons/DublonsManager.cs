@@ -117,6 +117,8 @@ namespace Dublons
 
         void OpenYesNoPopup()
         {
+            _transitions.YesNoPopup.Fire(
+                new System.Collections.Generic.KeyValuePair<string, Action[]>("NotEnoughDublons", new Action[] {OpenBank}));
         }
 
         void OpenBank()

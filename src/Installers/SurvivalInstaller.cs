@@ -195,7 +195,14 @@ namespace Installers
         private void Start()
         {
             Container.Resolve<SaveGameManager>().Load();
+            // Takes the player the load made or read.
+            Container.Resolve<DublonsManager>().Initialize();
             Container.Resolve<IslandsGenerator>().Load();
+        }
+
+        private void OnApplicationPause(bool paused)
+        {
+            Container.Resolve<Acme.Gui.Signals.Pause>().Fire(paused);
         }
 
         /// <summary>

@@ -28,12 +28,12 @@ namespace Statistics
         }
 
         /// <summary>
-        /// The sum reported in this game, 0 when none.
+        /// How many times it was reported in this game, 0 when none.
         /// </summary>
         public int Get(string name)
         {
             StatisticsEntry entry;
-            return _local.TryGetValue(name, out entry) ? (int)entry.Total : 0;
+            return _local.TryGetValue(name, out entry) ? entry.Count : 0;
         }
 
         public StatisticsEntry GetGlobalEntry(string name)

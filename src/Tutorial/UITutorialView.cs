@@ -45,7 +45,7 @@ namespace Tutorial
             }
             else
             {
-                IsStart = false;
+                IsStart = true;
                 StartCoroutine(TestStart());
             }
         }
@@ -63,6 +63,11 @@ namespace Tutorial
             // Draws this view above its siblings so the backdrop and highlight cover the rest of
             // the UI.
             transform.SetAsLastSibling();
+            if (IsStart)
+            {
+                Listen();
+                StartTutorial();
+            }
         }
 
         public void Listen()

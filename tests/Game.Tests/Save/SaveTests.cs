@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Acme.Cloud.DataService;
+using Containers.Controllers;
+using LoadLevelManager;
+using Observer;
+using Save.Models;
+using Survival.Models;
+using Things.Models;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests.Save
+{
+    public class SaveTests : SceneTest
+    {
+        private static PlayerJson Saved()
+        {
+            return new LocalDataService().GetObject<PlayerJson>("Player");
+        }
+
+        // A saved new game whose player then died, keeping items, with an emptied backpack.
+        private void DieAfterNewGame(RespawnType respawn)
+        {
+            StartScene();
+            Engine.Quit();
+            var data = new LocalDataService();
+            var player = data.GetObject<PlayerJson>("Player");
+            player.IsDie = true;
+            player.RespawnType = respawn;
+            player.Hunger.Value = 10;
+            player.SavedItems = new List<Ingredient>
+            {
+                new Ingredient { Thing = new ThingType("Rope"), Amount = 3 },
+                new Ingredient { Thing = new ThingType("Pumpkin"), Amount = 2 }
+            };
+            data.SetObject("Player", player);
+            data.SetObject("Player.Data", player);
+            data.Delete("Container.Backpack");
+            data.Save();
+            StartScene();
+        }
+
+        [Fact]
+        public void AutosavePauseAndQuitSaveTheClockAndReloadRestoresIt()
+        {
+            StartScene();
+            Engine.Run(14);
+            Assert.Equal(0, Saved().CurrentWorldTime);
+            Engine.Run(2);
+            Assert.InRange(Saved().CurrentWorldTime, 15f, 16.1f);
+
+            Engine.Run(3);
+            Engine.Pause(true);
+            Engine.Step();
+            Assert.InRange(Saved().CurrentWorldTime, 19f, 19.1f);
+
+            Engine.Run(2);
+            Engine.Quit();
+            var quitTime = Saved().CurrentWorldTime;
+            Assert.InRange(quitTime, 21f, 21.1f);
+            Assert.Equal(quitTime, Saved().TotalPlayerTime);
+
+            StartScene();
+            Assert.InRange(Get<ObserverManager>().GetObserver<float>("WorldTime").Value, quitTime, quitTime + 0.1f);
+        }
+
+        [Fact]
+        public void LeavingTheSceneSavesAndDropsTheSharedValues()
+        {
+            StartScene();
+            var worldTime = Get<ObserverManager>().GetObserver<float>("WorldTime");
+            Engine.Run(3);
+            Get<LevelManager>().LoadScene("Map");
+            Assert.InRange(Saved().CurrentWorldTime, 3f, 3.1f);
+            Assert.NotSame(worldTime, Get<ObserverManager>().GetObserver<float>("WorldTime"));
+        }
+
+        [Fact]
+        public void VideoRespawnGivesFullStatsStartKitAndNonSeasonalSavedItems()
+        {
+            DieAfterNewGame(RespawnType.Video);
+            var status = Get<PlayerStatus>();
+            Assert.Equal(status.Hunger.Maximum, status.Hunger.Value);
+            Assert.Equal(status.Health.Maximum, status.Health.Value);
+            var backpack = Get<ContainersFactory>().Get("Backpack").Storage.Cells;
+            var held = new List<string>();
+            foreach (var cell in backpack)
+            {
+                if (!cell.IsEmpty()) held.Add(cell.Thing.Uid.Uid + ":" + cell.Quantity);
+            }
+            Assert.Equal(new[] { "Wood:5", "Plastic:5", "CookedFish:2", "Rope:3" }, held);
+            Assert.Equal("Hook", Get<ContainersFactory>().Get("Belt").Storage.Cells[0].Thing.Uid.Uid);
+            Assert.False(Saved().IsDie);
+        }
+
+        [Fact]
+        public void NewGameDeathGoesToGameOver()
+        {
+            DieAfterNewGame(RespawnType.NewGame);
+            Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
+            Assert.True(Saved().IsDie);
+        }
+    }
+}
