@@ -3,16 +3,21 @@ using System.Collections.Generic;
 using System.Reflection;
 using DefaultNamespace.Survival.Islands.View;
 using Installers;
+using LocalPushNotification.StationPush;
 using Markers;
 using Other;
 using Survival.Models;
 using Survival.Views;
 using Survival.Views.Panels;
+using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Widgets;
+using Survival.Widgets.UI.Button;
+using Survival.Widgets.UI.Cells_Controllers;
 using Survival.Widgets.UI.Controll;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Zenject;
 
 namespace Host
@@ -51,6 +56,8 @@ namespace Host
             Child<UIHudBeltPanel>(hud, "BeltPanel").GetComponentInChildren<UIContainerDisplay>(true).gameObject.AddComponent<UIButtons>();
             Child<UIHudStatusBar>(hud, "StatusBar");
             Child<UIHudControlsPanel>(hud, "ControlsPanel");
+            StationPanels(hud);
+            Child<StationPushListener>(root.transform, "StationPushListener");
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };
@@ -58,6 +65,37 @@ namespace Host
             root.SetActive(true);
             Engine.Step();
             return context;
+        }
+
+        /// <summary>
+        /// The station screens, hidden until opened: four slots of four states, the input and
+        /// output storages, and a recipe cell with three ingredient images.
+        /// </summary>
+        private static void StationPanels(Transform hud)
+        {
+            var panel = Child<UIStationUpgradablePanel>(hud, "StationUpgradablePanel");
+            var display = panel.GetComponentInChildren<UIBonfireProgressContainerDisplay>(true);
+            var slots = new UIBonfireProgressSlot[4];
+            for (var i = 0; i < slots.Length; i++)
+            {
+                slots[i] = Child<UIBonfireProgressSlot>(display.transform, "Slot" + i);
+                var states = new GameObject[4];
+                for (var s = 0; s < states.Length; s++)
+                {
+                    states[s] = Child<Transform>(slots[i].transform, "State" + s).gameObject;
+                }
+                Set(slots[i], "_states", states);
+            }
+            Set(display, "_slots", slots);
+            Set(panel, "_storages", new[] { Child<UIContainerDisplay>(panel.transform, "Input"), Child<UIContainerDisplay>(panel.transform, "Output") });
+            var recipe = panel.GetComponentInChildren<UIRecipieCell>(true);
+            recipe.gameObject.AddComponent<UISimpleButton>();
+            for (var i = 0; i < 3; i++)
+            {
+                Child<Image>(recipe.GetComponentInChildren<GridLayoutGroup>(true).transform, "Resource" + i);
+            }
+            panel.gameObject.SetActive(false);
+            Child<UIStatusStoragePanel>(hud, "StatusStoragePanel").gameObject.SetActive(false);
         }
 
         /// <summary>

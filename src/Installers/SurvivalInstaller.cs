@@ -169,6 +169,13 @@ namespace Installers
             Container.BindInstance(Load<QuestModels>());
             Container.BindInstance(Load<ArmsData>());
             Container.BindInstance(Load<FloatingItemsManager.Settings>("FloatingItems"));
+            var stations = Load<StationModels>();
+            foreach (var station in stations.List)
+            {
+                station.Recipes.ForEach(r => { Link(items, r.Consume); Link(items, r.Result); });
+                Array.ForEach(station.Upgrades, u => Link(items, u.Ingredients));
+            }
+            Container.BindInstance(stations);
             Container.BindInterfacesAndSelfTo<PlayerStatus>().FromInstance(Load<PlayerStatus>());
             var localization = new LocalizationManager();
             foreach (var pair in Load<Dictionary<string, string>>("Localization"))
@@ -195,7 +202,11 @@ namespace Installers
         private void Start()
         {
             Container.Resolve<SaveGameManager>().Load();
+            // A new game's player exists only now: the coin handlers take it up again.
+            Container.Resolve<DublonsManager>().Initialize();
             Container.Resolve<IslandsGenerator>().Load();
+            Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
+            Container.Resolve<StatusManager>().Listen();
         }
 
         /// <summary>

@@ -163,9 +163,8 @@ namespace Manufactures
                 
                 var output = GetOutputOrEmpty(ingredient.Thing.Uid);
 
-                // Each pick adds count * Amount, not just Amount, so the total grows with count
-                // twice. Example: count 3, Amount 2 adds 6 on every one of the 3 picks.
-                var quan = count * ingredient.Amount;
+                // Each pick adds one Amount, so count picks add count batches.
+                var quan = ingredient.Amount;
                 
                 if (output.IsEmpty())
                 {

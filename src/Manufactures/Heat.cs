@@ -32,9 +32,9 @@ namespace Manufactures
         }
 
         /// <summary>
-        /// Fixed at 0, so Consume always leaves through one of the first two returns.
+        /// The fuel value of the item in Input, 0 when it is empty.
         /// </summary>
-        public int Calorific => 0;
+        public int Calorific => Input.IsEmpty() ? 0 : Input.Thing.Calorific;
 
         public int Consume(int delta)
         {

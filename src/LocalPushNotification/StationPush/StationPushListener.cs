@@ -47,6 +47,8 @@ namespace LocalPushNotification.StationPush
 
         private void OnPause()
         {
+            CancelPreviousPush();
+            CreatePushes();
         }
 
         private void CreatePushes()

@@ -1,3 +1,4 @@
+using Extentons.Bridge;
 using Extentons.NativeBridge;
 
 namespace Push.Local
@@ -18,7 +19,7 @@ namespace Push.Local
 
         public LocalPushAndroidProvider()
         {
-            
+            _bridge = new EditorBridge();
         }
 
         public void SendPush(LocalPushIDs id, string title, string message, long delay)

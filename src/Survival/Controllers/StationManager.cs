@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Acme.Analytics;
 using Acme.Gui.Controllers;
 using LocalPushNotification.StationPush;
+using Manufactures;
+using Statistics.Signals;
 using Survival.Components;
 using Survival.Models;
 using Survival.Signals;
@@ -26,13 +29,18 @@ namespace Survival.Controllers
         private readonly OpenStation _openStation;
         private readonly ScreenStateChange _screenState;
         private readonly WindowsController _windows;
+        private readonly AnalyticsManager _analytics;
+        private readonly StatisticsAdd _statisticsAdd;
         private float _elapsed;
 
-        public StationManager(OpenStation openStation, ScreenStateChange screenState, WindowsController windows)
+        public StationManager(OpenStation openStation, ScreenStateChange screenState, WindowsController windows,
+                              AnalyticsManager analytics, StatisticsAdd statisticsAdd)
         {
             _openStation = openStation;
             _screenState = screenState;
             _windows = windows;
+            _analytics = analytics;
+            _statisticsAdd = statisticsAdd;
             _openStation.Listen(Open);
         }
 
@@ -46,6 +54,51 @@ namespace Survival.Controllers
         public void Add(string uid, StationInstance instance)
         {
             _stations[uid] = instance;
+        }
+
+        /// <summary>
+        /// Builds the stations of the data: their entries (Level, ProcessCount, Recipie, then Cell,
+        /// Timestamp and Duration a slot), storages, a manufacture holding the chosen recipe when
+        /// they have slots, and an object on the Station layer that opens them.
+        /// </summary>
+        public void Load(StationModels models)
+        {
+            foreach (var model in models.List)
+            {
+                var name = model.Name;
+                var instance = new StationInstance
+                {
+                    Name = name,
+                    Recipes = model.Recipes,
+                    Upgrades = model.Upgrades,
+                    StorageInput = new Storage(new Storage.Settings()),
+                    StorageOutput = new Storage(new Storage.Settings { Size = model.Slots })
+                };
+                instance.Data.Add(new LongEntry("Level"));
+                instance.Data.Add(new LongEntry("ProcessCount"));
+                instance.Data.Add(new LongEntry("Recipie", -1));
+                for (var i = 0; i < model.Slots; i++)
+                {
+                    instance.Data.Add(new LongEntry("Cell" + i));
+                    instance.Data.Add(new LongEntry("Timestamp" + i));
+                    instance.Data.Add(new LongEntry("Duration" + i));
+                }
+                if (model.Slots > 0)
+                {
+                    instance.Manufacture = new Manufacture(name, _analytics, (uid, count) => _statisticsAdd.Fire(name + ".Craft." + uid, count))
+                    {
+                        Input = instance.StorageInput.Cells,
+                        Output = instance.StorageOutput.Cells,
+                        Progress = new LongEntry("Progress")
+                    };
+                }
+                Add(model.Uid, instance);
+
+                var station = new GameObject(name) { layer = LayerMask.NameToLayer("Station") };
+                station.transform.position = model.Position;
+                station.AddComponent<BoxCollider>();
+                station.AddComponent<UIStationComponent>().Uid = model.Uid;
+            }
         }
 
         public void Remove(string uid)

@@ -69,6 +69,24 @@ namespace Game.Tests.Stations
         }
 
         [Fact]
+        public void CollectorAddsOneAmountPerPick()
+        {
+            var plastic = MakeItem("Plastic", 20);
+            var analytics = new AnalyticsManager();
+            var collector = new Collector("Net", analytics)
+            {
+                Recipe = new StationRecipe { Result = new[] { Need(plastic, 2) }, Duration = 10 },
+                Output = new[] { new Cell() },
+                Progress = new LongEntry("Progress")
+            };
+
+            collector.Execute(25);
+
+            Assert.Equal(4, collector.Output[0].Quantity);
+            Assert.Equal("2", analytics.Sent[0].Value["quantity2"]);
+        }
+
+        [Fact]
         public void OutputStopsAtStackSize()
         {
             var wood = MakeItem("Wood", 50);

@@ -162,9 +162,8 @@ namespace Survival.Windows.Panels
 
             RefreshUpgradePanel();
 
-            // Reset to true on every open, so the buy-cost display always starts in first-buy
-            // mode.
-            _isFirstBuy = true;        
+            // The first slot is offered by a video until that video unlock has been used.
+            _isFirstBuy = !_data.GetBool("firstBuy");
             _view.SetCostBuyCells(GetCost(), _isFirstBuy);
         }
 
@@ -501,7 +500,7 @@ namespace Survival.Windows.Panels
         private void OnFirstBuy(int index)
         {
             _index = index;
-            _isFirstBuy = true;
+            _isFirstBuy = false;
             _data.SetBool("firstBuy", true);
             _advertise.ShowVideo("OpenFirstSlot", OnEnoughOnBuy);
         }

@@ -1,0 +1,100 @@
+using System.Linq;
+using Acme.Gui.Controllers;
+using Containers.Controllers;
+using Survival.Controllers;
+using Survival.Models;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Stations
+{
+    public class StationScreenTests : StationTest
+    {
+        private const long Second = 10000000L;
+
+        [Fact]
+        public void VideoOpensOneSlotOnceThenSlotsCostDublons()
+        {
+            StartScene();
+            Open("Bonfire");
+            Assert.Same(Get<StationManager>().Find("Bonfire"), Get<StationManager>().Current);
+            Assert.Equal("StationUpgradableManager", Get<WindowsController>().Current);
+            Press("slots/Slot0/firstBuy");
+            Assert.Equal(1, Entry("Bonfire", "Cell0").Value);
+            Back();
+            Open("Bonfire");
+
+            Assert.False(Button("slots/Slot1/firstBuy").gameObject.activeSelf);
+            Press("slots/Slot1/firstBuy");
+            Assert.Equal(0, Entry("Bonfire", "Cell1").Value);
+            Press("slots/Slot1/buy");
+            Assert.Equal(1, Entry("Bonfire", "Cell1").Value);
+            Assert.Equal(150 - 15, Dublons);
+        }
+
+        [Fact]
+        public void CookTakesIngredientsIsDoneAfterItsDurationAndIsCollectedIntoTheBelt()
+        {
+            StartScene();
+            Give("Leaf", 3);
+            Cook("Loom");
+            Assert.Equal(1, Count("Leaf"));
+            Assert.Equal(2, Entry("Loom", "Cell0").Value);
+
+            Engine.Step();
+            Assert.Equal(2, Entry("Loom", "Cell0").Value);
+            Entry("Loom", "Timestamp0").Value -= 20 * Second;
+            Engine.Step();
+            Assert.Equal(3, Entry("Loom", "Cell0").Value);
+
+            Press("slots/Slot0/take");
+            Assert.Equal(1, Entry("Loom", "Cell0").Value);
+            Assert.Contains(Get<ContainersFactory>().Get("Belt").Storage.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "Rope");
+        }
+
+        [Fact]
+        public void SpeedUpChargesAndFoodGoesIntoHungerUntilFull()
+        {
+            StartScene();
+            Give("RawFish", 2);
+            Cook("Bonfire");
+            Engine.Step();
+            Press("slots/Slot0/speedUp");
+            Assert.Equal(150 - 1, Dublons);
+            Assert.Equal(3, Entry("Bonfire", "Cell0").Value);
+
+            var hunger = Get<PlayerStatus>().Hunger;
+            hunger.SetValue(50);
+            Press("slots/Slot0/take");
+            Assert.Equal(70, hunger.Value);
+            Assert.Equal(2, Count("CookedFish"));
+
+            PickRecipe();
+            Press("recipe/cook");
+            Engine.Step();
+            Press("slots/Slot0/speedUp");
+            hunger.SetValue(hunger.Maximum);
+            Press("slots/Slot0/take");
+            Assert.Equal(3, Entry("Bonfire", "Cell0").Value);
+            Assert.Equal("GoToStatusStoragePopupManager", Get<WindowsController>().Current);
+        }
+
+        [Fact]
+        public void ThirdProcessWaitsForMoreProcesses()
+        {
+            StartScene();
+            Give("RawFish", 1);
+            Give("SaltWater", 1);
+            Give("Leaf", 2);
+            Cook("Bonfire");
+            Back();
+            Cook("WaterPurifier");
+            Back();
+            Cook("Loom");
+
+            Assert.Equal(1, Entry("Loom", "Cell0").Value);
+            Assert.Equal(2, Count("Leaf"));
+            Assert.Equal("NeedMoreProcesses", Get<WindowsController>().LastParam);
+        }
+    }
+}
