@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using DefaultNamespace.Survival.Islands.View;
+using InteractableDescription.Views;
 using Installers;
 using LocalPushNotification.StationPush;
 using Markers;
@@ -69,7 +70,7 @@ namespace Host
 
         /// <summary>
         /// The station screens, hidden until opened: four slots of four states, the input and
-        /// output storages, and a recipe cell with three ingredient images.
+        /// output storages, a recipe cell with three ingredient images, an upgrade ingredient.
         /// </summary>
         private static void StationPanels(Transform hud)
         {
@@ -90,12 +91,15 @@ namespace Host
             Set(panel, "_storages", new[] { Child<UIContainerDisplay>(panel.transform, "Input"), Child<UIContainerDisplay>(panel.transform, "Output") });
             var recipe = panel.GetComponentInChildren<UIRecipieCell>(true);
             recipe.gameObject.AddComponent<UISimpleButton>();
+            var grid = recipe.GetComponentInChildren<GridLayoutGroup>(true).transform;
             for (var i = 0; i < 3; i++)
             {
-                Child<Image>(recipe.GetComponentInChildren<GridLayoutGroup>(true).transform, "Resource" + i);
+                Child<Image>(grid, "Resource" + i);
             }
             panel.gameObject.SetActive(false);
-            Child<UIStatusStoragePanel>(hud, "StatusStoragePanel").gameObject.SetActive(false);
+            var storage = Child<UIStatusStoragePanel>(hud, "StatusStoragePanel");
+            storage.GetComponentInChildren<UIUpgradableResultSlot>(true).gameObject.AddComponent<ItemObjectFindDescription>();
+            storage.gameObject.SetActive(false);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System.Linq;
 using Acme.Gui.Controllers;
 using Containers.Controllers;
 using Survival.Controllers;
@@ -50,6 +49,21 @@ namespace Game.Tests.Stations
             Press("slots/Slot0/take");
             Assert.Equal(1, Entry("Loom", "Cell0").Value);
             Assert.Contains(Get<ContainersFactory>().Get("Belt").Storage.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "Rope");
+        }
+
+        [Fact]
+        public void CollectWithoutSpaceKeepsTheItemAndAsksForSpace()
+        {
+            StartScene();
+            Give("Leaf", 2);
+            Cook("Loom");
+            Entry("Loom", "Timestamp0").Value -= 20 * Second;
+            Engine.Step();
+            Give("Scrap", 1000);
+
+            Press("slots/Slot0/take");
+            Assert.Equal(3, Entry("Loom", "Cell0").Value);
+            Assert.Equal("NotEnoughSpacePopupManager", Get<WindowsController>().Current);
         }
 
         [Fact]

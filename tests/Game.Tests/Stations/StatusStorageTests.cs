@@ -1,0 +1,55 @@
+using Acme.Gui.Controllers;
+using Survival.Models;
+using Survival.Signals;
+using Survival.Views.Panels;
+using Survival.Views.UIPanels;
+using Survival.Widgets.UI.Button;
+using Xunit;
+
+namespace Game.Tests.Stations
+{
+    public class StatusStorageTests : StationTest
+    {
+        private void Upgrade()
+        {
+            Get<UIStatusStoragePanel>().transform.Find("upgrade").GetComponent<UISimpleButton>().OnPointerClick(null);
+        }
+
+        [Fact]
+        public void UpgradeTakesIngredientsAndRaisesTheStatus()
+        {
+            StartScene();
+            var status = Get<PlayerStatus>();
+            Open("FoodStorage");
+            Assert.Equal("StatusStorageManager", Get<WindowsController>().Current);
+            Upgrade();
+            Assert.Equal(105, status.Hunger.Maximum);
+            Assert.Equal(1, Count("Wood"));
+            Assert.Equal(3, Count("Plastic"));
+
+            Upgrade();
+            Assert.Equal(105, status.Hunger.Maximum);
+            Assert.Equal("NotEnoughProducts", Get<WindowsController>().LastParam);
+            Back();
+            Back();
+
+            Give("Leaf", 6);
+            Give("Rope", 2);
+            Open("Canopy");
+            Upgrade();
+            Assert.Equal(5, status.Health.Regenerate);
+            Assert.Equal(100, status.Health.Maximum);
+        }
+
+        [Fact]
+        public void StatusSignalsHideAndShowTheStatusBar()
+        {
+            StartScene();
+            var bar = Get<UIHudStatusBar>().gameObject;
+            Get<StatusSignals>().Hide.Fire();
+            Assert.False(bar.activeSelf);
+            Get<StatusSignals>().Show.Fire();
+            Assert.True(bar.activeSelf);
+        }
+    }
+}
