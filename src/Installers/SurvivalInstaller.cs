@@ -169,6 +169,13 @@ namespace Installers
             Container.BindInstance(Load<QuestModels>());
             Container.BindInstance(Load<ArmsData>());
             Container.BindInstance(Load<FloatingItemsManager.Settings>("FloatingItems"));
+            var stations = Load<StationModels>();
+            foreach (var station in stations.List)
+            {
+                station.Recipes.ForEach(r => { Link(items, r.Consume); Link(items, r.Result); });
+                Array.ForEach(station.Upgrades, u => Link(items, u.Ingredients));
+            }
+            Container.BindInstance(stations);
             Container.BindInterfacesAndSelfTo<PlayerStatus>().FromInstance(Load<PlayerStatus>());
             var localization = new LocalizationManager();
             foreach (var pair in Load<Dictionary<string, string>>("Localization"))
@@ -198,6 +205,8 @@ namespace Installers
             // Takes the player the load made or read.
             Container.Resolve<DublonsManager>().Initialize();
             Container.Resolve<IslandsGenerator>().Load();
+            Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
+            Container.Resolve<StatusManager>().Listen();
         }
 
         private void OnApplicationPause(bool paused)
