@@ -5,6 +5,7 @@ using DefaultNamespace.Survival.Islands.View;
 using Installers;
 using Markers;
 using Other;
+using Plugins.Extensions.CrossPromoModule;
 using Survival.Models;
 using Survival.Views;
 using Survival.Views.Panels;
@@ -24,6 +25,9 @@ namespace Host
     /// </summary>
     public static class GameScene
     {
+        /// <summary>Where the cross promotion's manifest and pictures are asked for.</summary>
+        public static string CrossPromoAddress = "http://127.0.0.1:8080/crosspromo/";
+
         public static SceneContext Start(string saveFolder)
         {
             Engine.Reset();
@@ -45,6 +49,14 @@ namespace Host
             Fill(player.AddComponent<AudioPlayer>());
             Child<Boat>(root.transform, "Boat");
             Child<Opening>(root.transform, "Opening");
+            Child<Dolphin>(root.transform, "Dolphin");
+            var circle = Child<AnimationMoveCircle>(root.transform, "Seagull");
+            Set(circle, "_speed", 0.5f);
+            Set(circle, "_radius", 4f);
+            var city = Child<CitySounds>(root.transform, "CitySounds").GetComponentInChildren<AudioSource>(true);
+            city.clip = AudioClip.Create("city", 44100, 1, 44100, false);
+            city.loop = true;
+            Set(Child<CrossPromoManager>(null, "CrossPromo"), "folderPath", CrossPromoAddress);
 
             var hud = Child<Canvas>(root.transform, "Hud").transform;
             Child<UIHudMarkerView>(hud, "HudMarkerView");

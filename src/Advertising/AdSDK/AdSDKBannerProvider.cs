@@ -2,6 +2,7 @@ using Advertising.Enums;
 using Advertising.Interfaces;
 using Zenject;
 using Extentons;
+using Extentons.Bridge;
 using Extentons.NativeBridge;
 using UnityEngine;
 
@@ -14,6 +15,7 @@ namespace Advertising.AdSDK
 
         public AdSDKBannerProvider(AndroidJavaObject proxy)
         {
+            _bridge = new EditorBridge();
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Plugins.Extensions.CrossPromoModule
         private int _countLoadingSprites;
         private CrossPromoOnDisk _crossPromoOnDisk;
         private CrossPromo _crossPromoArray;
-        private string folderPath = "http://203.0.113.10/crosspromo/";
+        [SerializeField] private string folderPath = "http://203.0.113.10/crosspromo/";
         private string formatImage = ".png";
 
         private readonly Sprite[] _sprite = new Sprite[MAX_APPS];
@@ -58,6 +58,7 @@ namespace Plugins.Extensions.CrossPromoModule
         private void Start()
         {
             IsLoaded = false;
+            StartCoroutine(Downloader.Instance.LoadingText(Url, OnLoadedJson));
         }
 
         public void OnLoadedJson(string json)

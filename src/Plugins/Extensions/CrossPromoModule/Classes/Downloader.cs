@@ -1,12 +1,13 @@
 using System;
 using System.Collections;
 using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
 
 namespace Plugins.Extensions.CrossPromoModule.Classes
 {
-    /// <summary>Downloads pictures over HTTP into textures, as coroutines.</summary>
+    /// <summary>Downloads pictures (into textures) and texts over HTTP, as coroutines.</summary>
     public class Downloader
     {
         public static readonly Downloader Instance = new Downloader();
@@ -19,6 +20,21 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
         /// </summary>
         public IEnumerator LoadingResource(string url, int index, Action<Texture2D, int> onLoaded)
         {
+            return Loading(url, data =>
+            {
+                var texture = new Texture2D(2, 2);
+                onLoaded(data != null && texture.LoadImage(data) ? texture : null, index);
+            });
+        }
+
+        /// <summary>Like LoadingResource, for a text (null on failure).</summary>
+        public IEnumerator LoadingText(string url, Action<string> onLoaded)
+        {
+            return Loading(url, data => onLoaded(data == null ? null : Encoding.UTF8.GetString(data)));
+        }
+
+        private static IEnumerator Loading(string url, Action<byte[]> onLoaded)
+        {
             var download = Client.GetByteArrayAsync(url);
             while (!download.IsCompleted)
             {
@@ -29,12 +45,11 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
             {
                 var reason = download.IsFaulted ? download.Exception.GetBaseException().Message : "cancelled";
                 Debug.LogError("[Downloader] " + url + ": " + reason);
-                onLoaded(null, index);
+                onLoaded(null);
                 yield break;
             }
 
-            var texture = new Texture2D(2, 2);
-            onLoaded(texture.LoadImage(download.Result) ? texture : null, index);
+            onLoaded(download.Result);
         }
     }
 }
