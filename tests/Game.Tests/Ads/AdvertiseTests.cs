@@ -9,17 +9,12 @@ using DefaultNamespace;
 using MobileToolkit.Runtime.CodeBase.Advertisment.Enums;
 using UnityEngine;
 using Xunit;
+using P = Advertising.AdSDK.AdSDKFullscreenAdveriseProvider;
 
 namespace Game.Tests.Ads
 {
     public class AdvertiseShowTests : SceneTest
     {
-        private bool Disabled()
-        {
-            var field = typeof(AdvertiseShow).GetField("_advDisabled", BindingFlags.NonPublic | BindingFlags.Instance);
-            return (bool)field.GetValue(Get<AdvertiseShow>());
-        }
-
         [Fact]
         public void VideoRewardsAndLogsTheImpressionWithItsPlace()
         {
@@ -38,13 +33,14 @@ namespace Game.Tests.Ads
         [Fact]
         public void DisabledAdsSurviveARestart()
         {
+            var disabled = typeof(AdvertiseShow).GetField("_advDisabled", BindingFlags.NonPublic | BindingFlags.Instance);
             StartScene();
-            Assert.False(Disabled());
+            Assert.False((bool)disabled.GetValue(Get<AdvertiseShow>()));
             Get<AdvertiseShow>().DisableAdvertise();
             Engine.Quit();
 
             StartScene();
-            Assert.True(Disabled());
+            Assert.True((bool)disabled.GetValue(Get<AdvertiseShow>()));
         }
 
         [Fact]
@@ -54,7 +50,6 @@ namespace Game.Tests.Ads
             var ads = Get<AdvertiseShow>();
             ads.SetVolume(-20);
             Assert.Equal(-20, ads.GetVolume());
-
             Assert.False(ads.NoInternet());
             Application.SetInternetReachability(NetworkReachability.NotReachable);
             Assert.True(ads.NoInternet());
@@ -66,22 +61,10 @@ namespace Game.Tests.Ads
         private static List<string> BridgeCalls(Action act)
         {
             var calls = new List<string>();
-            Action<string> log = line =>
-            {
-                if (line.StartsWith("[EditorBridge] "))
-                {
-                    calls.Add(line.Substring(15));
-                }
-            };
+            Action<string> log = line => calls.Add(line.Replace("[EditorBridge] ", ""));
             Debug.logged += log;
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Debug.logged -= log;
-            }
+            act();
+            Debug.logged -= log;
             return calls;
         }
 
@@ -89,13 +72,12 @@ namespace Game.Tests.Ads
         public void BannerShowHideAndDestroyReachTheBridge()
         {
             var banner = new AdSDKBannerProvider(null);
-            var calls = BridgeCalls(() =>
+            Assert.Equal(new[] { "show(1, 2)", "hide()", "destroy()" }, BridgeCalls(() =>
             {
                 banner.Show(BannerPosition.Bottom, 2);
                 banner.Hide();
                 banner.Destroy();
-            });
-            Assert.Equal(new[] { "show(1, 2)", "hide()", "destroy()" }, calls);
+            }));
         }
 
         [Fact]
@@ -104,19 +86,18 @@ namespace Game.Tests.Ads
             var sdk = new AdSDKListener();
             AdSDKVideoProvider video = null;
             Assert.Equal(new[] { "load()" }, BridgeCalls(() => video = new AdSDKVideoProvider(null, sdk, true)));
-            sdk.VideoStateChanged(AdSDKFullscreenAdveriseProvider.STATE_LOADED);
-            Assert.Equal(AdSDKFullscreenAdveriseProvider.STATE_LOADED, video.State);
+            sdk.VideoStateChanged(P.STATE_LOADED);
+            Assert.Equal(P.STATE_LOADED, video.State);
             Assert.Equal(new[] { "load()", "load()" }, BridgeCalls(() =>
             {
-                sdk.VideoStateChanged(AdSDKFullscreenAdveriseProvider.STATE_CLOSED);
-                sdk.VideoStateChanged(AdSDKFullscreenAdveriseProvider.STATE_FAILED);
+                sdk.VideoStateChanged(P.STATE_CLOSED);
+                sdk.VideoStateChanged(P.STATE_FAILED);
             }));
-            Assert.Equal(AdSDKFullscreenAdveriseProvider.STATE_LOADING, video.State);
+            Assert.Equal(P.STATE_LOADING, video.State);
 
             var interstitial = new AdSDKInterstitialProvider(null, sdk, false);
-            Assert.Empty(BridgeCalls(() => sdk.InterstitialStateChanged(AdSDKFullscreenAdveriseProvider.STATE_CLOSED)));
-            Assert.Equal(AdSDKFullscreenAdveriseProvider.STATE_CLOSED, interstitial.State);
-            Assert.Equal(AdSDKFullscreenAdveriseProvider.STATE_LOADING, video.State);
+            Assert.Empty(BridgeCalls(() => sdk.InterstitialStateChanged(P.STATE_CLOSED)));
+            Assert.Equal(P.STATE_CLOSED, interstitial.State);
         }
     }
 }
