@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Acme.Joys;
 using DefaultNamespace.Survival.Islands.View;
 using Installers;
 using Markers;
@@ -51,6 +52,9 @@ namespace Host
             Child<UIHudBeltPanel>(hud, "BeltPanel").GetComponentInChildren<UIContainerDisplay>(true).gameObject.AddComponent<UIButtons>();
             Child<UIHudStatusBar>(hud, "StatusBar");
             Child<UIHudControlsPanel>(hud, "ControlsPanel");
+            Child<UIStick>(hud, "Stick").transform.Find("touchObject").gameObject.AddComponent<RectTransform>();
+            Child<UITouchpad>(hud, "Touchpad");
+            Child<UIButtons>(hud, "Buttons").gameObject.AddComponent<UIGameWorldRaycast>();
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };

@@ -11,7 +11,7 @@ namespace Host
     /// lines from stdin and runs a frame after each:
     ///   key down|up KEYCODE, axis NAME VALUE, mouse X Y, pointer down|drag|up OBJECT X Y [DX DY],
     ///   wait SECONDS, quit.
-    /// The application quits at "quit" or at the end of the input.
+    /// The application quits at "quit" or at the end of the input, logging where the player is.
     /// </summary>
     public static class Program
     {
@@ -52,10 +52,11 @@ namespace Host
                 }
                 Engine.Step();
             }
+            Debug.Log("player at " + GameObject.Find("Player").transform.position);
             Engine.Quit();
         }
 
-        private static void Pointer(string[] words)
+        public static void Pointer(string[] words)
         {
             var target = GameObject.Find(words[2]);
             if (target == null)

@@ -9,8 +9,8 @@ using Acme.Helpers;
 namespace Acme.Joys 
 {
     /// <summary>
-    /// On-screen joystick; the movement axes passed to listeners come from the Horizontal and
-    /// Vertical input axes each frame.
+    /// On-screen joystick; each frame the listeners get the knob's offset while it is dragged,
+    /// otherwise the Horizontal and Vertical input axes.
     /// </summary>
     public class UIStick : MonoBehaviour, IJoypad, IDragHandler, IPointerDownHandler, IPointerUpHandler
     {
@@ -59,6 +59,11 @@ namespace Acme.Joys
         
         private void Update()
         {
+            if (_drag)
+            {
+                Notify(_move.x, _move.y);
+                return;
+            }
             Notify(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
         }
 
