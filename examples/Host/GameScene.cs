@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Acme.Joys;
 using DefaultNamespace.Survival.Islands.View;
 using InteractableDescription.Views;
 using Installers;
@@ -84,6 +85,9 @@ namespace Host
             Set(tutorial, "_tutorial", steps.ToArray());
             StationPanels(hud);
             Child<StationPushListener>(root.transform, "StationPushListener");
+            Child<UIStick>(hud, "Stick").transform.Find("touchObject").gameObject.AddComponent<RectTransform>();
+            Child<UITouchpad>(hud, "Touchpad");
+            Child<UIButtons>(hud, "Buttons").gameObject.AddComponent<UIGameWorldRaycast>();
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };
