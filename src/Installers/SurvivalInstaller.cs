@@ -7,6 +7,7 @@ using Acme.Analytics;
 using Acme.Cloud.DataService;
 using Acme.Cloud.DataService.Interfaces;
 using Acme.Gui.Controllers;
+using Acme.Gui.Interfaces;
 using Acme.Localization.Controllers;
 using Acme.Utils;
 using Advertising;
@@ -195,7 +196,9 @@ namespace Installers
         private void Start()
         {
             Container.Resolve<SaveGameManager>().Load();
-            Container.Resolve<IslandsGenerator>().Load();
+            Container.Resolve<IslandsGenerator>();
+            Container.Resolve<DamageManager>();
+            Container.Resolve<WindowsController>().Open<IHud>();
         }
 
         /// <summary>

@@ -14,7 +14,8 @@ namespace Acme.Gui.Controllers
     /// Keeps the open windows as a stack. A window type bound in the container is resolved and,
     /// when it is an IWindow, attached under Root and listened; OnBack closes the top window.
     /// Unbound window types still count as open, as records of what was opened. When the last
-    /// window closes the screen state goes back to SURVIVAL.
+    /// window closes, or all but the HUD (IHud, opened at the start), the screen state goes back
+    /// to SURVIVAL.
     /// </summary>
     public class WindowsController : ITickable
     {
@@ -109,7 +110,7 @@ namespace Acme.Gui.Controllers
                 top.Window.Unlisten();
                 top.Window.Detach();
             }
-            if (_open.Count == 0)
+            if (_open.Count == 0 || Current == nameof(IHud))
             {
                 _screenState.Fire(ScreenState.SURVIVAL);
             }

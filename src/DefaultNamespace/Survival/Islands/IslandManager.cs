@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Islands.Data;
 using DefaultNamespace.Survival.Islands.View;
+using Acme.Gui.Signals;
 using Installers;
 using Markers.Models;
 using Markers.Signals;
@@ -33,6 +34,7 @@ namespace DefaultNamespace.Survival.Islands
         [Inject] private Boat _boat;
         [Inject] private Movement _movement;
         [Inject] private MovementController _movementController;
+        [Inject] private Pause _pause;
 
         private IslandModel _model;
         private GameObject _root;
@@ -64,6 +66,7 @@ namespace DefaultNamespace.Survival.Islands
 
             _marker = CreateIslandMarker();
             _listenMarker.Fire(_marker);
+            _pause.Listen(OnPause);
         }
 
         public IslandModel GetModel()
@@ -106,7 +109,7 @@ namespace DefaultNamespace.Survival.Islands
 
         /// <summary>
         /// Sails to an available island over what is left of its distance; the distance left is
-        /// saved, so the trip goes on after a restart.
+        /// saved now, on pause and on quit, so the trip goes on after a restart.
         /// </summary>
         public void StartMovingToIsland()
         {
@@ -118,6 +121,8 @@ namespace DefaultNamespace.Survival.Islands
 
             _sailing = true;
             _swimSaver.Save(_model.id, _model.Distance);
+            SurvivalInstaller.OnQuit -= SaveSwim;
+            SurvivalInstaller.OnQuit += SaveSwim;
             _boat.Sail(_model.Distance, OnArrive);
         }
 
@@ -150,6 +155,7 @@ namespace DefaultNamespace.Survival.Islands
             }
 
             _sailing = false;
+            _pause.Unlisten(OnPause);
 
             foreach (var container in _containers)
             {
@@ -182,6 +188,22 @@ namespace DefaultNamespace.Survival.Islands
             }
 
             Object.Destroy(_root);
+        }
+
+        private void OnPause(bool pause)
+        {
+            if (pause)
+            {
+                SaveSwim();
+            }
+        }
+
+        private void SaveSwim()
+        {
+            if (_sailing && _boat.IsSailing)
+            {
+                _swimSaver.Save(_model.id, _boat.Remaining);
+            }
         }
 
         private void OnArrive()

@@ -280,9 +280,7 @@ namespace DefaultNamespace.Survival.Islands
 							m.Index.GetUid(), m.Containers.Count, m.IslandType);
 					}
 
-					// _loadedIds follows the order in which islands are added. CheckSwimToIsland
-					// pairs the two by position, which lines up only when no tutorial island was
-					// added earlier.
+					// CheckSwimToIsland finds the island of a loaded id by that id.
 					_loadedIds.Add(m.id);
 
 					var island = _fabric.CreateFromModel(m);
@@ -412,12 +410,14 @@ namespace DefaultNamespace.Survival.Islands
 
 			for (int i = 0; i < _loadedIds.Count; ++i)
 			{
-				if (_swimSaver.IsSwim(_loadedIds[i]) && i < _islandManagers.Count)
+				if (_swimSaver.IsSwim(_loadedIds[i]))
 				{
 					// The saved distance is shortened by the time passed offline before the trip
 					// is resumed. Only the first matching island is resumed.
-					_islandManagers[i].GetModel().Distance = _swimSaver.GetRemainingDistance();
-					_islandManagers[i].StartMovingToIsland();
+					var id = _loadedIds[i];
+					var manager = _islandManagers.Find(m => m.GetModel().id == id);
+					manager.GetModel().Distance = _swimSaver.GetRemainingDistance();
+					manager.StartMovingToIsland();
 					return;
 				}
 			}

@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using Acme.Cloud.DataService.Interfaces;
+using DefaultNamespace.Survival.Islands;
+using DefaultNamespace.Survival.Islands.View;
+using Installers;
+using Survival.Controllers;
+using Survival.Components;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Sea
+{
+    public class IslandTests : SeaTest
+    {
+        [Fact]
+        public void TutorialIslandComesAndGoesThenStartIslandsAreSavedAndRestored()
+        {
+            StartScene();
+            Done("Look", "HookDrop", "HookPull");
+            Assert.True(Island(0).GetModel().Index.IsTutorial());
+            Done("IslandReached");
+            Assert.True(Get<MovementController>().IsOnIsland());
+            Done("ZombieKilled", "BoxesFound", "RaftReached");
+            Assert.Empty(Islands.IslandManagers);
+            Done("End");
+            Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, Islands.IslandManagers.Select(m => m.GetModel().Index.GetUid()));
+            Assert.All(Islands.IslandManagers, m => Assert.Equal(400f, m.GetModel().position.magnitude, 1));
+            var ids = Ids();
+            var containers = Islands.IslandManagers.Select(m => string.Join(",", m.GetModel().Containers.Select(c => c.Uid))).ToArray();
+            Engine.Quit();
+
+            StartScene();
+            Assert.Equal(ids, Ids());
+            Assert.Equal(containers, Islands.IslandManagers.Select(m => string.Join(",", m.GetModel().Containers.Select(c => c.Uid))));
+            Assert.Equal(containers.Sum(c => c.Split(',').Length), UnityEngine.Object.FindObjectsOfType<DropContainerComponent>().Length);
+        }
+
+        [Fact]
+        public void LockedIslandUnlocksWhenItsTimerEndsAfterARestart()
+        {
+            StartAfterTutorial();
+            Islands.CreateIsland(1, false);
+            Islands.Save();
+            var data = Get<IDataService>();
+            var timers = data.GetObject<GameTimer.TimersJson>(GameTimer.SAVE_KEY);
+            Assert.Equal(Island(4).GetModel().TimerId, timers.Timers.Single().Id);
+            Island(4).StartMovingToIsland();
+            Assert.False(Get<Boat>().IsSailing);
+
+            timers.Timers[0].EndTicks = DateTime.UtcNow.Ticks;
+            data.SetObject(GameTimer.SAVE_KEY, timers);
+            Engine.Quit();
+
+            StartScene();
+            Assert.True(Island(4).GetModel().Available);
+            Assert.Equal(0, Island(4).GetModel().TimerId);
+        }
+
+        [Fact]
+        public void TripResumesShortenedByTimeOfflineAfterATutorialIslandWasSaved()
+        {
+            StartAfterTutorial();
+            Islands.IslandManagers.Insert(0, Get<IslandsFabric>().CreateTutorialIsland());
+            Islands.Save();
+            Island(3).StartMovingToIsland();
+            var target = Island(3).GetModel();
+            Engine.Run(5f);
+            Engine.Quit();
+
+            // As if the game had been closed 10 s ago: 75 left at speed 3 makes 45.
+            var data = new Acme.Cloud.DataService.LocalDataService();
+            var entry = data.GetObject<IslandSwimSaver.SaveSwimEntry>("swim.to.island");
+            Assert.Equal(target.id, entry.IslandId);
+            Assert.Equal(75f, entry.DistanceRemaining, 1);
+            entry.ExitFromGameTime -= 10 * TimeSpan.TicksPerSecond;
+            data.SetObject("swim.to.island", entry);
+            data.Save();
+
+            StartScene();
+            Assert.Equal(45f, Get<Boat>().Remaining, 0);
+            Engine.Run(15.1f);
+            Assert.InRange(Vector3.Distance(Player.position, target.position), 10f, 15f);
+            Assert.False(Get<IDataService>().Has("swim.to.island"));
+        }
+    }
+}
