@@ -54,7 +54,9 @@ namespace Host
             exit.gameObject.AddComponent<ExitFromScene>();
 
             var hud = Child<Canvas>(root.transform, "Hud").transform;
-            var marker = Child<UIHudMarkerView>(hud, "HudMarkerView").GetComponentInChildren<UIMarkerPanel>(true).gameObject;
+            var markers = Child<UIHudMarkerView>(hud, "HudMarkerView");
+            markers.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            var marker = markers.GetComponentInChildren<UIMarkerPanel>(true).gameObject;
             marker.AddComponent<InteractableComponentMarker>();
             marker.AddComponent<UISimpleButton>();
             Child<UIHudBeltPanel>(hud, "BeltPanel").GetComponentInChildren<UIContainerDisplay>(true).gameObject.AddComponent<UIButtons>();

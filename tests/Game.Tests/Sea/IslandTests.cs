@@ -83,5 +83,28 @@ namespace Game.Tests.Sea
             Assert.InRange(Vector3.Distance(Player.position, target.position), 10f, 15f);
             Assert.False(Get<IDataService>().Has("swim.to.island"));
         }
+
+        [Fact]
+        public void BoardingTheIslandBoatOpensBackToRaftFarOutOnly()
+        {
+            StartAfterTutorial();
+            Island(0).StartScene();
+            var windows = Get<Acme.Gui.Controllers.WindowsController>();
+            var boat = GameObject.Find("Island 1.1").GetComponentInChildren<BoatView>().transform;
+            var shore = boat.position;
+            boat.position = new Vector3(0f, 1.5f, 5f);
+            MovePlayerTo(boat.position);
+            Assert.Equal(1, windows.OpenWindows());
+
+            boat.position = shore;
+            Engine.Step();
+            MovePlayerTo(shore);
+            Assert.Equal("BackToRaftPopupManager", windows.Current);
+
+            // Swimming back into the ring 330 from the raft offers it too.
+            windows.Back();
+            MovePlayerTo(shore.normalized * 330.4f);
+            Assert.Equal(2, windows.OpenWindows());
+        }
     }
 }

@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using Acme.Gui.Controllers;
+using Acme.Gui.Signals;
+using DefaultNamespace.Survival.Islands.Data;
+using DefaultNamespace.Survival.Islands.View;
+using Installers;
+using InteractableInterface.StandartView;
+using Markers;
+using Survival.Components;
+using Survival.Controllers;
+using Survival.Signals;
+using Survival.Widgets.UI.Button;
+using Survival.Windows;
+using UnityEngine;
+using Xunit;
+using Type = Survival.Controllers.DropContainerManager.Container.ContainerType;
+
+namespace Game.Tests.Sea
+{
+    public class ContainerAndMarkerTests : SeaTest
+    {
+        private WindowsController Windows => Get<WindowsController>();
+
+        private DropContainerComponent Container(string uid, Type type, float distance)
+        {
+            var container = Object.Instantiate(IslandsEnvironmentObjects.CreateDropContainer(uid, type));
+            container.transform.position = Player.position + Vector3.forward * distance;
+            container.gameObject.SetActive(true);
+            Get<DropContainerManager>().CreateContainer(container);
+            return container;
+        }
+
+        private GameObject Panel(Object target)
+        {
+            var uid = target.GetInstanceID().ToString();
+            return Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true).FirstOrDefault(c => c.Uid == uid)?.gameObject;
+        }
+
+        [Fact]
+        public void ContainerOpensOnlyInRangeByItsTypeAndBreaksAndGoes()
+        {
+            StartScene();
+            var states = new List<ScreenState>();
+            Get<ScreenStateChange>().Listen(states.Add);
+            var manager = Get<DropContainerManager>();
+            var chest = Container("Chest", Type.StorageClose, 2f);
+            Get<OnPickupDropContainer>().Fire(chest);
+            Engine.Run(1.1f);
+            Assert.Equal(1, Windows.OpenWindows());
+
+            chest.transform.position = Player.position + Vector3.forward;
+            Get<OnPickupDropContainer>().Fire(chest);
+            Assert.True(Get<Survival.Views.Opening>().IsPlaying);
+            Assert.Equal(1, Windows.OpenWindows());
+            Engine.Run(1.1f);
+            Assert.Equal(ScreenState.Backpack, states.Single());
+            Assert.Equal(("BackpackManager", "DropContainerClosed"), (Windows.Current, (string)Windows.LastParam));
+            Assert.Equal(new[] { "Scrap:3", "Rope:2" }, manager.Current.ItemsToBreak.Cells.Select(c => c.Thing.Uid + ":" + c.Quantity));
+
+            manager.Break(manager.Current);
+            Windows.Back();
+            Assert.Equal(ScreenState.SURVIVAL, states.Last());
+            Get<OnPickupDropContainer>().Fire(chest);
+            Engine.Run(1.1f);
+            Assert.Equal("DropContainer", Windows.LastParam);
+
+            manager.DestroyCurrent();
+            Engine.Step();
+            Assert.True(chest == null);
+            Assert.NotNull(GameObject.Find("Chest(Clone)"));
+
+            Windows.Back();
+            Get<OnPickupDropContainer>().Fire(Container("DublonChest", Type.Dublon, 1f));
+            Assert.Equal("DublonChestOpenManager", Windows.Current);
+        }
+
+        [Fact]
+        public void IslandContainerMarkersFollowDistanceAndPauseTakeTheirContainerAndGoWithIt()
+        {
+            StartAfterTutorial();
+            var containers = GameObject.Find("Island 1.1").GetComponentsInChildren<DropContainerComponent>();
+            Assert.All(containers, c => Assert.NotNull(Panel(c.gameObject)));
+            var container = containers[0];
+            var panel = Panel(container.gameObject);
+
+            void StandBack(float distance)
+            {
+                Player.position = container.transform.position - Vector3.forward * distance;
+                Engine.Run(0.04f);
+            }
+
+            StandBack(8f);
+            Assert.False(panel.activeSelf);
+            StandBack(1.2f);
+            Assert.True(panel.activeSelf);
+            Get<Pause>().Fire(true);
+            Engine.Run(0.04f);
+            Assert.False(panel.activeSelf);
+            Get<Pause>().Fire(false);
+            Assert.True(panel.activeSelf);
+
+            panel.GetComponent<UISimpleButton>().Click();
+            Engine.Run(1.1f);
+            Assert.Equal(2, Windows.OpenWindows());
+
+            Get<DropContainerManager>().FullDestroy(container);
+            Engine.Step();
+            Assert.Null(Panel(container.gameObject));
+        }
+
+        [Fact]
+        public void IslandMarkerAtScreenCentreStartsTheTrip()
+        {
+            StartAfterTutorial();
+            Player.position = Vector3.zero;
+            var hud = Get<HudMarkerManager>();
+            Get<PlayerLookAt>().Fire(Island(1).GetModel().position + Vector3.forward * 30f, 0f);
+            Engine.Run(0.04f);
+            Assert.False(hud.RunIslandMarker());
+
+            Get<PlayerLookAt>().Fire(Island(1).GetModel().position + Vector3.up * 5f, 0f);
+            Engine.Run(0.04f);
+            Assert.True(hud.RunIslandMarker());
+            Assert.True(Get<Boat>().IsSailing);
+            Assert.Equal(Island(1).GetModel().Distance, Get<Boat>().Remaining, 0);
+        }
+    }
+}
