@@ -22,7 +22,7 @@ namespace Game.Tests.Sea
     {
         private WindowsController Windows => Get<WindowsController>();
 
-        private DropContainerComponent Container(string uid, Type type, float distance)
+        private DropContainerComponent MakeContainer(string uid, Type type, float distance)
         {
             var container = Object.Instantiate(IslandsEnvironmentObjects.CreateDropContainer(uid, type));
             container.transform.position = Player.position + Vector3.forward * distance;
@@ -44,7 +44,7 @@ namespace Game.Tests.Sea
             var states = new List<ScreenState>();
             Get<ScreenStateChange>().Listen(states.Add);
             var manager = Get<DropContainerManager>();
-            var chest = Container("Chest", Type.StorageClose, 2f);
+            var chest = MakeContainer("Chest", Type.StorageClose, 2f);
             Get<OnPickupDropContainer>().Fire(chest);
             Engine.Run(1.1f);
             Assert.Equal(1, Windows.OpenWindows());
@@ -71,7 +71,7 @@ namespace Game.Tests.Sea
             Assert.NotNull(GameObject.Find("Chest(Clone)"));
 
             Windows.Back();
-            Get<OnPickupDropContainer>().Fire(Container("DublonChest", Type.Dublon, 1f));
+            Get<OnPickupDropContainer>().Fire(MakeContainer("DublonChest", Type.Dublon, 1f));
             Assert.Equal("DublonChestOpenManager", Windows.Current);
         }
 
@@ -115,7 +115,7 @@ namespace Game.Tests.Sea
             StartAfterTutorial();
             Player.position = Vector3.zero;
             var hud = Get<HudMarkerManager>();
-            Get<PlayerLookAt>().Fire(Island(1).GetModel().position + Vector3.forward * 30f, 0f);
+            Get<PlayerLookAt>().Fire(Vector3.up * 100f, 0f);
             Engine.Run(0.04f);
             Assert.False(hud.RunIslandMarker());
 

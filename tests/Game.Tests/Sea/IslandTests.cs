@@ -19,6 +19,7 @@ namespace Game.Tests.Sea
             StartScene();
             Done("Look", "HookDrop", "HookPull");
             Assert.True(Island(0).GetModel().Index.IsTutorial());
+            Assert.Equal("Zombie", Island(0).GetModel().Enemies.Single().Uid);
             Done("IslandReached");
             Assert.True(Get<MovementController>().IsOnIsland());
             Done("ZombieKilled", "BoxesFound", "RaftReached");
