@@ -9,6 +9,7 @@ using Other;
 using Survival.Models;
 using Survival.Views;
 using Survival.Views.Panels;
+using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Widgets;
 using Survival.Widgets.UI.Button;
@@ -62,6 +63,7 @@ namespace Host
             Child<UIHudBeltPanel>(hud, "BeltPanel").GetComponentInChildren<UIContainerDisplay>(true).gameObject.AddComponent<UIButtons>();
             Child<UIHudStatusBar>(hud, "StatusBar");
             Child<UIHudControlsPanel>(hud, "ControlsPanel");
+            Child<UIBackpackPanel>(hud, "BackpackPanel");
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };

@@ -120,6 +120,7 @@ namespace Installers
             {
                 Container.Bind(type).AsSingle();
             }
+            Container.Bind<Survival.Windows.BackpackManager>().AsSingle();
             Container.BindInstance(new Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") });
             Container.BindInstance(new PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("DropContainer") });
             Container.BindInstance(new Station.Settings { RayCastLayer = LayerMask.GetMask("Station") });
@@ -141,6 +142,7 @@ namespace Installers
             Container.Bind<UIHudMarkerView>().FromComponentInHierarchy();
             Container.Bind<UIStationUpgradablePanel>().FromComponentInHierarchy();
             Container.Bind<UIStatusStoragePanel>().FromComponentInHierarchy();
+            Container.Bind<UIBackpackPanel>().FromComponentInHierarchy();
             if (_audioMixer == null)
             {
                 _audioMixer = new AudioMixer();

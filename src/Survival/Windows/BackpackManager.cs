@@ -1,7 +1,51 @@
+using Acme.Gui.Interfaces;
+using Survival.Controllers;
+using Survival.Views.UIPanels;
+using UnityEngine;
+
 namespace Survival.Windows
 {
-    /// <summary>Backpack window, opened with the kind of container shown beside it.</summary>
-    public class BackpackManager
+    /// <summary>
+    /// Backpack window, opened with the kind of container shown beside it: the current drop
+    /// container's items, for a closed one ("DropContainerClosed") the items that break it.
+    /// </summary>
+    public class BackpackManager : IWindow<string>
     {
+        private readonly UIBackpackPanel _view;
+        private readonly DropContainerManager _containers;
+        private string _kind;
+
+        public BackpackManager(UIBackpackPanel view, DropContainerManager containers)
+        {
+            _view = view;
+            _containers = containers;
+        }
+
+        public string Uid => "Backpack";
+
+        public void SetParam(string kind)
+        {
+            _kind = kind;
+        }
+
+        public void Attach(Transform parent)
+        {
+            _view.Attach(parent);
+        }
+
+        public void Detach()
+        {
+            _view.Detach();
+        }
+
+        public void Listen()
+        {
+            var current = _containers.Current;
+            _view.Show(_kind == "DropContainerClosed" ? current.ItemsToBreak : current.ItemsToDrop);
+        }
+
+        public void Unlisten()
+        {
+        }
     }
 }

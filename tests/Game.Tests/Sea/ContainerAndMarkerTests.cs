@@ -10,9 +10,12 @@ using Markers;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Signals;
+using Survival.Views.UIPanels;
+using Survival.Widgets;
 using Survival.Widgets.UI.Button;
 using Survival.Windows;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Type = Survival.Controllers.DropContainerManager.Container.ContainerType;
 
@@ -37,6 +40,11 @@ namespace Game.Tests.Sea
             return Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true).FirstOrDefault(c => c.Uid == uid)?.gameObject;
         }
 
+        private string[] Shown()
+        {
+            return Get<UIBackpackPanel>().GetComponentsInChildren<UIItemCell>().Select(c => c.GetComponentInChildren<Text>().text).ToArray();
+        }
+
         [Fact]
         public void ContainerOpensOnlyInRangeByItsTypeAndBreaksAndGoes()
         {
@@ -56,7 +64,7 @@ namespace Game.Tests.Sea
             Engine.Run(1.1f);
             Assert.Equal(ScreenState.Backpack, states.Single());
             Assert.Equal(("BackpackManager", "DropContainerClosed"), (Windows.Current, (string)Windows.LastParam));
-            Assert.Equal(new[] { "Scrap:3", "Rope:2" }, manager.Current.ItemsToBreak.Cells.Select(c => c.Thing.Uid + ":" + c.Quantity));
+            Assert.Equal(new[] { "3", "2" }, Shown());
 
             manager.Break(manager.Current);
             Windows.Back();
@@ -64,6 +72,7 @@ namespace Game.Tests.Sea
             Get<OnPickupDropContainer>().Fire(chest);
             Engine.Run(1.1f);
             Assert.Equal("DropContainer", Windows.LastParam);
+            Assert.Empty(Shown());
 
             manager.DestroyCurrent();
             Engine.Step();
