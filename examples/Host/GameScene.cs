@@ -6,6 +6,7 @@ using DefaultNamespace.Survival.Islands.View;
 using InteractableDescription.Views;
 using Installers;
 using LocalPushNotification.StationPush;
+using InteractableInterface.StandartView;
 using Markers;
 using Other;
 using Plugins.Extensions.CrossPromoModule;
@@ -65,9 +66,18 @@ namespace Host
             city.clip = AudioClip.Create("city", 44100, 1, 44100, false);
             city.loop = true;
             Set(Child<CrossPromoManager>(null, "CrossPromo"), "folderPath", CrossPromoAddress);
+            var exit = Child<SphereCollider>(root.transform, "ExitFromScene");
+            exit.radius = 330f;
+            exit.isTrigger = true;
+            exit.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            exit.gameObject.AddComponent<ExitFromScene>();
 
             var hud = Child<Canvas>(root.transform, "Hud").transform;
-            Child<UIHudMarkerView>(hud, "HudMarkerView");
+            var markers = Child<UIHudMarkerView>(hud, "HudMarkerView");
+            markers.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            var marker = markers.GetComponentInChildren<UIMarkerPanel>(true).gameObject;
+            marker.AddComponent<InteractableComponentMarker>();
+            marker.AddComponent<UISimpleButton>();
             Child<UIHudBeltPanel>(hud, "BeltPanel").GetComponentInChildren<UIContainerDisplay>(true).gameObject.AddComponent<UIButtons>();
             Child<UIHudStatusBar>(hud, "StatusBar");
             Child<UIHudControlsPanel>(hud, "ControlsPanel");
@@ -88,6 +98,7 @@ namespace Host
             Child<UIStick>(hud, "Stick").transform.Find("touchObject").gameObject.AddComponent<RectTransform>();
             Child<UITouchpad>(hud, "Touchpad");
             Child<UIButtons>(hud, "Buttons").gameObject.AddComponent<UIGameWorldRaycast>();
+            Child<UIBackpackPanel>(hud, "BackpackPanel");
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };

@@ -7,6 +7,7 @@ using Acme.Analytics;
 using Acme.Cloud.DataService;
 using Acme.Cloud.DataService.Interfaces;
 using Acme.Gui.Controllers;
+using Acme.Gui.Interfaces;
 using Acme.Localization.Controllers;
 using Acme.Utils;
 using Advertising;
@@ -119,6 +120,7 @@ namespace Installers
             {
                 Container.Bind(type).AsSingle();
             }
+            Container.Bind<Survival.Windows.BackpackManager>().AsSingle();
             Container.BindInstance(new Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") });
             Container.BindInstance(new PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("DropContainer") });
             Container.BindInstance(new Station.Settings { RayCastLayer = LayerMask.GetMask("Station") });
@@ -140,6 +142,7 @@ namespace Installers
             Container.Bind<UIHudMarkerView>().FromComponentInHierarchy();
             Container.Bind<UIStationUpgradablePanel>().FromComponentInHierarchy();
             Container.Bind<UIStatusStoragePanel>().FromComponentInHierarchy();
+            Container.Bind<UIBackpackPanel>().FromComponentInHierarchy();
             if (_audioMixer == null)
             {
                 _audioMixer = new AudioMixer();
@@ -204,9 +207,11 @@ namespace Installers
             Container.Resolve<SaveGameManager>().Load();
             // Takes the player the load made or read.
             Container.Resolve<DublonsManager>().Initialize();
-            Container.Resolve<IslandsGenerator>().Load();
+            Container.Resolve<IslandsGenerator>();
             Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
             Container.Resolve<StatusManager>().Listen();
+            Container.Resolve<DamageManager>();
+            Container.Resolve<WindowsController>().Open<IHud>();
         }
 
         private void OnApplicationPause(bool paused)

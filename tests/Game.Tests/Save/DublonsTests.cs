@@ -29,7 +29,7 @@ namespace Game.Tests.Save
             var answers = new List<string>();
             signals.DublonSubtract.Fire(120, () => answers.Add("enough"), () => answers.Add("short"));
             Assert.Equal(80, Balance());
-            Assert.Null(windows.Current);
+            Assert.Equal("IHud", windows.Current);
 
             signals.DublonSubtract.Fire(100, () => answers.Add("enough"), () => answers.Add("short"));
             Assert.Equal(new[] { "enough", "short" }, answers);
@@ -48,7 +48,7 @@ namespace Game.Tests.Save
 
             signals.DublonDelayedSubtract.Fire(60, done => answers.Add("asked"), () => { });
             Assert.Equal(3, answers.Count);
-            Assert.Equal(2, windows.OpenWindows());
+            Assert.Equal(3, windows.OpenWindows());
             Assert.Equal(50, Balance());
         }
     }
