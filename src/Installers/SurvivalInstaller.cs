@@ -59,7 +59,7 @@ namespace Installers
     /// from the data folder), loads the game once the scene runs, and raises OnQuit when the
     /// application quits.
     /// </summary>
-    public class SurvivalInstaller : MonoInstaller
+    public class SurvivalInstaller : MonoInstaller, IInitializable
     {
         public static event Action OnQuit;
 
@@ -74,6 +74,7 @@ namespace Installers
 
         public override void InstallBindings()
         {
+            Container.BindInterfacesTo<SurvivalInstaller>().FromInstance(this);
             foreach (var type in typeof(SurvivalInstaller).Assembly.GetTypes())
             {
                 if (typeof(SignalBase).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition)
@@ -202,11 +203,12 @@ namespace Installers
             }
         }
 
-        private void Start()
+        /// <summary>
+        /// Bound first, so the game is loaded before the other initializables take its player.
+        /// </summary>
+        public void Initialize()
         {
             Container.Resolve<SaveGameManager>().Load();
-            // Takes the player the load made or read.
-            Container.Resolve<DublonsManager>().Initialize();
             Container.Resolve<IslandsGenerator>();
             Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
             Container.Resolve<StatusManager>().Listen();

@@ -18,6 +18,7 @@ namespace Zenject
         private List<ITickable> _tickables = new List<ITickable>();
         private List<ILateTickable> _lateTickables = new List<ILateTickable>();
         private List<IDisposable> _disposables = new List<IDisposable>();
+        private List<IInitializable> _initializables = new List<IInitializable>();
         private bool _disposed;
 
         public DiContainer Container { get; private set; }
@@ -59,7 +60,13 @@ namespace Zenject
             _tickables = Distinct(Container.ResolveAll<ITickable>());
             _lateTickables = Distinct(Container.ResolveAll<ILateTickable>());
             _disposables = Distinct(Container.ResolveAll<IDisposable>());
-            foreach (IInitializable initializable in Distinct(Container.ResolveAll<IInitializable>()))
+            _initializables = Distinct(Container.ResolveAll<IInitializable>());
+        }
+
+        // As Zenject's kernel does: initialized once the scene has started, in binding order.
+        private void Start()
+        {
+            foreach (IInitializable initializable in _initializables)
             {
                 initializable.Initialize();
             }
