@@ -12,17 +12,19 @@ namespace Acme.Gui.Controllers
 {
     /// <summary>
     /// Keeps the open windows as a stack. A window type bound in the container is resolved and,
-    /// when it is an IWindow, attached under Root and listened; OnBack closes the top window.
+    /// when it is an IWindow, attached under Root and listened (a HUD panel is attached and
+    /// late-stepped); OnBack closes the top window.
     /// Unbound window types still count as open, as records of what was opened. When the last
     /// window closes, or all but the HUD (IHud, opened at the start), the screen state goes back
     /// to SURVIVAL.
     /// </summary>
-    public class WindowsController : ITickable
+    public class WindowsController : ITickable, ILateTickable
     {
         private class OpenWindow
         {
             public Type Type;
             public IWindow Window;
+            public IHud Hud;
         }
 
         private readonly DiContainer _container;
@@ -129,6 +131,19 @@ namespace Acme.Gui.Controllers
             }
         }
 
+        /// <summary>Late-steps the open HUD panels that late-step, unless paused.</summary>
+        public void LateTick()
+        {
+            foreach (var open in _open.ToArray())
+            {
+                var stepable = open.Hud as ILateStepable;
+                if (stepable != null && !stepable.IsPaused)
+                {
+                    stepable.LateStep();
+                }
+            }
+        }
+
         private object Resolve<T>()
         {
             return _container.HasBinding<T>() ? (object)_container.Resolve<T>() : null;
@@ -137,7 +152,12 @@ namespace Acme.Gui.Controllers
         private void Push(Type type, object resolved)
         {
             var window = resolved as IWindow;
-            _open.Add(new OpenWindow { Type = type, Window = window });
+            var hud = resolved as IHud;
+            _open.Add(new OpenWindow { Type = type, Window = window, Hud = hud });
+            if (hud != null)
+            {
+                hud.Attach(Root);
+            }
             if (window != null)
             {
                 window.Attach(Root);
