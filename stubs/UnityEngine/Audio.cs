@@ -1,12 +1,8 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: audio clips, audio sources and the
-// audio mixer. Nothing is heard: an AudioSource keeps its playing state over game time (Time.time), so isPlaying is true from
-// Play/PlayOneShot until the clip's length has passed (forever for a looping clip), stops at Pause/Stop and resumes at UnPause.
-// A source with playOnAwake and a clip starts playing at the first frame it is active and enabled.
-using System;
+// Plain stand-in for the Unity engine: audio clips, audio sources and the audio mixer. Nothing is heard: a source is playing from
+// Play/PlayOneShot until the clip's length has passed (a looping clip: for good), and one with a clip plays on awake.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
@@ -16,28 +12,22 @@ namespace UnityEngine
         {
         }
 
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-
         /// <summary>Seconds: samples (per channel) over frequency.</summary>
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+        public float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
     public sealed class AudioSource : Behaviour
     {
         private static readonly List<AudioSource> _waking = new List<AudioSource>();
 
-        private float _volume = 1f;
         private bool _paused;
         private float _pausedAt;
         private float _pausedTotal;
         private bool _mainPlaying;
         private float _mainStart;
-        private float _seek;
         private readonly List<float> _oneShotEnds = new List<float>();
 
         private AudioSource()
@@ -46,12 +36,7 @@ namespace UnityEngine
         }
 
         public AudioClip clip { get; set; }
-        public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         /// <summary>Stand-in only: the clip last started by Play or PlayOneShot, and how many clips were started.</summary>
         public AudioClip LastPlayed { get; private set; }
@@ -60,42 +45,19 @@ namespace UnityEngine
         // Game time with the paused stretches left out.
         private float Clock => (_paused ? _pausedAt : Time.time) - _pausedTotal;
 
-        private bool MainActive => _mainPlaying && clip != null && (loop || Clock - _mainStart < Duration(clip));
+        private bool MainActive => _mainPlaying && clip != null && (loop || Clock - _mainStart < clip.length);
 
         public bool isPlaying => isActiveAndEnabled && !_paused && (MainActive || _oneShotEnds.Any(end => end > Clock));
-
-        /// <summary>Playback position in seconds of the clip; set while stopped, it is where the next Play starts.</summary>
-        public float time
-        {
-            get
-            {
-                if (!MainActive) return 0f;
-                float elapsed = (Clock - _mainStart) * Math.Abs(pitch);
-                return loop && clip.length > 0f ? elapsed % clip.length : elapsed;
-            }
-            set
-            {
-                if (MainActive) _mainStart = Clock - value / Speed;
-                else _seek = value;
-            }
-        }
-
-        private float Speed => Math.Abs(pitch) > 1e-6f ? Math.Abs(pitch) : 1e-6f;
-
-        private float Duration(AudioClip c) => c.length / Speed;
 
         public void Play()
         {
             UnPause();
             _mainPlaying = true;
-            _mainStart = Clock - _seek / Speed;
-            _seek = 0f;
+            _mainStart = Clock;
             Played(clip);
         }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip == null)
             {
@@ -103,15 +65,8 @@ namespace UnityEngine
                 return;
             }
             _oneShotEnds.RemoveAll(end => end <= Clock);
-            _oneShotEnds.Add(Clock + Duration(clip));
+            _oneShotEnds.Add(Clock + clip.length);
             Played(clip);
-        }
-
-        public void Stop()
-        {
-            UnPause();
-            _mainPlaying = false;
-            _oneShotEnds.Clear();
         }
 
         public void Pause()
@@ -144,6 +99,7 @@ namespace UnityEngine
             Engine.Resetting += () => _waking.Clear();
         }
 
+        // Play on awake: a new source starts its clip at the first frame it is active and enabled.
         private static void WakeNewSources()
         {
             foreach (AudioSource source in _waking.ToArray())
@@ -152,7 +108,7 @@ namespace UnityEngine
                 else if (source.isActiveAndEnabled)
                 {
                     _waking.Remove(source);
-                    if (source.playOnAwake && source.clip != null) source.Play();
+                    if (source.clip != null) source.Play();
                 }
             }
         }
@@ -165,12 +121,10 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         private readonly Dictionary<string, float> _values = new Dictionary<string, float>();
-        private readonly Dictionary<string, float> _defaults = new Dictionary<string, float>();
 
         /// <summary>Stand-in only: declares an exposed parameter with its snapshot value.</summary>
         public void Expose(string name, float value)
         {
-            _defaults[name] = value;
             _values[name] = value;
         }
 
@@ -182,18 +136,5 @@ namespace UnityEngine.Audio
         }
 
         public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
-
-        /// <summary>Back to the snapshot value.</summary>
-        public bool ClearFloat(string name)
-        {
-            if (!_defaults.TryGetValue(name, out float value)) return false;
-            _values[name] = value;
-            return true;
-        }
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; set; }
     }
 }

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: the frame loop the host and tests
-// drive (Engine, stand-in only), message dispatch, coroutines and yield instructions, and Time.
+// Plain stand-in for the Unity engine: the frame loop the host and tests drive (Engine), messages, coroutines and Time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    /// <summary>Stand-in only: the registry of live objects and the frame loop (Step, Run, Pause, Focus, Quit, Reset).</summary>
+    /// <summary>Stand-in only: the registry of live objects and the frame loop.</summary>
     public static class Engine
     {
         private const double TimeEpsilon = 1e-5;
@@ -27,20 +26,14 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<InvokeTimer> _invokes = new List<InvokeTimer>();
-        private static readonly List<KeyValuePair<double, Object>> _delayedDestroys = new List<KeyValuePair<double, Object>>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
         private static bool _quitting;
 
-        /// <summary>Raised after each FixedUpdate pass (physics steps here).</summary>
-        public static event Action FixedStep;
-        /// <summary>Raised each frame before Update.</summary>
-        public static event Action BeforeUpdate;
-        /// <summary>Raised each frame after LateUpdate, before the end-of-frame destruction.</summary>
-        public static event Action AfterUpdate;
-        /// <summary>Raised by Reset so stand-ins can drop their static state.</summary>
-        public static event Action Resetting;
+        internal static event Action FixedStep;
+        internal static event Action BeforeUpdate;
+        internal static event Action Resetting;
 
-        public static bool InFrame { get; private set; }
+        internal static bool InFrame { get; private set; }
 
         internal static Action PendingSceneLoad;
 
@@ -50,7 +43,7 @@ namespace UnityEngine
 
         internal static void Register(MonoBehaviour mb) => _behaviours.Add(mb);
 
-        /// <summary>One frame: Time, Start, FixedUpdate, Update, coroutines, Invoke timers, LateUpdate, end of frame, destruction.</summary>
+        /// <summary>One frame: Start, FixedUpdate, Update, coroutines, Invoke timers, LateUpdate, destruction.</summary>
         public static void Step(float deltaTime = 0.02f)
         {
             ProcessDestroyQueue();
@@ -66,7 +59,7 @@ namespace UnityEngine
                         Messages.Send(mb, "Start");
                     }
                 }
-                while (Time.timeScale > 0f && Time._fixedTime + Time.fixedDeltaTime <= Time._time + TimeEpsilon)
+                while (Time._fixedTime + Time.fixedDeltaTime <= Time._time + TimeEpsilon)
                 {
                     Time._fixedTime += Time.fixedDeltaTime;
                     Time._inFixedStep = true;
@@ -82,11 +75,9 @@ namespace UnityEngine
                 }
                 Raise(BeforeUpdate);
                 SendToStarted("Update");
-                RunCoroutines(false);
+                RunCoroutines();
                 RunTimers();
                 SendToStarted("LateUpdate");
-                Raise(AfterUpdate);
-                RunCoroutines(true);
             }
             finally
             {
@@ -112,7 +103,7 @@ namespace UnityEngine
 
         public static void Focus(bool focus) => SendToAll("OnApplicationFocus", focus);
 
-        /// <summary>OnApplicationQuit to every behaviour, Application.quitting, then every object is destroyed.</summary>
+        /// <summary>OnApplicationQuit to every behaviour, then every object is destroyed.</summary>
         public static void Quit()
         {
             if (_quitting) return;
@@ -120,9 +111,7 @@ namespace UnityEngine
             try
             {
                 SendToAll("OnApplicationQuit", null);
-                Application.RaiseQuitting();
                 DestroyAll();
-                Application.isPlaying = false;
             }
             finally
             {
@@ -130,7 +119,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object now and resets Time, Input, Screen, SceneManager, Application and the loop, for the next test.</summary>
+        /// <summary>Destroys every object and resets the stand-in's static state, for the next test.</summary>
         public static void Reset()
         {
             DestroyAll();
@@ -138,12 +127,10 @@ namespace UnityEngine
             _behaviours.Clear();
             _coroutines.Clear();
             _invokes.Clear();
-            _delayedDestroys.Clear();
             _destroyQueue.Clear();
             PendingSceneLoad = null;
             Time.Reset();
             Input.Reset();
-            Screen.Reset();
             SceneManager.Reset();
             Application.Reset();
             Raise(Resetting);
@@ -183,11 +170,9 @@ namespace UnityEngine
 
         // Destruction
 
-        internal static void QueueDestroy(Object obj, float delay)
+        internal static void QueueDestroy(Object obj)
         {
-            if (obj == null) return;
-            if (delay > 0f) _delayedDestroys.Add(new KeyValuePair<double, Object>(Time._time + delay, obj));
-            else if (!_destroyQueue.Contains(obj)) _destroyQueue.Add(obj);
+            if (obj != null && !_destroyQueue.Contains(obj)) _destroyQueue.Add(obj);
         }
 
         private static void ProcessDestroyQueue()
@@ -236,9 +221,6 @@ namespace UnityEngine
             }
             if (!(obj is GameObject go))
             {
-                obj._dying = true;
-                Messages.Send(obj, "OnDisable");
-                Messages.Send(obj, "OnDestroy");
                 obj._destroyed = true;
                 return;
             }
@@ -279,7 +261,7 @@ namespace UnityEngine
         {
             if (ReferenceEquals(mb, null)) return;
             _behaviours.Remove(mb);
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             CancelInvokes(mb, null);
         }
 
@@ -293,25 +275,25 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in _coroutines)
             {
-                if (co._owner == owner && (routine == null || co._routine == routine)) co._done = true;
+                if (co._owner == owner) co._done = true;
             }
         }
 
-        private static void RunCoroutines(bool endOfFrame)
+        private static void RunCoroutines()
         {
             foreach (Coroutine co in _coroutines.ToArray())
             {
                 if (co._owner._destroyed) co._done = true;
-                if (endOfFrame ? co.ReadyAtEndOfFrame : co.Ready) co.Advance();
+                if (co.Ready) co.Advance();
             }
             _coroutines.RemoveAll(co => co._done);
         }
 
-        // Invoke timers and delayed destruction
+        // Invoke timers
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
         {
@@ -331,9 +313,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            _invokes.Any(t => !t.Cancelled && t.Owner == owner && (method == null || t.Method == method));
-
         private static void RunTimers()
         {
             foreach (InvokeTimer t in _invokes.ToArray())
@@ -346,12 +325,6 @@ namespace UnityEngine
                 }
             }
             _invokes.RemoveAll(t => t.Cancelled || t.Owner._destroyed);
-            foreach (KeyValuePair<double, Object> d in _delayedDestroys.ToArray())
-            {
-                if (Time._time + TimeEpsilon < d.Key) continue;
-                _delayedDestroys.Remove(d);
-                QueueDestroy(d.Value, 0f);
-            }
         }
     }
 
@@ -362,10 +335,10 @@ namespace UnityEngine
 
         private static readonly HashSet<Type> _engineBases = new HashSet<Type>
         {
-            typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject)
+            typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour)
         };
 
-        /// <summary>The most derived method of that name taking at most maxParams parameters (one parameter preferred), or null.</summary>
+        /// <summary>The most derived method of that name with at most maxParams parameters (the most preferred), or null.</summary>
         internal static MethodInfo Find(Type type, string name, int maxParams)
         {
             if (_cache.TryGetValue((type, name, maxParams), out MethodInfo found)) return found;
@@ -414,18 +387,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _routine;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool _done;
         private int _frame;
         private double _resumeAt = -1;
         private Coroutine _waitFor;
-        private bool _endOfFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            _routine = routine;
             _stack.Push(routine);
         }
 
@@ -433,20 +403,17 @@ namespace UnityEngine
         {
             get
             {
-                if (_done || _endOfFrame) return false;
+                if (_done) return false;
                 if (_waitFor != null) return _waitFor._done;
                 if (Time.frameCount <= _frame) return false;
                 return _resumeAt < 0 || Time._time + 1e-5 >= _resumeAt;
             }
         }
 
-        internal bool ReadyAtEndOfFrame => !_done && _endOfFrame;
-
         internal void Advance()
         {
             _waitFor = null;
             _resumeAt = -1;
-            _endOfFrame = false;
             while (_stack.Count > 0 && !_done)
             {
                 IEnumerator top = _stack.Peek();
@@ -475,7 +442,6 @@ namespace UnityEngine
                 _frame = Time.frameCount;
                 if (yielded is WaitForSeconds wait) _resumeAt = Time._time + wait._seconds;
                 else if (yielded is Coroutine other) _waitFor = other;
-                else if (yielded is WaitForEndOfFrame) _endOfFrame = true;
                 return;
             }
             _done = true;
@@ -489,93 +455,53 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    /// <summary>Holds the coroutine until that much time has passed (checked once a frame).</summary>
+    public class WaitForSecondsRealtime : IEnumerator
     {
-    }
-
-    /// <summary>A yield instruction that holds the coroutine while keepWaiting is true (checked once a frame).</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
+        private readonly float _seconds;
         private double _waitUntil = -1;
 
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public WaitForSecondsRealtime(float time) { _seconds = time; }
 
-        public float waitTime { get; set; }
+        public object Current => null;
 
-        public override bool keepWaiting
+        public bool MoveNext()
         {
-            get
-            {
-                if (_waitUntil < 0) _waitUntil = Time._realtime + waitTime;
-                bool wait = Time._realtime + 1e-5 < _waitUntil;
-                if (!wait) _waitUntil = -1;
-                return wait;
-            }
+            if (_waitUntil < 0) _waitUntil = Time._time + _seconds;
+            bool wait = Time._time + 1e-5 < _waitUntil;
+            if (!wait) _waitUntil = -1;
+            return wait;
         }
 
-        public override void Reset() { _waitUntil = -1; }
+        public void Reset() { _waitUntil = -1; }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-
-        public override bool keepWaiting => !_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-
-        public override bool keepWaiting => _predicate();
-    }
-
-    /// <summary>Game time, advanced only by Engine.Step (deterministic; realtimeSinceStartup advances with it).</summary>
+    /// <summary>Game time, advanced only by Engine.Step.</summary>
     public static class Time
     {
-        internal static double _time, _unscaledTime, _realtime, _fixedTime;
+        internal static double _time, _fixedTime;
         internal static bool _inFixedStep;
-        private static float _deltaTime, _unscaledDeltaTime;
+        private static float _deltaTime;
 
         public static float time => (float)(_inFixedStep ? _fixedTime : _time);
         public static float deltaTime => _inFixedStep ? fixedDeltaTime : _deltaTime;
-        public static float unscaledTime => (float)_unscaledTime;
-        public static float unscaledDeltaTime => _unscaledDeltaTime;
-        public static float realtimeSinceStartup => (float)_realtime;
-        public static float fixedTime => (float)_fixedTime;
+        public static float realtimeSinceStartup => (float)_time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
-            _unscaledDeltaTime = dt;
-            _deltaTime = dt * timeScale;
-            _time += _deltaTime;
-            _unscaledTime += dt;
-            _realtime += dt;
+            _deltaTime = dt;
+            _time += dt;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            _time = _unscaledTime = _realtime = _fixedTime = 0;
-            _deltaTime = _unscaledDeltaTime = 0f;
+            _time = _fixedTime = 0;
+            _deltaTime = 0f;
             _inFixedStep = false;
             fixedDeltaTime = 0.02f;
-            timeScale = 1f;
             frameCount = 0;
         }
     }

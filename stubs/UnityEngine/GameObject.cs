@@ -1,18 +1,10 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: GameObject with its component list,
-// activation, tags, layers and SendMessage.
+// Plain stand-in for the Unity engine: GameObject with its component list, activation, tags and layers; Component, Behaviour.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> _components = new List<Component>();
@@ -20,8 +12,6 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _building;
         internal bool _dontDestroyOnLoad;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
@@ -39,10 +29,8 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public Transform transform => _transform;
-        public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && !_building && !_destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
-        public Scene scene => _dontDestroyOnLoad ? new Scene("DontDestroyOnLoad", -1) : SceneManager.GetActiveScene();
 
         public bool CompareTag(string tag) => this.tag == tag;
 
@@ -83,10 +71,7 @@ namespace UnityEngine
             if (componentType == typeof(RectTransform)) return _transform as RectTransform ?? ReplaceTransform();
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
-                }
+                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = AttachNew(componentType);
             (c as MonoBehaviour)?.Refresh();
@@ -123,28 +108,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => InChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren<T>(includeInactive).ToArray();
-
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
 
         private IEnumerable<T> InChildren<T>(bool includeInactive)
         {
@@ -153,21 +121,6 @@ namespace UnityEngine
                 if (!includeInactive && !go.activeInHierarchy) continue;
                 foreach (T found in go.GetComponents<T>()) yield return found;
             }
-        }
-
-        public void SendMessage(string methodName, object value = null) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        /// <summary>Calls the method of that name (any access level, 0 or 1 parameter) on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Component c in _components.ToArray())
-            {
-                if (c is MonoBehaviour mb && !mb._destroyed) received |= Messages.Send(mb, methodName, 1, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         /// <summary>The active object of that name; a path "a/b" looks below the root object "a".</summary>
@@ -184,13 +137,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.GameObjects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -203,16 +149,9 @@ namespace UnityEngine
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
 
         public bool CompareTag(string tag) => _gameObject.tag == tag;
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => _gameObject.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => _gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: Input (set by the host and tests),
-// KeyCode, Screen, Application and Debug.
+// Plain stand-in for the Unity engine: Input (set by the host and tests), KeyCode, Screen, Application and Debug.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +22,7 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2
     }
 
-    /// <summary>Keys, axes and mouse set by the host and tests (PressKey, ReleaseKey, SetAxis, SetMousePosition); "down" and "up" last one frame.</summary>
+    /// <summary>Keys, axes and mouse set by the host and tests; "down" and "up" last one frame.</summary>
     public static class Input
     {
         private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
@@ -32,26 +31,18 @@ namespace UnityEngine
         private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
-        public static bool anyKey => _held.Count > 0;
-        public static bool anyKeyDown => _down.Count > 0;
 
         public static float GetAxis(string axisName) => _axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetKey(KeyCode key) => _held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        /// <summary>Stand-in only: the key is held from now on; GetKeyDown is true until the end of the next frame.</summary>
+        /// <summary>Stand-in only: GetKeyDown is true until the end of the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
             if (_held.Add(key)) _down.Add(key);
         }
 
-        /// <summary>Stand-in only: the key is released; GetKeyUp is true until the end of the next frame.</summary>
+        /// <summary>Stand-in only: GetKeyUp is true until the end of the next frame.</summary>
         public static void ReleaseKey(KeyCode key)
         {
             if (_held.Remove(key)) _up.Add(key);
@@ -80,26 +71,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
-        public static float dpi => 96f;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
-
-        internal static void Reset() => SetResolution(1920, 1080, true);
+        public static int width => 1920;
+        public static int height => 1080;
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
+        ReachableViaLocalAreaNetwork = 2
     }
 
     public static class Application
@@ -107,17 +86,12 @@ namespace UnityEngine
         private static string _persistentDataPath;
 
         public static string version => "1.0";
-        public static bool isPlaying { get; internal set; } = true;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string dataPath => AppContext.BaseDirectory;
         public static NetworkReachability internetReachability { get; private set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Stand-in only: the last address handed to OpenURL.</summary>
         public static string LastOpenedUrl { get; private set; }
 
-        public static event Action quitting;
-
-        /// <summary>A writable folder (created on first use); by default under the temp path. Tests set it with SetPersistentDataPath.</summary>
+        /// <summary>A writable folder (created on first use), by default under the temp path.</summary>
         public static string persistentDataPath
         {
             get
@@ -140,28 +114,10 @@ namespace UnityEngine
             Debug.Log("OpenURL: " + url);
         }
 
-        public static void Quit() => Engine.Quit();
-
-        internal static void RaiseQuitting()
-        {
-            if (quitting == null) return;
-            try
-            {
-                quitting();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
-        }
-
         internal static void Reset()
         {
-            isPlaying = true;
-            quitting = null;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             LastOpenedUrl = null;
-            targetFrameRate = -1;
         }
     }
 
@@ -172,15 +128,10 @@ namespace UnityEngine
         public static event Action<string> logged;
 
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Error: ", Describe(exception));
-        public static void LogException(Exception exception, Object context) => Write("Error: ", Describe(exception));
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
 
         // The exception with its stack, without the frames of the reflection call that delivered the message.

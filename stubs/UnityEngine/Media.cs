@@ -1,7 +1,5 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: textures, sprites and the Android
-// native bridge. A Texture2D keeps its size and, when loaded from a PNG, the PNG's bytes (LoadImage reads the size from the IHDR
-// chunk; EncodeToPNG gives those bytes back, or a blank PNG of the texture's size). AndroidJavaObject/AndroidJavaClass log each
-// call they would hand to Java and return the default value of the asked type.
+// Plain stand-in for the Unity engine: textures, sprites and the Android native bridge's object type. A Texture2D keeps its size
+// and the bytes of the PNG it loaded (LoadImage reads the size from the IHDR chunk; EncodeToPNG gives a blank PNG if none).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -10,13 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         private static readonly byte[] PngSignature = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
 
@@ -27,6 +19,9 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        public int width { get; private set; }
+        public int height { get; private set; }
 
         /// <summary>Takes the size of a PNG (true); anything else is refused (false) and the texture is left as it was.</summary>
         public bool LoadImage(byte[] data)
@@ -105,78 +100,16 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
-        /// <summary>Pivot in pixels from the rect's bottom left (Create takes it normalized).</summary>
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) throw new ArgumentNullException(nameof(texture));
-            return new Sprite
-            {
-                name = texture.name,
-                texture = texture,
-                rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                pixelsPerUnit = pixelsPerUnit
-            };
+            return new Sprite { name = texture.name, texture = texture };
         }
     }
 
-    /// <summary>A Java object on the far side of the native bridge; every call is logged and answered with the type's default.</summary>
-    public class AndroidJavaObject : IDisposable
+    /// <summary>A Java object on the far side of the native bridge (never called here).</summary>
+    public class AndroidJavaObject
     {
-        protected readonly string _className;
-
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            _className = className;
-            Debug.Log("[AndroidJavaObject] new " + className + Arguments(args));
-        }
-
-        // A class reference: nothing is constructed on the Java side.
-        protected AndroidJavaObject(string className, bool isClass)
-        {
-            _className = className;
-        }
-
-        public void Call(string methodName, params object[] args) => Debug.Log("[AndroidJavaObject] " + _className + "." + methodName + Arguments(args));
-
-        public T Call<T>(string methodName, params object[] args)
-        {
-            Call(methodName, args);
-            return default(T);
-        }
-
-        public void CallStatic(string methodName, params object[] args) =>
-            Debug.Log("[AndroidJavaObject] static " + _className + "." + methodName + Arguments(args));
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            CallStatic(methodName, args);
-            return default(T);
-        }
-
-        public T GetStatic<T>(string fieldName)
-        {
-            Debug.Log("[AndroidJavaObject] static " + _className + "." + fieldName);
-            return default(T);
-        }
-
-        public void Dispose() => Debug.Log("[AndroidJavaObject] dispose " + _className);
-
-        protected static string Arguments(object[] args) =>
-            "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a is string ? "\"" + a + "\"" : a.ToString())) + ")";
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className, true)
-        {
-        }
     }
 }

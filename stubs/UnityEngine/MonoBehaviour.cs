@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: MonoBehaviour with its message
-// state, coroutines and Invoke timers (driven by Engine).
+// Plain stand-in for the Unity engine: MonoBehaviour with its message state, coroutines and Invoke timers (driven by Engine).
 using System;
 using System.Collections;
 
@@ -29,7 +28,7 @@ namespace UnityEngine
                 _on = on;
                 Messages.Send(this, on ? "OnEnable" : "OnDisable");
             }
-            if (!_gameObject.activeInHierarchy) Engine.StopCoroutines(this, null);
+            if (!_gameObject.activeInHierarchy) Engine.StopCoroutines(this);
         }
 
         /// <summary>Runs the routine to its first yield now; the loop resumes it later. Fails on an inactive object, like Unity.</summary>
@@ -49,10 +48,6 @@ namespace UnityEngine
             if (routine != null && routine._owner == this) routine._done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -64,11 +59,5 @@ namespace UnityEngine
         public void CancelInvoke() => Engine.CancelInvokes(this, null);
 
         public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

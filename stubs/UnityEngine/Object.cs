@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: the base Object (null semantics,
-// Destroy, Instantiate, Find) and ScriptableObject.
+// Plain stand-in for the Unity engine: the base Object (null semantics, Destroy, Instantiate, Find).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,9 +38,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o._destroyed;
 
         /// <summary>Destroys at the end of the current frame (or at the start of the next Engine.Step outside a frame).</summary>
-        public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj, t);
+        public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
 
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
@@ -53,16 +50,10 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>(false).FirstOrDefault();
 
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
-
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
             FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type, false).FirstOrDefault();
-
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
 
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
@@ -79,34 +70,17 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Clone(original, parent, worldPositionStays, null, null);
+            (T)Clone(original, parent, worldPositionStays);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Clone(original, null, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Clone(original, parent, true, position, rotation);
-
-        public static Object Instantiate(Object original) => Clone(original, null, true, null, null);
-
-        // Copies the GameObject (of a component: its GameObject) with its components, their fields and its children; references to
-        // objects inside the copied hierarchy are remapped to the copies. Awake/OnEnable run once the copy is complete and placed.
-        private static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        // Copies the GameObject (of a component: its GameObject) with its components, their fields and its children, remapping
+        // references inside the copied hierarchy to the copies. Awake/OnEnable run once the copy is complete and placed.
+        private static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)RemapFields(original, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
-                copy._instanceId = ++_nextId;
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = CopyTree(source, map, pairs);
@@ -123,7 +97,6 @@ namespace UnityEngine
                 t.SetPositionAndRotation(source.transform.position, source.transform.rotation);
             }
             if (parent != null) t.SetParent(parent, worldPositionStays);
-            if (position.HasValue) t.SetPositionAndRotation(position.Value, rotation.Value);
             root._building = false;
             root.RefreshHierarchy();
             return (Object)map[original];
@@ -183,8 +156,7 @@ namespace UnityEngine
             }
         }
 
-        // Like Unity's serializer, events and System collections other than arrays and List<T> are not carried over: the copy keeps
-        // what its own constructor made, so the copy never shares them with the original.
+        // Like Unity's serializer: delegates and System collections other than arrays and List<T> are left as the copy's constructor made them.
         private static bool IsCopied(object value)
         {
             if (value == null) return true;
@@ -243,19 +215,5 @@ namespace UnityEngine
         private static readonly MethodInfo _memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         private static object CloneShallow(object value) => _memberwiseClone.Invoke(value, null);
-    }
-
-    /// <summary>A data object outside the scene; CreateInstance sends Awake and OnEnable.</summary>
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Messages.Send(so, "Awake");
-            Messages.Send(so, "OnEnable");
-            return so;
-        }
     }
 }

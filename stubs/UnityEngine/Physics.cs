@@ -1,10 +1,5 @@
-// Plain stand-in for the Unity engine, used to build and run the game's scripts outside Unity: rays, layers, raycast hits and the
-// Physics queries (Raycast, RaycastAll, SphereCast, OverlapSphere) over the active, enabled colliders of the scene, plus trigger
-// messages. Every collider shape is a core box in world space (a box, a point for a sphere, an axis-aligned segment for a capsule)
-// grown by a radius, so overlap tests between any two shapes are exact for that model (rotation is ignored, see Colliders.cs).
-// Triggers: SyncTransforms (run by the frame loop and after each CharacterController move) sends OnTriggerEnter(Collider) to both
-// GameObjects when two colliders, one a trigger, start overlapping and OnTriggerExit when they stop. A pair is only looked at when one
-// side moved since the last check or is a character controller: the stand-in for Unity's rule that one side needs a body.
+// Plain stand-in for the Unity engine: rays, layers, raycast hits, the Physics queries over the scene's live colliders and trigger
+// messages. Each collider is a world-space core box (a point for a sphere, a segment for a capsule) grown by a radius.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,22 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction
-    {
-        UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
-    }
-
-    [Flags]
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4
-    }
-
     public struct Ray
     {
         private Vector3 _origin;
@@ -51,7 +30,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -63,8 +41,6 @@ namespace UnityEngine
             null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
 
         private int _mask;
-
-        public int value { get => _mask; set => _mask = value; }
 
         public static implicit operator int(LayerMask mask) => mask._mask;
 
@@ -88,8 +64,6 @@ namespace UnityEngine
                 return -1;
             }
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {
@@ -139,14 +113,13 @@ namespace UnityEngine
             return CoreGapSqr(Min, Max, other.Min, other.Max) <= r * r;
         }
 
-        /// <summary>First entry of the ray into this shape grown by extraRadius; a ray starting inside finds nothing, as in Unity.</summary>
-        public bool Cast(Ray ray, float maxDistance, float extraRadius, out float t, out Vector3 normal)
+        /// <summary>First entry of the ray into this shape; a ray starting inside finds nothing, as in Unity.</summary>
+        public bool Cast(Ray ray, float maxDistance, out float t)
         {
             Vector3 o = ray.origin;
             Vector3 d = ray.direction;
-            float r = Radius + extraRadius;
+            float r = Radius;
             t = float.PositiveInfinity;
-            normal = Vector3.zero;
             if (CoreGapSqr(o, o, Min, Max) <= r * r) return false;
             int longAxes = 0;
             int axis = 1;
@@ -158,16 +131,15 @@ namespace UnityEngine
                     axis = i;
                 }
             }
-            bool hit = r > 0f && longAxes <= 1 ? CastCapsule(o, d, r, axis, ref t, ref normal) : CastBox(o, d, r, ref t, ref normal);
+            bool hit = r > 0f && longAxes <= 1 ? CastCapsule(o, d, r, axis, ref t) : CastBox(o, d, r, ref t);
             return hit && t <= maxDistance;
         }
 
-        // Slab test on the box grown by r on every side (exact for r = 0; corners are square for a sphere cast against a box).
-        private bool CastBox(Vector3 o, Vector3 d, float r, ref float t, ref Vector3 normal)
+        // Slab test on the box grown by r on every side.
+        private bool CastBox(Vector3 o, Vector3 d, float r, ref float t)
         {
             float near = float.NegativeInfinity;
             float far = float.PositiveInfinity;
-            int nearAxis = 0;
             for (int i = 0; i < 3; i++)
             {
                 float oi = Get(o, i), di = Get(d, i), lo = Get(Min, i) - r, hi = Get(Max, i) + r;
@@ -178,23 +150,16 @@ namespace UnityEngine
                 }
                 float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
                 if (t1 > t2) (t1, t2) = (t2, t1);
-                if (t1 > near)
-                {
-                    near = t1;
-                    nearAxis = i;
-                }
+                near = Math.Max(near, t1);
                 far = Math.Min(far, t2);
             }
             if (near > far || near < 0f) return false;
             t = near;
-            float sign = Get(d, nearAxis) > 0f ? -1f : 1f;
-            normal = nearAxis == 0 ? new Vector3(sign, 0f, 0f) : nearAxis == 1 ? new Vector3(0f, sign, 0f) : new Vector3(0f, 0f, sign);
             return true;
         }
 
-        // The capsule is the union of the side of the cylinder around the segment Min..Max and the spheres at its ends; the first
-        // entry into the union is the smallest entry into any part.
-        private bool CastCapsule(Vector3 o, Vector3 d, float r, int axis, ref float t, ref Vector3 normal)
+        // The first entry into the spheres at the segment's ends or the side of the cylinder around it.
+        private bool CastCapsule(Vector3 o, Vector3 d, float r, int axis, ref float t)
         {
             foreach (Vector3 c in new[] { Min, Max })
             {
@@ -203,11 +168,7 @@ namespace UnityEngine
                 float disc = b * b - (oc.sqrMagnitude - r * r);
                 if (disc < 0f) continue;
                 float tc = -b - (float)Math.Sqrt(disc);
-                if (tc >= 0f && tc < t)
-                {
-                    t = tc;
-                    normal = (o + d * tc - c) / r;
-                }
+                if (tc >= 0f && tc < t) t = tc;
             }
             float lo = Get(Min, axis), hi = Get(Max, axis);
             if (hi - lo > 1e-6f)
@@ -223,11 +184,7 @@ namespace UnityEngine
                     {
                         float tc = (-b - (float)Math.Sqrt(disc)) / a;
                         float along = Get(o + d * tc, axis);
-                        if (tc >= 0f && tc < t && along >= lo && along <= hi)
-                        {
-                            t = tc;
-                            normal = Flatten(o + d * tc - Min, axis) / r;
-                        }
+                        if (tc >= 0f && tc < t && along >= lo && along <= hi) t = tc;
                     }
                 }
             }
@@ -244,14 +201,11 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
 
-        public static bool queriesHitTriggers = true;
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
         private static Dictionary<Collider, Shape> _lastShapes = new Dictionary<Collider, Shape>();
         private static readonly HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
         private static bool _syncing;
 
-        // Trigger contacts are brought up to date at each fixed step of the stand-in's frame loop, as Unity's physics step does.
+        // Trigger contacts are brought up to date at each fixed step of the frame loop, as Unity's physics step does.
 #pragma warning disable CA2255 // the stand-in's own hook into its frame loop
         [ModuleInitializer]
 #pragma warning restore CA2255
@@ -265,76 +219,48 @@ namespace UnityEngine
             };
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask, queryTriggerInteraction);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
+            Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(ray, out RaycastHit _, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            CastAll(ray, 0f, maxDistance, layerMask, queryTriggerInteraction, null);
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            CastAll(new Ray(origin, direction), 0f, maxDistance, layerMask, queryTriggerInteraction, null);
-
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo,
-            float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        /// <summary>The nearest collider the sphere swept along the ray touches; hit.point lies on that collider's surface.</summary>
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        /// <summary>The nearest collider the ray enters, triggers included.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            RaycastHit[] hits = CastAll(ray, radius, maxDistance, layerMask, queryTriggerInteraction, null);
+            RaycastHit[] hits = CastAll(ray, maxDistance, layerMask, true, null);
             hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
+            CastAll(ray, maxDistance, layerMask, true, null);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             Shape sphere = new Shape(position, position, radius);
-            return Candidates(layerMask, queryTriggerInteraction).Where(c => c.GetShape().Overlaps(sphere)).ToArray();
+            return Candidates(layerMask, true).Where(c => c.GetShape().Overlaps(sphere)).ToArray();
         }
 
         /// <summary>Hits sorted by distance; colliders that skip returns true for are left out.</summary>
-        internal static RaycastHit[] CastAll(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction query,
-            Func<Collider, bool> skip)
+        internal static RaycastHit[] CastAll(Ray ray, float maxDistance, int layerMask, bool triggers, Func<Collider, bool> skip)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider c in Candidates(layerMask, query))
+            foreach (Collider c in Candidates(layerMask, triggers))
             {
                 if (skip != null && skip(c)) continue;
-                if (c.GetShape().Cast(ray, maxDistance, radius, out float t, out Vector3 normal))
+                if (c.GetShape().Cast(ray, maxDistance, out float t))
                 {
-                    hits.Add(new RaycastHit { collider = c, distance = t, normal = normal, point = ray.GetPoint(t) - normal * radius });
+                    hits.Add(new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t) });
                 }
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        private static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction query)
+        private static IEnumerable<Collider> Candidates(int layerMask, bool triggers)
         {
-            bool triggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             return Object.FindObjectsOfType<Collider>()
                 .Where(c => c.IsLive && ((1 << c.gameObject.layer) & layerMask) != 0 && (triggers || !c.isTrigger));
         }
-
         /// <summary>Brings trigger contacts up to date with where the colliders are now and sends the enter/exit messages.</summary>
-        public static void SyncTransforms()
+        internal static void SyncTransforms()
         {
             if (_syncing) return;
             _syncing = true;
@@ -385,8 +311,17 @@ namespace UnityEngine
 
         private static void Send(string message, Collider a, Collider b)
         {
-            if (a.IsLive) a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
-            if (b.IsLive) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+            if (a.IsLive) Send(message, a.gameObject, b);
+            if (b.IsLive) Send(message, b.gameObject, a);
+        }
+
+        // Like SendMessage: every behaviour of the object that has the method gets it.
+        private static void Send(string message, GameObject target, Collider other)
+        {
+            foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+            {
+                Messages.Send(mb, message, 1, other);
+            }
         }
     }
 }

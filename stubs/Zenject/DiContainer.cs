@@ -14,8 +14,6 @@ namespace Zenject
         private const BindingFlags MemberFlags =
             BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        private static readonly object[] NoArgs = new object[0];
-
         private readonly List<Binding> _bindings = new List<Binding>();
         // AsSingle gives one instance per concrete type, whatever binding or contract asks for it.
         private readonly Dictionary<Type, object> _singles = new Dictionary<Type, object>();
@@ -44,11 +42,6 @@ namespace Zenject
             return new ConcreteBinder(binding);
         }
 
-        public ConcreteBinder BindInterfacesTo<T>()
-        {
-            return Bind(typeof(T).GetInterfaces()).To(typeof(T));
-        }
-
         public ConcreteBinder BindInterfacesAndSelfTo<T>()
         {
             return Bind(typeof(T).GetInterfaces().Concat(new[] { typeof(T) }).ToArray()).To(typeof(T));
@@ -57,12 +50,6 @@ namespace Zenject
         public ConcreteBinder BindInstance<T>(T instance)
         {
             return Bind<T>().FromInstance(instance);
-        }
-
-        /// <summary>Signals are plain classes: one shared instance per signal type.</summary>
-        public ConcreteBinder DeclareSignal<T>()
-        {
-            return Bind<T>().AsSingle();
         }
 
         public bool HasBinding<T>()
@@ -74,64 +61,32 @@ namespace Zenject
 
         public T Resolve<T>()
         {
-            return (T)Resolve(typeof(T));
+            return (T)ResolveFor(typeof(T), null, false);
         }
 
-        public object Resolve(Type contract)
+        internal List<T> ResolveAll<T>()
         {
-            return ResolveFor(contract, null, false);
+            return _bindings.Where(b => b.Contracts.Contains(typeof(T))).ToList().Select(GetInstance).Cast<T>().ToList();
         }
 
-        public T TryResolve<T>() where T : class
-        {
-            return (T)ResolveFor(typeof(T), null, true);
-        }
-
-        public List<T> ResolveAll<T>()
-        {
-            return ResolveAll(typeof(T)).Cast<T>().ToList();
-        }
-
-        public List<object> ResolveAll(Type contract)
-        {
-            return _bindings.Where(b => b.Contracts.Contains(contract)).ToList().Select(GetInstance).ToList();
-        }
-
-        /// <summary>Creates every NonLazy binding and every binding that has an IInitializable,
-        /// ITickable, ILateTickable or IDisposable contract, in binding order.</summary>
-        public void ResolveRoots()
+        /// <summary>Creates every NonLazy binding and every IInitializable or ITickable one, in binding order.</summary>
+        internal void ResolveRoots()
         {
             foreach (Binding b in _bindings.ToList())
             {
-                if (b.NonLazy || b.Contracts.Any(c => c == typeof(IInitializable) || c == typeof(ITickable)
-                    || c == typeof(ILateTickable) || c == typeof(IDisposable)))
+                if (b.NonLazy || b.Contracts.Any(c => c == typeof(IInitializable) || c == typeof(ITickable)))
                 {
                     GetInstance(b);
                 }
             }
         }
 
-        // ---- creating and injecting ----
-
-        /// <summary>Constructs T (not bound) with injection; extra arguments are matched by type.</summary>
-        public T Instantiate<T>(params object[] extraArgs)
-        {
-            object obj = Construct(typeof(T), extraArgs ?? NoArgs);
-            InjectMembers(obj, extraArgs ?? NoArgs);
-            return (T)obj;
-        }
-
-        public T InstantiateComponent<T>(GameObject gameObject) where T : Component
-        {
-            T component = gameObject.AddComponent<T>();
-            InjectMembers(component, NoArgs);
-            return component;
-        }
+        // ---- injecting ----
 
         /// <summary>Fills the [Inject] fields and properties (private and inherited too), then calls the [Inject] methods.</summary>
         public void Inject(object injectable)
         {
-            InjectMembers(injectable, NoArgs);
+            InjectMembers(injectable);
         }
 
         /// <summary>Injects every MonoBehaviour on the object and its children, inactive ones too.</summary>
@@ -139,17 +94,17 @@ namespace Zenject
         {
             foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                InjectMembers(behaviour, NoArgs);
+                InjectMembers(behaviour);
             }
         }
 
         /// <summary>Injects the object unless this container has injected it already.</summary>
-        public void InjectOnce(object injectable)
+        internal void InjectOnce(object injectable)
         {
             object unused;
             if (!_injected.TryGetValue(injectable, out unused))
             {
-                InjectMembers(injectable, NoArgs);
+                InjectMembers(injectable);
             }
         }
 
@@ -203,21 +158,10 @@ namespace Zenject
                 InjectOnce(obj);
                 return obj;
             }
-            if (b.Source == BindSource.NewComponentOnNewGameObject)
-            {
-                // Built inactive so that Awake runs after the injection.
-                var gameObject = new GameObject(b.Concrete.Name);
-                gameObject.SetActive(false);
-                obj = gameObject.AddComponent(b.Concrete);
-                Remember(b, obj);
-                InjectMembers(obj, b.Arguments);
-                gameObject.SetActive(true);
-                return obj;
-            }
-            obj = Construct(b.Concrete, b.Arguments);
+            obj = Construct(b.Concrete);
             // Remembered before the member injection, so [Inject] fields may point back at it.
             Remember(b, obj);
-            InjectMembers(obj, b.Arguments);
+            InjectMembers(obj);
             return obj;
         }
 
@@ -234,7 +178,7 @@ namespace Zenject
             }
         }
 
-        private object Construct(Type concrete, object[] extraArgs)
+        private object Construct(Type concrete)
         {
             if (concrete.IsAbstract || concrete.IsInterface)
             {
@@ -243,16 +187,14 @@ namespace Zenject
             if (typeof(Component).IsAssignableFrom(concrete))
             {
                 throw new ZenjectException("Cannot construct component '" + concrete.FullName
-                    + "' with new: use FromComponentInHierarchy, FromNewComponentOnNewGameObject or InstantiateComponent");
+                    + "' with new: use FromComponentInHierarchy or FromInstance");
             }
             if (_building.Contains(concrete))
             {
                 throw new ZenjectException("Circular dependency: " + string.Join(" -> ", _building.Select(t => t.FullName))
                     + " -> " + concrete.FullName);
             }
-            ConstructorInfo[] ctors = concrete.GetConstructors();
-            ConstructorInfo ctor = ctors.FirstOrDefault(c => c.IsDefined(typeof(InjectAttribute), false))
-                ?? ctors.OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
+            ConstructorInfo ctor = concrete.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
             if (ctor == null)
             {
                 return Activator.CreateInstance(concrete, true);
@@ -260,11 +202,7 @@ namespace Zenject
             _building.Add(concrete);
             try
             {
-                var extras = new List<object>(extraArgs);
-                object[] args = ctor.GetParameters()
-                    .Select(p => ResolveValue(p.ParameterType, concrete, p.IsOptional, p.HasDefaultValue ? p.DefaultValue : null, extras))
-                    .ToArray();
-                return ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, args, null);
+                return ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, ResolveArguments(ctor, concrete), null);
             }
             finally
             {
@@ -272,10 +210,9 @@ namespace Zenject
             }
         }
 
-        private void InjectMembers(object obj, object[] extraArgs)
+        private void InjectMembers(object obj)
         {
             _injected.AddOrUpdate(obj, null);
-            var extras = new List<object>(extraArgs);
             var chain = new List<Type>();
             for (Type t = obj.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
@@ -285,18 +222,13 @@ namespace Zenject
             {
                 foreach (MemberInfo member in t.GetFields(MemberFlags).Concat<MemberInfo>(t.GetProperties(MemberFlags)))
                 {
-                    InjectAttribute attr = member.GetCustomAttribute<InjectAttribute>();
-                    if (attr == null)
+                    if (!member.IsDefined(typeof(InjectAttribute), false))
                     {
                         continue;
                     }
                     var field = member as FieldInfo;
                     var property = member as PropertyInfo;
-                    object value = ResolveValue(field != null ? field.FieldType : property.PropertyType, obj.GetType(), attr.Optional, null, extras);
-                    if (value == null && attr.Optional)
-                    {
-                        continue;
-                    }
+                    object value = ResolveFor(field != null ? field.FieldType : property.PropertyType, obj.GetType(), false);
                     if (field != null)
                     {
                         field.SetValue(obj, value);
@@ -311,28 +243,17 @@ namespace Zenject
             {
                 foreach (MethodInfo method in t.GetMethods(MemberFlags).Where(m => m.IsDefined(typeof(InjectAttribute), false)))
                 {
-                    object[] args = method.GetParameters()
-                        .Select(p => ResolveValue(p.ParameterType, obj.GetType(), p.IsOptional, p.HasDefaultValue ? p.DefaultValue : null, extras))
-                        .ToArray();
-                    method.Invoke(obj, BindingFlags.DoNotWrapExceptions, null, args, null);
+                    method.Invoke(obj, BindingFlags.DoNotWrapExceptions, null, ResolveArguments(method, obj.GetType()), null);
                 }
             }
         }
 
-        private object ResolveValue(Type type, Type requester, bool optional, object fallback, List<object> extras)
+        // An optional parameter without a binding takes its default value.
+        private object[] ResolveArguments(MethodBase method, Type requester)
         {
-            object extra = extras.FirstOrDefault(type.IsInstanceOfType);
-            if (extra != null)
-            {
-                extras.Remove(extra);
-                return extra;
-            }
-            object value = ResolveFor(type, requester, optional);
-            if (value == null && optional)
-            {
-                return fallback ?? (type.IsValueType ? Activator.CreateInstance(type) : null);
-            }
-            return value;
+            return method.GetParameters()
+                .Select(p => ResolveFor(p.ParameterType, requester, p.IsOptional) ?? (p.IsOptional ? p.DefaultValue : null))
+                .ToArray();
         }
     }
 
@@ -347,8 +268,7 @@ namespace Zenject
     {
         New,
         Instance,
-        ComponentInHierarchy,
-        NewComponentOnNewGameObject
+        ComponentInHierarchy
     }
 
     internal class Binding
@@ -358,13 +278,12 @@ namespace Zenject
         public BindScope Scope = BindScope.Transient;
         public BindSource Source = BindSource.New;
         public object Instance;
-        public object[] Arguments = new object[0];
         public bool NonLazy;
         public object Cached;
         public bool HasCached;
     }
 
-    /// <summary>The fluent part of a binding: what to create, how often, with which arguments.</summary>
+    /// <summary>The fluent part of a binding: what to create and how often.</summary>
     public class ConcreteBinder
     {
         private readonly Binding _binding;
@@ -398,18 +317,6 @@ namespace Zenject
             return this;
         }
 
-        public ConcreteBinder AsCached()
-        {
-            _binding.Scope = BindScope.Cached;
-            return this;
-        }
-
-        public ConcreteBinder AsTransient()
-        {
-            _binding.Scope = BindScope.Transient;
-            return this;
-        }
-
         public ConcreteBinder FromInstance(object instance)
         {
             if (instance == null)
@@ -430,19 +337,6 @@ namespace Zenject
             {
                 _binding.Scope = BindScope.Cached;
             }
-            return this;
-        }
-
-        public ConcreteBinder FromNewComponentOnNewGameObject()
-        {
-            _binding.Source = BindSource.NewComponentOnNewGameObject;
-            return this;
-        }
-
-        /// <summary>Extra constructor (or [Inject] member) values, matched by type.</summary>
-        public ConcreteBinder WithArguments(params object[] args)
-        {
-            _binding.Arguments = args ?? new object[0];
             return this;
         }
 

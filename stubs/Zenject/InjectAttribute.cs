@@ -3,14 +3,9 @@ using System;
 
 namespace Zenject
 {
-    /// <summary>Marks a field, property, method or constructor for injection.</summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Constructor)]
+    /// <summary>Marks a field, property or method for injection.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class InjectAttribute : Attribute
     {
-        /// <summary>When true a missing binding leaves the member at its default instead of throwing.</summary>
-        public bool Optional { get; set; }
-
-        /// <summary>Accepted for source compatibility; identifiers are not used by this container.</summary>
-        public object Id { get; set; }
     }
 }

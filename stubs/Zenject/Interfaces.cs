@@ -12,10 +12,4 @@ namespace Zenject
     {
         void Tick();
     }
-
-    /// <summary>Called by the SceneContext every frame in LateUpdate.</summary>
-    public interface ILateTickable
-    {
-        void LateTick();
-    }
 }

@@ -1,5 +1,4 @@
 // Small replacement written for this project for the Zenject DI framework (no code copied from it).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -11,33 +10,15 @@ namespace Zenject
     {
         public List<MonoInstaller> Installers = new List<MonoInstaller>();
 
-        // Off by default: the host builds the scene with its root inactive, calls Run() itself,
-        // then activates the root so Awake/Start of the game objects run after the injection.
-        public bool AutoRun;
-
         private List<ITickable> _tickables = new List<ITickable>();
-        private List<ILateTickable> _lateTickables = new List<ILateTickable>();
-        private List<IDisposable> _disposables = new List<IDisposable>();
-        private bool _disposed;
 
         public DiContainer Container { get; private set; }
 
-        public bool HasRun
-        {
-            get { return Container != null; }
-        }
-
-        private void Awake()
-        {
-            if (AutoRun && !HasRun)
-            {
-                Run();
-            }
-        }
-
+        // The host builds the scene with its root inactive, calls Run() itself, then activates the root so that Awake/Start of the
+        // game objects run after the injection.
         public void Run()
         {
-            if (HasRun)
+            if (Container != null)
             {
                 throw new ZenjectException("SceneContext.Run called twice");
             }
@@ -57,8 +38,6 @@ namespace Zenject
                 }
             }
             _tickables = Distinct(Container.ResolveAll<ITickable>());
-            _lateTickables = Distinct(Container.ResolveAll<ILateTickable>());
-            _disposables = Distinct(Container.ResolveAll<IDisposable>());
             foreach (IInitializable initializable in Distinct(Container.ResolveAll<IInitializable>()))
             {
                 initializable.Initialize();
@@ -70,37 +49,6 @@ namespace Zenject
             foreach (ITickable tickable in _tickables)
             {
                 tickable.Tick();
-            }
-        }
-
-        private void LateUpdate()
-        {
-            foreach (ILateTickable tickable in _lateTickables)
-            {
-                tickable.LateTick();
-            }
-        }
-
-        private void OnApplicationQuit()
-        {
-            DisposeAll();
-        }
-
-        private void OnDestroy()
-        {
-            DisposeAll();
-        }
-
-        private void DisposeAll()
-        {
-            if (_disposed || !HasRun)
-            {
-                return;
-            }
-            _disposed = true;
-            foreach (IDisposable disposable in _disposables)
-            {
-                disposable.Dispose();
             }
         }
 

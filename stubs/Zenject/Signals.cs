@@ -9,11 +9,6 @@ namespace Zenject
     {
         private readonly List<Delegate> _listeners = new List<Delegate>();
 
-        public int ListenerCount
-        {
-            get { return _listeners.Count; }
-        }
-
         protected void AddListener(Delegate handler)
         {
             if (handler == null)
