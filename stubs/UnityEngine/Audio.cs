@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: audio clips, audio sources and the audio mixer. Nothing is heard: a source is playing from
-// Play/PlayOneShot until the clip's length has passed (a looping clip: for good), and one with a clip plays on awake.
+// Plain stand-in for the Unity engine: audio clips, sources (nothing is heard; they keep their playing state) and the mixer.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: the camera, a pinhole camera at transform.position looking along transform.rotation with a
-// vertical field of view of 60 degrees over the whole screen. Screen points start at the bottom left; their z is the depth.
+// Plain stand-in for the Unity engine: the camera, a pinhole camera with a vertical field of view of 60 degrees over the screen.
 using System;
 using System.Linq;
 

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: colliders and the character controller. Colliders are axis-aligned in world space (the
-// transform's position and lossyScale, rotation ignored). CharacterController.Move stops downward motion on the first solid collider.
+// Plain stand-in for the Unity engine: colliders (axis-aligned in world space, rotation ignored) and the character controller.
 using System;
 
 namespace UnityEngine

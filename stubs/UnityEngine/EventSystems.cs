@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: the event system's handler interfaces, pointer event data and ExecuteEvents, through which
-// the host (or a test) sends pointer events to a UI object. There is no input module: the sender picks the target object.
+// Plain stand-in for the Unity engine: pointer handler interfaces, event data and ExecuteEvents (the host sends pointer events).
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: textures, sprites and the Android native bridge's object type. A Texture2D keeps its size
-// and the bytes of the PNG it loaded (LoadImage reads the size from the IHDR chunk; EncodeToPNG gives a blank PNG if none).
+// Plain stand-in for the Unity engine: textures (a size and the PNG loaded), sprites and the Android bridge's object type.
 using System;
 using System.IO;
 using System.IO.Compression;

@@ -75,8 +75,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Clone(original, parent, worldPositionStays);
 
-        // Copies the GameObject (of a component: its GameObject) with its components, their fields and its children, remapping
-        // references inside the copied hierarchy to the copies. Awake/OnEnable run once the copy is complete and placed.
+        // Copies the GameObject with its components, their fields and its children (inner references remapped), then sends Awake/OnEnable.
         private static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -94,7 +93,8 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 t.localScale = source.transform.lossyScale;
-                t.SetPositionAndRotation(source.transform.position, source.transform.rotation);
+                t.position = source.transform.position;
+                t.rotation = source.transform.rotation;
             }
             if (parent != null) t.SetParent(parent, worldPositionStays);
             root._building = false;

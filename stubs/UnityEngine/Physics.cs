@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: rays, layers, raycast hits, the Physics queries over the scene's live colliders and trigger
-// messages. Each collider is a world-space core box (a point for a sphere, a segment for a capsule) grown by a radius.
+// Plain stand-in for the Unity engine: rays, layers, the Physics queries over the live colliders, and trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -273,6 +272,7 @@ namespace UnityEngine
                 {
                     Shape shape = c.GetShape();
                     shapes[c] = shape;
+                    // Only a pair with a moved side or a character controller can start touching (Unity: one side needs a body).
                     if (c is CharacterController || (_lastShapes.TryGetValue(c, out Shape last) && !last.SameAs(shape))) moved.Add(c);
                 }
                 _lastShapes = shapes;

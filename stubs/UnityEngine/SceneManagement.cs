@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: scenes by name. Loading a scene renames the active scene and destroys the objects not kept
-// by DontDestroyOnLoad.
+// Plain stand-in for the Unity engine: scenes by name; loading one destroys the objects not kept by DontDestroyOnLoad.
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement

@@ -43,12 +43,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
         public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>Moves under the new parent, keeping the world pose when worldPositionStays (else the local values).</summary>

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine: Canvas, CanvasGroup and the UI components (Graphic, Image, Text, Slider, GridLayoutGroup).
-// They hold their state (colour, sprite, text, value, alpha) and draw nothing.
+// Plain stand-in for the Unity engine: Canvas, CanvasGroup and the UI components; they hold their state and draw nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine

@@ -101,8 +101,7 @@ namespace Zenject
         /// <summary>Injects the object unless this container has injected it already.</summary>
         internal void InjectOnce(object injectable)
         {
-            object unused;
-            if (!_injected.TryGetValue(injectable, out unused))
+            if (!_injected.TryGetValue(injectable, out _))
             {
                 InjectMembers(injectable);
             }

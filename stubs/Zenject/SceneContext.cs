@@ -14,8 +14,7 @@ namespace Zenject
 
         public DiContainer Container { get; private set; }
 
-        // The host builds the scene with its root inactive, calls Run() itself, then activates the root so that Awake/Start of the
-        // game objects run after the injection.
+        // The host calls Run() while the scene's root is inactive, then activates it: Awake/Start run after the injection.
         public void Run()
         {
             if (Container != null)
