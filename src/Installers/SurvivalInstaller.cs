@@ -74,7 +74,7 @@ namespace Installers
 
         public override void InstallBindings()
         {
-            Container.BindInterfacesTo<SurvivalInstaller>().FromInstance(this);
+            Container.Bind<IInitializable>().FromInstance(this);
             foreach (var type in typeof(SurvivalInstaller).Assembly.GetTypes())
             {
                 if (typeof(SignalBase).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition)
