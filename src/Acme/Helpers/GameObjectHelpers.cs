@@ -15,11 +15,6 @@ namespace Acme.Helpers
             component.gameObject.SetActive(false);
         }
 
-        public static void Activate(this GameObject gameObject)
-        {
-            gameObject.SetActive(true);
-        }
-
         public static void Deactivate(this GameObject gameObject)
         {
             gameObject.SetActive(false);

@@ -16,11 +16,8 @@ namespace InteractableInterface.StandartView
             protected set { _uid = value; }
         }
 
-        public bool IsSelected { get; private set; }
-
         public virtual void Select()
         {
-            IsSelected = true;
             if (_highlight != null)
             {
                 _highlight.SetActive(true);
@@ -29,7 +26,6 @@ namespace InteractableInterface.StandartView
 
         public virtual void Deselect()
         {
-            IsSelected = false;
             if (_highlight != null)
             {
                 _highlight.SetActive(false);

@@ -46,11 +46,6 @@ namespace Survival.Controllers
 
         public StationInstance Current { get; private set; }
 
-        public IEnumerable<StationInstance> Stations
-        {
-            get { return _stations.Values; }
-        }
-
         public void Add(string uid, StationInstance instance)
         {
             _stations[uid] = instance;
@@ -99,11 +94,6 @@ namespace Survival.Controllers
                 station.AddComponent<BoxCollider>();
                 station.AddComponent<UIStationComponent>().Uid = model.Uid;
             }
-        }
-
-        public void Remove(string uid)
-        {
-            _stations.Remove(uid);
         }
 
         public StationInstance Find(string uid)

@@ -58,11 +58,6 @@ namespace Survival.Drawers
             _caster = caster;
         }
 
-        /// <summary>
-        /// Where the hook is now (in hand it is the throw's origin).
-        /// </summary>
-        public Vector3 Position { get; private set; }
-
         public void Listen(Action<double> collide, Action miss)
         {
             _collide = collide;
@@ -102,7 +97,6 @@ namespace Survival.Drawers
                     return _charge;
                 case State.Reeling:
                     _line = Mathf.Max(0f, _startValue - held * ReelSpeed);
-                    Position = _origin + _direction * (_distance * _line);
                     return _line;
                 case State.InHand:
                     return 0f;
@@ -144,7 +138,6 @@ namespace Survival.Drawers
             }
 
             _flown = Mathf.Min(_distance, _flown + FlySpeed * Time.deltaTime);
-            Position = _origin + _direction * _flown;
             if (_flown < _distance)
             {
                 return;
@@ -203,7 +196,6 @@ namespace Survival.Drawers
             _charge = 0f;
             _line = 0f;
             DropSpeed = 1f;
-            Position = _origin;
         }
     }
 }

@@ -1,5 +1,6 @@
 using Acme.Gui.Interfaces;
 using Survival.Controllers;
+using Survival.Models;
 using Survival.Views.UIPanels;
 using UnityEngine;
 
@@ -7,13 +8,15 @@ namespace Survival.Windows
 {
     /// <summary>
     /// Backpack window, opened with the kind of container shown beside it: the current drop
-    /// container's items, for a closed one ("DropContainerClosed") the items that break it.
+    /// container's items, for a closed one ("DropContainerClosed") the items that break it,
+    /// shown again whenever they change.
     /// </summary>
     public class BackpackManager : IWindow<string>
     {
         private readonly UIBackpackPanel _view;
         private readonly DropContainerManager _containers;
         private string _kind;
+        private Storage _shown;
 
         public BackpackManager(UIBackpackPanel view, DropContainerManager containers)
         {
@@ -41,11 +44,19 @@ namespace Survival.Windows
         public void Listen()
         {
             var current = _containers.Current;
-            _view.Show(_kind == "DropContainerClosed" ? current.ItemsToBreak : current.ItemsToDrop);
+            _shown = _kind == "DropContainerClosed" ? current.ItemsToBreak : current.ItemsToDrop;
+            _shown.Changed += Refresh;
+            Refresh();
         }
 
         public void Unlisten()
         {
+            _shown.Changed -= Refresh;
+        }
+
+        private void Refresh()
+        {
+            _view.Show(_shown);
         }
     }
 }

@@ -79,14 +79,6 @@ namespace DefaultNamespace.Survival.Ai.Enemy
             }
         }
 
-        public void Clear()
-        {
-            foreach (var enemy in new List<GameObject>(_enemies.Keys))
-            {
-                Remove(enemy);
-            }
-        }
-
         private void OnPause(bool pause)
         {
             _pause = pause;
