@@ -93,9 +93,10 @@ namespace Game.Tests.Enemies
             health.SetValue(4);
             Get<Damage>().Fire("Zombie", 5);
             Assert.True(Get<PlayerManager>().GetPlayerJson().IsDie);
-            var dead = health.Value;
+            var changes = 0;
+            health.Changed += status => changes++;
             Get<Damage>().Fire("Zombie", 5);
-            Assert.Equal(dead, health.Value);
+            Assert.Equal(0, changes);
         }
     }
 }
