@@ -4,6 +4,8 @@ using System.Linq;
 using Acme.Analytics;
 using Acme.Gui.Controllers;
 using LocalPushNotification.StationPush;
+using Markers.Models;
+using Markers.Signals;
 using Manufactures;
 using Statistics.Signals;
 using Survival.Components;
@@ -27,6 +29,7 @@ namespace Survival.Controllers
 
         private readonly Dictionary<string, StationInstance> _stations = new Dictionary<string, StationInstance>();
         private readonly OpenStation _openStation;
+        private readonly ListenMarker _listenMarker;
         private readonly ScreenStateChange _screenState;
         private readonly WindowsController _windows;
         private readonly AnalyticsManager _analytics;
@@ -34,8 +37,9 @@ namespace Survival.Controllers
         private float _elapsed;
 
         public StationManager(OpenStation openStation, ScreenStateChange screenState, WindowsController windows,
-                              AnalyticsManager analytics, StatisticsAdd statisticsAdd)
+                              AnalyticsManager analytics, StatisticsAdd statisticsAdd, ListenMarker listenMarker)
         {
+            _listenMarker = listenMarker;
             _openStation = openStation;
             _screenState = screenState;
             _windows = windows;
@@ -54,7 +58,8 @@ namespace Survival.Controllers
         /// <summary>
         /// Builds the stations of the data: their entries (Level, ProcessCount, Recipie, then Cell,
         /// Timestamp and Duration a slot), storages, a manufacture holding the chosen recipe when
-        /// they have slots, and an object on the Station layer that opens them.
+        /// they have slots, an object on the Station layer that opens them, and for those with
+        /// slots a bubble marker with their timers that opens them on a click.
         /// </summary>
         public void Load(StationModels models)
         {
@@ -92,7 +97,13 @@ namespace Survival.Controllers
                 var station = new GameObject(name) { layer = LayerMask.NameToLayer("Station") };
                 station.transform.position = model.Position;
                 station.AddComponent<BoxCollider>();
-                station.AddComponent<UIStationComponent>().Uid = model.Uid;
+                var component = station.AddComponent<UIStationComponent>();
+                component.Uid = model.Uid;
+                if (model.Slots > 0)
+                {
+                    _listenMarker.Fire(new StationMarker(model.Uid, model.Uid, model.Position + Vector3.up, 30, true, false, false,
+                        () => _openStation.Fire(component), instance) { MarkerType = Marker.Type.Bubble });
+                }
             }
         }
 
