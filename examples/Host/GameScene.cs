@@ -58,6 +58,7 @@ namespace Host
             Fill(player.AddComponent<AudioPlayer>());
             Child<Boat>(root.transform, "Boat");
             Child<Opening>(root.transform, "Opening");
+            Child<WaterMove>(root.transform, "Water");
             Child<Dolphin>(root.transform, "Dolphin");
             var circle = Child<AnimationMoveCircle>(root.transform, "Seagull");
             Set(circle, "_speed", 0.5f);

@@ -12,8 +12,8 @@ namespace Construct
     /// </summary>
     public class Builder
     {
-        private const string RaftKey = "raft";
-        private const string TutorialKey = "raft.tutorial";
+        private const string RAFT_KEY = "raft";
+        private const string TUTORIAL_KEY = "raft.tutorial";
 
         private readonly IDataService _data;
         private readonly Constructions _constructions;
@@ -76,22 +76,22 @@ namespace Construct
 
         public void Load()
         {
-            Load(RaftKey);
+            Load(RAFT_KEY);
         }
 
         public void LoadTutorial()
         {
-            Load(TutorialKey);
+            Load(TUTORIAL_KEY);
         }
 
         public void Save()
         {
-            Save(RaftKey);
+            Save(RAFT_KEY);
         }
 
         public void SaveTutorial()
         {
-            Save(TutorialKey);
+            Save(TUTORIAL_KEY);
         }
 
         /// <summary>

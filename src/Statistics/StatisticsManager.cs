@@ -11,8 +11,8 @@ namespace Statistics
     /// </summary>
     public class StatisticsManager
     {
-        private const string LocalKey = "Statistics.Local";
-        private const string GlobalKey = "Statistics.Global";
+        private const string LOCAL_KEY = "Statistics.Local";
+        private const string GLOBAL_KEY = "Statistics.Global";
 
         private readonly IDataService _data;
         private readonly Dictionary<string, StatisticsEntry> _local;
@@ -21,8 +21,8 @@ namespace Statistics
         public StatisticsManager(StatisticsInc inc, StatisticsAdd add, IDataService data)
         {
             _data = data;
-            _local = Read(LocalKey);
-            _global = Read(GlobalKey);
+            _local = Read(LOCAL_KEY);
+            _global = Read(GLOBAL_KEY);
             inc.Listen(OnInc);
             add.Listen(OnAdd);
         }
@@ -50,8 +50,8 @@ namespace Statistics
 
         public void SaveLocal()
         {
-            _data.SetObject(LocalKey, _local);
-            _data.SetObject(GlobalKey, _global);
+            _data.SetObject(LOCAL_KEY, _local);
+            _data.SetObject(GLOBAL_KEY, _global);
             _data.Save();
         }
 

@@ -11,7 +11,7 @@ namespace Containers.Controllers
     /// </summary>
     public class ContainersFactory
     {
-        private const string Prefix = "Container.";
+        private const string PREFIX = "Container.";
 
         private readonly Items _items;
         private readonly IDataService _data;
@@ -52,12 +52,12 @@ namespace Containers.Controllers
                 return container;
             }
 
-            if (!_data.Has(Prefix + uid))
+            if (!_data.Has(PREFIX + uid))
             {
                 return null;
             }
 
-            var entries = _data.GetObject<List<ItemEntry>>(Prefix + uid);
+            var entries = _data.GetObject<List<ItemEntry>>(PREFIX + uid);
             container = new CellContainer(new Settings {Uid = uid, Size = entries.Count}, _items);
             for (var i = 0; i < entries.Count; i++)
             {
@@ -84,7 +84,7 @@ namespace Containers.Controllers
                         ? new ItemEntry()
                         : new ItemEntry {Uid = cell.Thing.Uid.Uid, Count = cell.Quantity});
                 }
-                _data.SetObject(Prefix + container.Uid, entries);
+                _data.SetObject(PREFIX + container.Uid, entries);
             }
             _data.Save();
         }

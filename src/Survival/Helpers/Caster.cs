@@ -10,9 +10,9 @@ namespace Survival.Helpers
     public class Caster
     {
         /// <summary>
-        /// Radius of the sphere cast, so small objects are hit without exact aiming.
+        /// RADIUS of the sphere cast, so small objects are hit without exact aiming.
         /// </summary>
-        public const float Radius = 0.5f;
+        public const float RADIUS = 0.5f;
 
         public T Cast<T>(float distance, LayerMask mask) where T : class
         {
@@ -25,7 +25,7 @@ namespace Survival.Helpers
         }
 
         /// <summary>
-        /// A ray first, then a sphere of Radius swept along it: the nearest T within reach.
+        /// A ray first, then a sphere of RADIUS swept along it: the nearest T within reach.
         /// </summary>
         public T SphereCast<T>(float distance, LayerMask mask) where T : class
         {
@@ -36,7 +36,7 @@ namespace Survival.Helpers
             }
 
             var ray = CentreRay();
-            var all = SphereCastAll<T>(ray.origin, ray.direction, distance, Radius, mask);
+            var all = SphereCastAll<T>(ray.origin, ray.direction, distance, RADIUS, mask);
             return all.Count > 0 ? all[0] : null;
         }
 
