@@ -157,7 +157,7 @@ namespace Host
 
         public static void Set(object target, string field, object value)
         {
-            Field(target.GetType(), field).SetValue(target, value);
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
         /// <summary>
@@ -207,19 +207,6 @@ namespace Host
             var component = go.GetComponent(type) ?? go.AddComponent(type);
             Fill(component, depth + 1);
             return component;
-        }
-
-        private static FieldInfo Field(Type type, string name)
-        {
-            for (; type != null; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-            throw new MissingFieldException(name);
         }
     }
 }

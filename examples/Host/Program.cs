@@ -1,14 +1,14 @@
 using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace Host
 {
     /// <summary>
-    /// Starts the Game scene with the save folder given as the first argument, then reads input
-    /// lines from stdin and runs a frame after each:
+    /// Starts the Game scene with the save folder given as the first argument (without one, the
+    /// stand-in's default persistent folder), then reads input lines from stdin and runs a frame
+    /// after each:
     ///   key down|up KEYCODE, axis NAME VALUE, mouse X Y, pointer down|drag|up OBJECT X Y [DX DY],
     ///   wait SECONDS, quit.
     /// The application quits at "quit" or at the end of the input, logging where the player is.
@@ -17,9 +17,7 @@ namespace Host
     {
         public static void Main(string[] args)
         {
-            var save = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "raft-save");
-            Directory.CreateDirectory(save);
-            GameScene.Start(save);
+            GameScene.Start(args.Length > 0 ? args[0] : null);
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {

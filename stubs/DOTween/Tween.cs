@@ -64,7 +64,7 @@ namespace DG.Tweening
                 _started = true;
                 _start = _getter();
             }
-            float t = Duration <= 0f ? 1f : Math.Max(position / Duration, 0f);
+            float t = position / Duration;
             _setter(_start + (_end - _start) * (t * (2f - t)));
         }
     }

@@ -24,7 +24,6 @@ namespace Zenject
         public DiContainer()
         {
             Bind<DiContainer>().FromInstance(this);
-            _injected.AddOrUpdate(this, null);
         }
 
         // ---- binding ----
@@ -61,18 +60,18 @@ namespace Zenject
 
         public T Resolve<T>()
         {
-            return (T)ResolveFor(typeof(T), null, false);
+            return (T)ResolveFor(typeof(T), null);
         }
 
         internal List<T> ResolveAll<T>()
         {
-            return _bindings.Where(b => b.Contracts.Contains(typeof(T))).ToList().Select(GetInstance).Cast<T>().ToList();
+            return _bindings.Where(b => b.Contracts.Contains(typeof(T))).Select(GetInstance).Cast<T>().ToList();
         }
 
         /// <summary>Creates every NonLazy binding and every IInitializable or ITickable one, in binding order.</summary>
         internal void ResolveRoots()
         {
-            foreach (Binding b in _bindings.ToList())
+            foreach (Binding b in _bindings)
             {
                 if (b.NonLazy || b.Contracts.Any(c => c == typeof(IInitializable) || c == typeof(ITickable)))
                 {
@@ -109,7 +108,7 @@ namespace Zenject
 
         // ---- internals ----
 
-        private object ResolveFor(Type contract, Type requester, bool optional)
+        private object ResolveFor(Type contract, Type requester)
         {
             List<Binding> matches = _bindings.Where(b => b.Contracts.Contains(contract)).ToList();
             if (matches.Count == 1)
@@ -122,59 +121,38 @@ namespace Zenject
                 throw new ZenjectException("Found " + matches.Count + " bindings for '" + contract.FullName + "'" + context
                     + " where one was expected");
             }
-            if (optional)
-            {
-                return null;
-            }
             throw new ZenjectException("Unable to resolve '" + contract.FullName + "'" + context + ": no binding for it");
         }
 
         private object GetInstance(Binding b)
         {
-            if (b.Source == BindSource.Instance)
+            if (b.FromComponentInHierarchy && b.Instance == null)
+            {
+                // Looked up once, then kept like a bound instance.
+                b.Instance = UnityEngine.Object.FindObjectsOfType<Component>(true).FirstOrDefault(c => b.Concrete.IsInstanceOfType(c));
+                if (b.Instance == null)
+                {
+                    throw new ZenjectException("Unable to resolve '" + b.Concrete.FullName + "': no such component in the scene");
+                }
+            }
+            if (b.Instance != null)
             {
                 InjectOnce(b.Instance);
                 return b.Instance;
             }
-            object existing;
-            if (b.Scope == BindScope.Single && _singles.TryGetValue(b.Concrete, out existing))
-            {
-                return existing;
-            }
-            if (b.Scope == BindScope.Cached && b.HasCached)
-            {
-                return b.Cached;
-            }
             object obj;
-            if (b.Source == BindSource.ComponentInHierarchy)
+            if (b.Single && _singles.TryGetValue(b.Concrete, out obj))
             {
-                obj = UnityEngine.Object.FindObjectsOfType<Component>(true).FirstOrDefault(c => b.Concrete.IsInstanceOfType(c));
-                if (obj == null)
-                {
-                    throw new ZenjectException("Unable to resolve '" + b.Concrete.FullName + "': no such component in the scene");
-                }
-                Remember(b, obj);
-                InjectOnce(obj);
                 return obj;
             }
             obj = Construct(b.Concrete);
             // Remembered before the member injection, so [Inject] fields may point back at it.
-            Remember(b, obj);
-            InjectMembers(obj);
-            return obj;
-        }
-
-        private void Remember(Binding b, object obj)
-        {
-            if (b.Scope == BindScope.Single)
+            if (b.Single)
             {
                 _singles[b.Concrete] = obj;
             }
-            else if (b.Scope == BindScope.Cached)
-            {
-                b.Cached = obj;
-                b.HasCached = true;
-            }
+            InjectMembers(obj);
+            return obj;
         }
 
         private object Construct(Type concrete)
@@ -227,7 +205,7 @@ namespace Zenject
                     }
                     var field = member as FieldInfo;
                     var property = member as PropertyInfo;
-                    object value = ResolveFor(field != null ? field.FieldType : property.PropertyType, obj.GetType(), false);
+                    object value = ResolveFor(field != null ? field.FieldType : property.PropertyType, obj.GetType());
                     if (field != null)
                     {
                         field.SetValue(obj, value);
@@ -247,39 +225,21 @@ namespace Zenject
             }
         }
 
-        // An optional parameter without a binding takes its default value.
         private object[] ResolveArguments(MethodBase method, Type requester)
         {
-            return method.GetParameters()
-                .Select(p => ResolveFor(p.ParameterType, requester, p.IsOptional) ?? (p.IsOptional ? p.DefaultValue : null))
-                .ToArray();
+            return method.GetParameters().Select(p => ResolveFor(p.ParameterType, requester)).ToArray();
         }
-    }
-
-    internal enum BindScope
-    {
-        Transient,
-        Single,
-        Cached
-    }
-
-    internal enum BindSource
-    {
-        New,
-        Instance,
-        ComponentInHierarchy
     }
 
     internal class Binding
     {
         public readonly List<Type> Contracts = new List<Type>();
         public Type Concrete;
-        public BindScope Scope = BindScope.Transient;
-        public BindSource Source = BindSource.New;
+        public bool Single;
+        // Bound with FromInstance, or the component found by FromComponentInHierarchy.
         public object Instance;
+        public bool FromComponentInHierarchy;
         public bool NonLazy;
-        public object Cached;
-        public bool HasCached;
     }
 
     /// <summary>The fluent part of a binding: what to create and how often.</summary>
@@ -312,7 +272,7 @@ namespace Zenject
 
         public ConcreteBinder AsSingle()
         {
-            _binding.Scope = BindScope.Single;
+            _binding.Single = true;
             return this;
         }
 
@@ -323,7 +283,6 @@ namespace Zenject
                 throw new ZenjectException("Null instance bound to '" + _binding.Contracts[0].FullName + "'");
             }
             To(instance.GetType());
-            _binding.Source = BindSource.Instance;
             _binding.Instance = instance;
             return this;
         }
@@ -331,11 +290,7 @@ namespace Zenject
         /// <summary>Takes the first component of the concrete type found in the scene, inactive objects too.</summary>
         public ConcreteBinder FromComponentInHierarchy()
         {
-            _binding.Source = BindSource.ComponentInHierarchy;
-            if (_binding.Scope == BindScope.Transient)
-            {
-                _binding.Scope = BindScope.Cached;
-            }
+            _binding.FromComponentInHierarchy = true;
             return this;
         }
 

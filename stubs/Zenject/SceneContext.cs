@@ -1,6 +1,5 @@
 // Small replacement written for this project for the Zenject DI framework (no code copied from it).
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Zenject
@@ -19,12 +18,7 @@ namespace Zenject
         // The host calls Run() while the scene's root is inactive, then activates it: Awake/Start run after the injection.
         public void Run()
         {
-            if (Container != null)
-            {
-                throw new ZenjectException("SceneContext.Run called twice");
-            }
             Container = new DiContainer();
-            Container.BindInstance(this);
             foreach (MonoInstaller installer in Installers)
             {
                 Container.Inject(installer);
@@ -33,14 +27,11 @@ namespace Zenject
             Container.ResolveRoots();
             foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
             {
-                if (behaviour != this && !(behaviour is MonoInstaller && Installers.Contains((MonoInstaller)behaviour)))
-                {
-                    Container.InjectOnce(behaviour);
-                }
+                Container.InjectOnce(behaviour);
             }
-            _tickables = Distinct(Container.ResolveAll<ITickable>());
-            _lateTickables = Distinct(Container.ResolveAll<ILateTickable>());
-            _initializables = Distinct(Container.ResolveAll<IInitializable>());
+            _tickables = Container.ResolveAll<ITickable>();
+            _lateTickables = Container.ResolveAll<ILateTickable>();
+            _initializables = Container.ResolveAll<IInitializable>();
         }
 
         // As Zenject's kernel does: initialized once the scene has started, in binding order.
@@ -66,11 +57,6 @@ namespace Zenject
             {
                 tickable.LateTick();
             }
-        }
-
-        private static List<T> Distinct<T>(List<T> items)
-        {
-            return items.Cast<object>().Distinct(ReferenceEqualityComparer.Instance).Cast<T>().ToList();
         }
     }
 }
