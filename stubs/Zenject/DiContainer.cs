@@ -171,11 +171,7 @@ namespace Zenject
                 throw new ZenjectException("Circular dependency: " + string.Join(" -> ", _building.Select(t => t.FullName))
                     + " -> " + concrete.FullName);
             }
-            ConstructorInfo ctor = concrete.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
-            if (ctor == null)
-            {
-                return Activator.CreateInstance(concrete, true);
-            }
+            ConstructorInfo ctor = concrete.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
             _building.Add(concrete);
             try
             {
