@@ -1,35 +1,30 @@
 namespace Acme.Debug
 {
     /// <summary>
-    /// A log line with an optional colour, written with the console's rich text colour tag.
+    /// A log line, green when asked, written with the console's rich text colour tag.
     /// </summary>
     public class Message
     {
-        public readonly string Text;
-        public string Color { get; private set; }
+        private readonly string _text;
+        private bool _green;
 
         public Message(string text)
         {
-            Text = text;
+            _text = text;
         }
 
         public Message Green
         {
             get
             {
-                Color = "green";
+                _green = true;
                 return this;
             }
         }
 
-        public override string ToString()
-        {
-            return Color == null ? Text : "<color=" + Color + ">" + Text + "</color>";
-        }
-
         public void Log()
         {
-            UnityEngine.Debug.Log(ToString());
+            UnityEngine.Debug.Log(_green ? "<color=green>" + _text + "</color>" : _text);
         }
     }
 }

@@ -8,10 +8,8 @@ namespace Advertising.AdSDK
     /// </summary>
     public abstract class AdSDKFullscreenAdveriseProvider
     {
-        public const int STATE_NONE = 0;
         public const int STATE_LOADING = 1;
         public const int STATE_LOADED = 2;
-        public const int STATE_SHOWN = 3;
         public const int STATE_CLOSED = 4;
         public const int STATE_FAILED = 5;
 

@@ -49,11 +49,6 @@ namespace Acme.Cloud.DataService
             SetObject(key, value);
         }
 
-        public string GetString(string key)
-        {
-            return GetObject<string>(key);
-        }
-
         public void SetString(string key, string value)
         {
             SetObject(key, value);

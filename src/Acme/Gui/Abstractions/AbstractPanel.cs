@@ -7,14 +7,14 @@ namespace Acme.Gui.Abstractions
     /// </summary>
     public abstract class AbstractPanel : MonoBehaviour
     {
-        public virtual void Attach(Transform parent)
+        public void Attach(Transform parent)
         {
             // Keeps the panel's local layout under its new parent.
             transform.SetParent(parent, false);
             gameObject.SetActive(true);
         }
 
-        public virtual void Detach()
+        public void Detach()
         {
             gameObject.SetActive(false);
         }

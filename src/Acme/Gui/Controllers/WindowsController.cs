@@ -39,8 +39,8 @@ namespace Acme.Gui.Controllers
             onBack.Listen(Back);
         }
 
-        /// <summary>The transform windows are attached under; made on first use when not set.</summary>
-        public Transform Root
+        /// <summary>The transform windows are attached under; made on first use.</summary>
+        private Transform Root
         {
             get
             {
@@ -50,7 +50,6 @@ namespace Acme.Gui.Controllers
                 }
                 return _root;
             }
-            set { _root = value; }
         }
 
         /// <summary>Type name of the window on top, or null when none is open.</summary>

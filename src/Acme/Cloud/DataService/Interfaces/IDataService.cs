@@ -9,8 +9,6 @@ namespace Acme.Cloud.DataService.Interfaces
 
         void SetBool(string key, bool value);
 
-        string GetString(string key);
-
         void SetString(string key, string value);
 
         /// <summary>The stored object, or default when the key is missing.</summary>

@@ -99,7 +99,7 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
                     return true;
                 }
             }
-            catch (System.Exception e) when (e is JsonException || e is KeyNotFoundException || e is System.InvalidOperationException)
+            catch (System.Exception e)
             {
                 Debug.LogError("[JsonParser] not a cross-promo manifest: " + e.Message);
                 return false;
