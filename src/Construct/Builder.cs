@@ -7,8 +7,8 @@ namespace Construct
 {
     /// <summary>
     /// Builds the raft's sections as objects under the "Raft" object (foundations on the
-    /// Foundation layer, edges on the Wall layer) and saves and loads them through the data
-    /// service, under "raft" and, once the tutorial is done, "raft.tutorial".
+    /// Foundation layer) and saves and loads them through the data service, under "raft" and,
+    /// once the tutorial is done, "raft.tutorial".
     /// </summary>
     public class Builder
     {
@@ -37,8 +37,7 @@ namespace Construct
             var go = new GameObject(construction.Uid);
             go.transform.SetParent(Raft().transform);
             go.transform.localPosition = section.Position;
-            go.layer = Layer(section.Orientation == Air.Ground ? "Foundation"
-                : section.Orientation == Air.Center ? "Default" : "Wall");
+            go.layer = LayerMask.NameToLayer(section.Orientation == Air.Ground ? "Foundation" : "Default");
             go.AddComponent<BoxCollider>().size = construction.Size;
 
             _sections.Add(section);
@@ -136,22 +135,6 @@ namespace Construct
             }
 
             return _raft;
-        }
-
-        /// <summary>
-        /// The layer index of a layer name, from its mask bit.
-        /// </summary>
-        private static int Layer(string name)
-        {
-            var mask = LayerMask.GetMask(name);
-            var layer = 0;
-            while (mask > 1)
-            {
-                mask >>= 1;
-                layer++;
-            }
-
-            return layer;
         }
     }
 }

@@ -12,15 +12,7 @@ namespace Construct
 
         public Construction Find(string uid)
         {
-            foreach (var construction in List)
-            {
-                if (construction.Uid == uid)
-                {
-                    return construction;
-                }
-            }
-
-            return null;
+            return List.Find(construction => construction.Uid == uid);
         }
     }
 }

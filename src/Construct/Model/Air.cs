@@ -1,15 +1,11 @@
 namespace Construct.Model
 {
     /// <summary>
-    /// Where a section sits on its grid spot: the floor, the middle of a floor, or an edge.
+    /// Where a section sits on its grid spot: the floor or the middle of a floor.
     /// </summary>
     public enum Air
     {
         Ground,
-        Center,
-        North,
-        East,
-        South,
-        West
+        Center
     }
 }

@@ -23,11 +23,6 @@ namespace Containers.Controllers
             _data = data;
         }
 
-        public Items Items
-        {
-            get { return _items; }
-        }
-
         public CellContainer Cell(Settings settings)
         {
             var container = Get(settings.Uid);

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Containers.Models;
 using Containers.Models.Storage;
 using Survival.Signals;
@@ -13,30 +15,19 @@ namespace Containers.Controllers
     public class StackContainer
     {
         private readonly ContainersFactory _factory;
+        private readonly Items _items;
 
-        public StackContainer(ContainersFactory factory, AddItem addItem)
+        public StackContainer(ContainersFactory factory, Items items, AddItem addItem)
         {
             _factory = factory;
+            _items = items;
             addItem.Listen(OnAddItem);
         }
 
         public Cell Selected()
         {
             var belt = _factory.Get("Belt");
-            if (belt == null)
-            {
-                return null;
-            }
-
-            foreach (var cell in belt.Storage.Cells)
-            {
-                if (cell.Selected)
-                {
-                    return cell;
-                }
-            }
-
-            return null;
+            return belt == null ? null : Array.Find(belt.Storage.Cells, cell => cell.Selected);
         }
 
         /// <summary>
@@ -75,7 +66,7 @@ namespace Containers.Controllers
 
         public bool IsEnoughSpace(ThingType thing, int count)
         {
-            var item = _factory.Items.Get(thing.Uid);
+            var item = _items.Get(thing.Uid);
             if (item == null)
             {
                 return false;
@@ -102,9 +93,7 @@ namespace Containers.Controllers
         /// </summary>
         public void Remove(ThingType thing, int count)
         {
-            var cells = new List<Cell>(Cells());
-            cells.Reverse();
-            foreach (var cell in cells)
+            foreach (var cell in Cells().Reverse())
             {
                 if (count <= 0)
                 {
@@ -124,10 +113,10 @@ namespace Containers.Controllers
 
         /// <summary>
         /// Stacks onto cells holding the item, then fills empty cells, Belt before Backpack.
-        /// Returns the count that did not fit.
         /// </summary>
-        public int Add(Item item, int count)
+        private void OnAddItem(string uid, int count)
         {
+            var item = _items.Get(uid);
             foreach (var cell in Cells())
             {
                 if (count > 0 && !cell.IsEmpty() && cell.Thing.Uid == item.Uid)
@@ -146,15 +135,9 @@ namespace Containers.Controllers
                 }
             }
             Fire();
-            return count;
-        }
-
-        private void OnAddItem(string uid, int count)
-        {
-            var rest = Add(_factory.Items.Get(uid), count);
-            if (rest > 0)
+            if (count > 0)
             {
-                UnityEngine.Debug.LogError("[StackContainer] no space for " + rest + " " + uid);
+                UnityEngine.Debug.LogError("[StackContainer] no space for " + count + " " + uid);
             }
         }
 

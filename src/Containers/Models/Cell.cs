@@ -7,12 +7,13 @@ namespace Containers.Models
     /// </summary>
     public class Cell
     {
-        public Item Thing { get; private set; }
-        public int Quantity { get; private set; }
         /// <summary>
         /// Durability used up, out of the item's Durability.
         /// </summary>
-        public int Wear { get; private set; }
+        private int _wear;
+
+        public Item Thing { get; private set; }
+        public int Quantity { get; private set; }
         public bool Selected { get; set; }
 
         public float DurabilityPercent
@@ -23,7 +24,7 @@ namespace Containers.Models
                 {
                     return 1f;
                 }
-                var left = Thing.Durability - Wear;
+                var left = Thing.Durability - _wear;
                 return left <= 0 ? 0f : (float)left / Thing.Durability;
             }
         }
@@ -48,7 +49,7 @@ namespace Containers.Models
 
             Thing = item;
             Quantity = quantity;
-            Wear = wear;
+            _wear = wear;
         }
 
         public void Add(int count)
@@ -85,18 +86,14 @@ namespace Containers.Models
         /// </summary>
         public void Remove(int count)
         {
-            Quantity -= count;
-            if (Quantity <= 0)
-            {
-                Reset();
-            }
+            Add(-count);
         }
 
         public void Reset()
         {
             Thing = null;
             Quantity = 0;
-            Wear = 0;
+            _wear = 0;
         }
     }
 }

@@ -17,18 +17,18 @@ namespace Survival.Models
         [SerializeField] private float _swingTime = 0.3f;
 
         private Coroutine _routine;
+        private ThingUse _drawn;
 
-        public ThingType Drawn { get; private set; }
-        public ThingUse DrawnUse { get; private set; }
-
+        /// <summary>
+        /// The hands show a tool by its use, so the thing itself is not needed.
+        /// </summary>
         public void Draw(ThingType thing, ThingUse use)
         {
-            if (DrawnUse != use)
+            if (_drawn != use)
             {
-                SetBool(DrawnUse, false);
+                SetBool(_drawn, false);
             }
-            Drawn = thing;
-            DrawnUse = use;
+            _drawn = use;
             SetBool(use, true);
         }
 
@@ -37,7 +37,7 @@ namespace Survival.Models
         /// </summary>
         public void Use(ThingUse use, Action onUsed)
         {
-            Draw(Drawn, use);
+            Draw(null, use);
             Play(_useTime, onUsed);
         }
 
@@ -56,9 +56,8 @@ namespace Survival.Models
         public void Disable()
         {
             Stop();
-            SetBool(DrawnUse, false);
-            Drawn = null;
-            DrawnUse = ThingUse.None;
+            SetBool(_drawn, false);
+            _drawn = ThingUse.None;
         }
 
         private void Play(float time, Action done)

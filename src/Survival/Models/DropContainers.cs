@@ -11,15 +11,7 @@ namespace Survival.Models
 
         public DropContainerModel Get(string uid)
         {
-            foreach (var model in List)
-            {
-                if (model.Uid == uid)
-                {
-                    return model;
-                }
-            }
-
-            return null;
+            return List.Find(model => model.Uid == uid);
         }
     }
 }

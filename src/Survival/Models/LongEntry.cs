@@ -11,7 +11,7 @@ namespace Survival.Models
             Value = value;
         }
 
-        public string Key { get; set; }
+        public string Key { get; }
         public long Value { get; set; }
     }
 }

@@ -32,11 +32,7 @@ namespace Survival.Models
 
         public void Tick()
         {
-            Update(Time.deltaTime);
-        }
-
-        public void Update(float delta)
-        {
+            var delta = Time.deltaTime;
             Fall(Hunger, delta);
             Fall(Thirst, delta);
 

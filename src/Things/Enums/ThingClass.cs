@@ -6,8 +6,6 @@ namespace Things.Enums
     public enum ThingClass
     {
         None,
-        Resource,
-        Tool,
         Food,
         Water
     }

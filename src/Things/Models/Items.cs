@@ -11,15 +11,7 @@ namespace Things.Models
 
         public Item Get(string uid)
         {
-            foreach (var item in List)
-            {
-                if (item.Uid != null && item.Uid.Uid == uid)
-                {
-                    return item;
-                }
-            }
-
-            return null;
+            return List.Find(item => item.Uid != null && item.Uid.Uid == uid);
         }
     }
 }
