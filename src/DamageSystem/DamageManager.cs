@@ -23,14 +23,7 @@ namespace DamageSystem
 
         public void DoDamage(GameObject target, float damage)
         {
-            var mortal = target.GetComponent<IMortal>();
-            if (mortal == null)
-            {
-                Debug.LogError("[DamageManager] no IMortal on " + target.name);
-                return;
-            }
-
-            mortal.Damage(damage);
+            target.GetComponent<IMortal>().Damage(damage);
         }
 
         private void OnPlayerDamage(string enemyUid, int damage)

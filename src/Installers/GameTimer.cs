@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
 using UnityEngine;
 using Zenject;
@@ -39,7 +40,7 @@ namespace Installers
         {
             _dataService = dataService;
             _endGameTimer = endGameTimer;
-            _saved = _dataService.Has(SAVE_KEY) ? _dataService.GetObject<TimersJson>(SAVE_KEY) : new TimersJson();
+            _saved = _dataService.GetObject<TimersJson>(SAVE_KEY) ?? new TimersJson();
         }
 
         public int Start(int seconds)
@@ -61,27 +62,11 @@ namespace Installers
         {
             // The ended timers are removed before any is fired, so a listener may start new ones.
             long now = DateTime.UtcNow.Ticks;
-            var ended = new List<int>();
-            foreach (Entry entry in _saved.Timers)
+            var ended = _saved.Timers.Where(e => e.EndTicks <= now).Select(e => e.Id)
+                .Concat(_unsaved.Where(p => p.Value <= Time.time).Select(p => p.Key)).ToList();
+            if (_saved.Timers.RemoveAll(e => e.EndTicks <= now) > 0)
             {
-                if (entry.EndTicks <= now)
-                {
-                    ended.Add(entry.Id);
-                }
-            }
-
-            if (ended.Count > 0)
-            {
-                _saved.Timers.RemoveAll(e => e.EndTicks <= now);
                 Save();
-            }
-
-            foreach (KeyValuePair<int, float> pair in _unsaved)
-            {
-                if (pair.Value <= Time.time)
-                {
-                    ended.Add(pair.Key);
-                }
             }
 
             foreach (int id in ended)

@@ -64,7 +64,6 @@ namespace Installers
         public static event Action OnQuit;
 
         [SerializeField] private string _dataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
-        [SerializeField] private AudioMixer _audioMixer;
 
         private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions
         {
@@ -144,12 +143,9 @@ namespace Installers
             Container.Bind<UIStationUpgradablePanel>().FromComponentInHierarchy();
             Container.Bind<UIStatusStoragePanel>().FromComponentInHierarchy();
             Container.Bind<UIBackpackPanel>().FromComponentInHierarchy();
-            if (_audioMixer == null)
-            {
-                _audioMixer = new AudioMixer();
-                _audioMixer.Expose("Volume", 0);
-            }
-            Container.BindInstance(_audioMixer);
+            var audioMixer = new AudioMixer();
+            audioMixer.Expose("Volume", 0);
+            Container.BindInstance(audioMixer);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace InteractableTutorial
 
         public void Load()
         {
-            _json = _dataService.Has(SAVE_KEY) ? _dataService.GetObject<DoneJson>(SAVE_KEY) : new DoneJson();
+            _json = _dataService.GetObject<DoneJson>(SAVE_KEY) ?? new DoneJson();
         }
 
         public void Clear()

@@ -37,7 +37,7 @@ namespace Quests
 
         public void Load()
         {
-            _json = _dataService.Has(SAVE_KEY) ? _dataService.GetObject<QuestsJson>(SAVE_KEY) : new QuestsJson();
+            _json = _dataService.GetObject<QuestsJson>(SAVE_KEY) ?? new QuestsJson();
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace Quests
 
         private void Read()
         {
-            _json = _dataService.Has(SAVE_KEY) ? _dataService.GetObject<TutorialJson>(SAVE_KEY) : new TutorialJson();
+            _json = _dataService.GetObject<TutorialJson>(SAVE_KEY) ?? new TutorialJson();
         }
 
         private void OnStepDone(string step)

@@ -1,30 +1,18 @@
-using System;
 using Things.Models;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace InteractableDescription.Views
 {
     /// <summary>
-    /// Keeps the item a slot shows so a tap on the slot can ask for that item's description.
+    /// Keeps the item a slot shows, for the description of that item.
     /// </summary>
-    public class ItemObjectFindDescription : MonoBehaviour, IPointerClickHandler
+    public class ItemObjectFindDescription : MonoBehaviour
     {
-        public event Action<Item> OnFind;
-
         public Item Item { get; private set; }
 
         public void SetItem(Item item)
         {
             Item = item;
-        }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (Item != null)
-            {
-                OnFind?.Invoke(Item);
-            }
         }
     }
 }

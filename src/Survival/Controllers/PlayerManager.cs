@@ -34,12 +34,7 @@ namespace Survival.Controllers
         /// </summary>
         public PlayerJson GetPlayerJson()
         {
-            if (_player == null && _dataService.Has(PLAYER_KEY))
-            {
-                _player = _dataService.GetObject<PlayerJson>(PLAYER_KEY);
-            }
-
-            return _player;
+            return _player ?? (_player = _dataService.GetObject<PlayerJson>(PLAYER_KEY));
         }
 
         /// <summary>

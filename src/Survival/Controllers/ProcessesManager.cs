@@ -13,17 +13,7 @@ namespace Survival.Controllers
     public class ProcessesManager
     {
         private const string KEY = "Processes";
-
-        [Serializable]
-        public class Saved
-        {
-            public List<long> Ends = new List<long>();
-        }
-
-        /// <summary>
-        /// How many processes may run at the same time.
-        /// </summary>
-        public int Limit = 2;
+        private const int LIMIT = 2; // processes that may run at the same time
 
         private readonly IDataService _dataService;
         private readonly WindowsController _windows;
@@ -33,8 +23,7 @@ namespace Survival.Controllers
         {
             _dataService = dataService;
             _windows = windows;
-            var saved = _dataService.Has(KEY) ? _dataService.GetObject<Saved>(KEY) : null;
-            _ends = saved != null && saved.Ends != null ? saved.Ends : new List<long>();
+            _ends = _dataService.GetObject<List<long>>(KEY) ?? new List<long>();
         }
 
         private static long Now
@@ -42,18 +31,10 @@ namespace Survival.Controllers
             get { return DateTime.Now.Ticks / 10000000; }
         }
 
-        public int Count
-        {
-            get
-            {
-                _ends.RemoveAll(end => end <= Now);
-                return _ends.Count;
-            }
-        }
-
         public bool IsLimit()
         {
-            return Count >= Limit;
+            _ends.RemoveAll(end => end <= Now);
+            return _ends.Count >= LIMIT;
         }
 
         /// <summary>
@@ -74,21 +55,11 @@ namespace Survival.Controllers
         }
 
         /// <summary>
-        /// Removes the process that ends in the given seconds (the nearest end, within two seconds
-        /// of rounding).
+        /// Removes a process that ends in the given seconds (within two seconds of rounding).
         /// </summary>
         public void RemoveProcessByTime(long seconds)
         {
-            var target = Now + seconds;
-            var index = -1;
-            for (var i = 0; i < _ends.Count; i++)
-            {
-                if (Math.Abs(_ends[i] - target) <= 2 && (index == -1 || Math.Abs(_ends[i] - target) < Math.Abs(_ends[index] - target)))
-                {
-                    index = i;
-                }
-            }
-
+            var index = _ends.FindIndex(end => Math.Abs(end - (Now + seconds)) <= 2);
             if (index == -1)
             {
                 return;
@@ -106,7 +77,7 @@ namespace Survival.Controllers
 
         private void Store()
         {
-            _dataService.SetObject(KEY, new Saved { Ends = new List<long>(_ends) });
+            _dataService.SetObject(KEY, _ends);
         }
     }
 }

@@ -199,16 +199,11 @@ namespace Survival.Controllers
         /// </summary>
         private static long SlotsTimeLeft(StationInstance station)
         {
-            if (station.Data == null)
-            {
-                return 0;
-            }
-
             var cells = station.Data.Where(d => d.Key.Contains("Cell")).ToArray();
             var timestamps = station.Data.Where(d => d.Key.Contains("Timestamp")).ToArray();
             var durations = station.Data.Where(d => d.Key.Contains("Duration")).ToArray();
             long best = 0;
-            for (var i = 0; i < cells.Length && i < timestamps.Length && i < durations.Length; i++)
+            for (var i = 0; i < cells.Length; i++)
             {
                 if (cells[i].Value != 2)
                 {

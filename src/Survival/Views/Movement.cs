@@ -51,10 +51,6 @@ namespace Survival.Views
         private void Start()
         {
             _controller = GetComponent<CharacterController>();
-            if (_camera == null)
-            {
-                _camera = Camera.main.transform;
-            }
             _yaw = transform.eulerAngles.y;
 
             _stick = FindObjectOfType<UIStick>();

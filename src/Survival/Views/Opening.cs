@@ -27,17 +27,9 @@ namespace Survival.Views
         private IEnumerator Play(Action onOpened)
         {
             IsPlaying = true;
-            if (_view != null)
-            {
-                _view.SetActive(true);
-            }
-
+            _view.SetActive(true);
             yield return new WaitForSeconds(_duration);
-
-            if (_view != null)
-            {
-                _view.SetActive(false);
-            }
+            _view.SetActive(false);
             IsPlaying = false;
             onOpened();
         }

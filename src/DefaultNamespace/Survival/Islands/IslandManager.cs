@@ -136,12 +136,6 @@ namespace DefaultNamespace.Survival.Islands
 
             _boatView.CreateBigCollider();
             _exit = Object.FindObjectOfType<ExitFromScene>();
-            if (_exit == null)
-            {
-                Debug.LogError("[IslandManager] no ExitFromScene in the scene");
-                return;
-            }
-
             _exit.SetBoat(_boatView);
             _exit.Enabled(true);
         }
@@ -253,11 +247,7 @@ namespace DefaultNamespace.Survival.Islands
                     continue;
                 }
 
-                var enemy = _enemyFabric.Create(list[i].Uid, Place(i, list.Count, RADIUS * 0.7f) + Vector3.up, _root.transform);
-                if (enemy != null)
-                {
-                    _enemies.Add(enemy);
-                }
+                _enemies.Add(_enemyFabric.Create(list[i].Uid, Place(i, list.Count, RADIUS * 0.7f) + Vector3.up, _root.transform));
             }
         }
 

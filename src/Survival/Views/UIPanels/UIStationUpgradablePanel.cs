@@ -46,7 +46,6 @@ namespace Survival.Views.UIPanels
         private readonly List<UIRecipieCell> _cells = new List<UIRecipieCell>();
         private readonly List<StationRecipe> _recipes = new List<StationRecipe>();
         private readonly Dictionary<Storage, UIContainerDisplay> _shown = new Dictionary<Storage, UIContainerDisplay>();
-        private readonly HashSet<UIContainerDisplay> _listened = new HashSet<UIContainerDisplay>();
 
         private Action _onUpgradeEnabled;
         private Action _onUpgradeDisabled;
@@ -78,46 +77,19 @@ namespace Survival.Views.UIPanels
         }
 
         /// <summary>
-        /// Shows the storage in the next free storage display. A click on one of its cells calls
-        /// onClick, and onTake too when the cell holds something.
+        /// Shows the storage in the next free storage display (the station screen passes no click
+        /// handlers).
         /// </summary>
         public void ContainerListen(Action<int> onClick, Action<int> onTake, Storage storage)
         {
-            var display = _storages.FirstOrDefault(d => !_shown.ContainsValue(d));
-            if (display == null)
-            {
-                return;
-            }
-
+            var display = _storages.First(d => !_shown.ContainsValue(d));
             _shown[storage] = display;
             display.Initialize(storage);
-            if (onClick != null || onTake != null)
-            {
-                display.Listen(index =>
-                {
-                    onClick?.Invoke(index);
-                    if (!storage.Cells[index].IsEmpty())
-                    {
-                        onTake?.Invoke(index);
-                    }
-                });
-                _listened.Add(display);
-            }
             display.Refresh();
         }
 
         public void ContainerUnlisten(Storage storage)
         {
-            UIContainerDisplay display;
-            if (!_shown.TryGetValue(storage, out display))
-            {
-                return;
-            }
-
-            if (_listened.Remove(display))
-            {
-                display.Unlisten();
-            }
             _shown.Remove(storage);
         }
 

@@ -15,15 +15,13 @@ namespace Survival.Widgets.UI
         /// <summary>One badge object for each type after None, in the order of OfferType.</summary>
         [SerializeField] private GameObject[] _badges = new GameObject[0];
 
-        public OfferType Current { get; private set; }
-
         public void Show(bool show, OfferType type)
         {
-            Current = show ? type : OfferType.None;
-            gameObject.SetActive(Current != OfferType.None);
+            var current = show ? type : OfferType.None;
+            gameObject.SetActive(current != OfferType.None);
             for (var i = 0; i < _badges.Length; i++)
             {
-                _badges[i].SetActive(i + 1 == (int)Current);
+                _badges[i].SetActive(i + 1 == (int)current);
             }
         }
     }

@@ -26,18 +26,11 @@ namespace DefaultNamespace.Survival.Ai.Enemy
 
         /// <summary>
         /// An enemy tagged Enemy on the Enemy layer, its centre at position. The object is built
-        /// inactive, so every part is initialized before its OnEnable runs. Null for an unknown
-        /// uid.
+        /// inactive, so every part is initialized before its OnEnable runs.
         /// </summary>
         public GameObject Create(string uid, Vector3 position, Transform parent)
         {
             var model = _models.Get(uid);
-            if (model == null)
-            {
-                Debug.LogError("[EnemyFabric] no enemy model " + uid);
-                return null;
-            }
-
             var go = new GameObject(uid);
             go.SetActive(false);
             go.tag = "Enemy";

@@ -48,31 +48,24 @@ namespace DefaultNamespace.Survival.Islands.Data
             return container;
         }
 
-        /// <summary>
-        /// Null when the type is not described.
-        /// </summary>
         public List<DropContainerComponent> GetAvailableDropContainers(IslandTypes type)
         {
-            var places = Find(type);
-            return places == null ? null : places.DropContainers.ConvertAll(c => c.Container);
+            return Find(type).DropContainers.ConvertAll(c => c.Container);
         }
 
         public int GetMaxDropPlacesForIsland(IslandTypes type)
         {
-            var places = Find(type);
-            return places == null ? 0 : places.DropPlaces;
+            return Find(type).DropPlaces;
         }
 
         public int GetMaxTrashPlacesForIsland(IslandTypes type)
         {
-            var places = Find(type);
-            return places == null ? 0 : places.TrashPlaces;
+            return Find(type).TrashPlaces;
         }
 
         public int GetMaxEnemiesPlacesForIsland(IslandTypes type)
         {
-            var places = Find(type);
-            return places == null ? 0 : places.EnemiesPlaces;
+            return Find(type).EnemiesPlaces;
         }
 
         public List<Enemy> GetAvailableEnemies()
