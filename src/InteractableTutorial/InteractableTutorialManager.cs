@@ -29,11 +29,6 @@ namespace InteractableTutorial
             stepDone.Listen(OnStepDone);
         }
 
-        public bool IsDone(string uid)
-        {
-            return _json.Done.Contains(uid);
-        }
-
         public void Load()
         {
             _json = _dataService.GetObject<DoneJson>(SAVE_KEY) ?? new DoneJson();
@@ -47,7 +42,7 @@ namespace InteractableTutorial
 
         private void OnStepDone(string uid)
         {
-            if (IsDone(uid))
+            if (_json.Done.Contains(uid))
             {
                 return;
             }

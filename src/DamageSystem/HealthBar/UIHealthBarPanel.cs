@@ -14,7 +14,6 @@ namespace DamageSystem.HealthBar
 
         public bool AvailableToShow
         {
-            get { return _availableToShow; }
             set
             {
                 _availableToShow = value;

@@ -98,8 +98,6 @@ namespace Survival.Drawers
                 case State.Reeling:
                     _line = Mathf.Max(0f, _startValue - held * ReelSpeed);
                     return _line;
-                case State.InHand:
-                    return 0f;
                 default:
                     return _line;
             }

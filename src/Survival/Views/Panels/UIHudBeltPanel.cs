@@ -76,19 +76,7 @@ namespace Survival.Views.Panels
         /// </summary>
         public Cell PressCellWeapon()
         {
-            var selected = _stack.Selected();
-            if (IsWeapon(selected))
-            {
-                return selected;
-            }
-
-            var index = Find(IsWeapon);
-            if (index < 0)
-            {
-                return null;
-            }
-            PressCell(index);
-            return _belt.Storage.Cells[index];
+            return Take(cell => cell.Thing.Use != ThingUse.None);
         }
 
         /// <summary>
@@ -96,38 +84,31 @@ namespace Survival.Views.Panels
         /// </summary>
         public bool PressCellButton(string uid)
         {
-            Func<Cell, bool> holds = cell => !cell.IsEmpty() && cell.Thing.Uid.Uid == uid;
-            var selected = _stack.Selected();
-            if (selected != null && holds(selected))
-            {
-                return true;
-            }
-
-            var index = Find(holds);
-            if (index < 0)
-            {
-                return false;
-            }
-            PressCell(index);
-            return true;
+            return Take(cell => cell.Thing.Uid.Uid == uid) != null;
         }
 
-        private int Find(Func<Cell, bool> match)
+        /// <summary>
+        /// The selected cell when its item matches, else the first Belt cell whose item does,
+        /// selected; null when none does.
+        /// </summary>
+        private Cell Take(Func<Cell, bool> match)
         {
+            var selected = _stack.Selected();
+            if (selected != null && !selected.IsEmpty() && match(selected))
+            {
+                return selected;
+            }
+
             var cells = _belt == null ? new Cell[0] : _belt.Storage.Cells;
             for (var i = 0; i < cells.Length; i++)
             {
-                if (match(cells[i]))
+                if (!cells[i].IsEmpty() && match(cells[i]))
                 {
-                    return i;
+                    PressCell(i);
+                    return cells[i];
                 }
             }
-            return -1;
-        }
-
-        private static bool IsWeapon(Cell cell)
-        {
-            return cell != null && !cell.IsEmpty() && cell.Thing.Use != ThingUse.None;
+            return null;
         }
 
         private void Hide(bool hide)

@@ -32,8 +32,8 @@ namespace DefaultNamespace.Survival.Islands.Data
             set
             {
                 _container = value;
-                Uid = value == null ? null : value.Uid;
-                Type = value == null ? default(DropContainerManager.Container.ContainerType) : value.Type;
+                Uid = value.Uid;
+                Type = value.Type;
             }
         }
     }
