@@ -1,6 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
+using Containers.Controllers;
+using Containers.Models;
 using Host;
+using InteractableInterface.StandartView;
+using Markers;
+using Survival.Controllers;
+using Survival.Views;
+using Things.Models;
 using UnityEngine;
 using Zenject;
 
@@ -24,6 +32,23 @@ namespace Game.Tests
         protected T Get<T>()
         {
             return Container.Resolve<T>();
+        }
+
+        protected Transform Player => Get<Movement>().transform;
+
+        protected Cell[] Belt => Get<ContainersFactory>().Get("Belt").Storage.Cells;
+
+        protected int Dublons => Get<PlayerManager>().GetPlayerJson().Dublon;
+
+        /// <summary>The HUD marker panel of the uid, or null.</summary>
+        protected GameObject Marker(string uid)
+        {
+            return Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true).FirstOrDefault(c => c.Uid == uid)?.gameObject;
+        }
+
+        protected static Ingredient Need(Item item, int amount)
+        {
+            return new Ingredient { Thing = item.Uid, Item = item, Amount = amount };
         }
 
         public void Dispose()

@@ -1,6 +1,5 @@
 using System.Reflection;
 using Containers.Controllers;
-using Containers.Models;
 using Host;
 using Survival.Ai.Behaviour.Components;
 using Survival.Components;
@@ -16,17 +15,12 @@ namespace Game.Tests.Controls
     /// </summary>
     public abstract class ControlsTest : SceneTest
     {
-        protected readonly Transform Player;
-
         protected ControlsTest()
         {
             StartScene();
-            Player = GameObject.Find("Player").transform;
         }
 
         protected UIHudControlsPanel Controls => Get<UIHudControlsPanel>();
-
-        protected Cell[] Belt => Get<ContainersFactory>().Get("Belt").Storage.Cells;
 
         protected Vector3 Position => Get<MovementController>().GetPosition();
 

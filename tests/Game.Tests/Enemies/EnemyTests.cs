@@ -6,12 +6,9 @@ using DamageSystem;
 using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Ai.Enemy;
 using Installers;
-using InteractableInterface.StandartView;
-using Markers;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
-using Survival.Views;
 using UnityEngine;
 using Xunit;
 
@@ -20,14 +17,12 @@ namespace Game.Tests.Enemies
     public class EnemyTests : SceneTest
     {
         private readonly List<float> _hits = new List<float>();
-        private Transform _player;
 
         /// <summary>The player on the raft and a zombie on it, about 2.8 away.</summary>
         private GameObject StartWithZombie(bool paused = false)
         {
             StartScene();
-            _player = Get<Movement>().transform;
-            _player.position = new Vector3(0f, 1.25f, 0f);
+            Player.position = new Vector3(0f, 1.25f, 0f);
             Get<Damage>().Listen((uid, damage) => _hits.Add(Time.time));
             var fabric = Get<EnemyFabric>();
             Get<Pause>().Fire(paused);
@@ -39,17 +34,17 @@ namespace Game.Tests.Enemies
         {
             var zombie = StartWithZombie();
             Engine.Run(4f);
-            Assert.InRange(Vector3.Distance(zombie.transform.position, _player.position), 1f, 1.5f);
+            Assert.InRange(Vector3.Distance(zombie.transform.position, Player.position), 1f, 1.5f);
             Assert.InRange(_hits.Count, 2, 3);
             Assert.All(_hits.Skip(1).Zip(_hits, (b, a) => b - a), gap => Assert.Equal(1f, gap, 1));
             Assert.Equal(100 - 5 * _hits.Count, Get<PlayerStatus>().Health.Value);
 
-            _player.position = new Vector3(0f, 1.25f, -25f);
+            Player.position = new Vector3(0f, 1.25f, -25f);
             var hits = _hits.Count;
             Engine.Run(3f);
             Assert.Equal(hits, _hits.Count);
 
-            _player.position = zombie.transform.position + Vector3.right * 0.5f;
+            Player.position = zombie.transform.position + Vector3.right * 0.5f;
             var bar = zombie.GetComponentInChildren<UIHealthBarPanel>().transform.GetChild(0).gameObject;
             Get<DamageManager>().DoDamage(zombie, 20);
             Assert.True(bar.activeSelf);
@@ -57,10 +52,9 @@ namespace Game.Tests.Enemies
             Get<DamageManager>().DoDamage(zombie, 20);
             Assert.False(bar.activeSelf);
             var uid = zombie.GetInstanceID().ToString();
-            bool Marked() => Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true).Any(m => m.Uid == uid);
-            Assert.False(Marked());
+            Assert.Null(Marker(uid));
             Engine.Run(1.1f);
-            Assert.True(Marked());
+            Assert.NotNull(Marker(uid));
 
             var body = zombie.GetComponent<DropContainerComponent>();
             Get<OnPickupDropContainer>().Fire(body);
@@ -70,7 +64,7 @@ namespace Game.Tests.Enemies
             manager.DestroyCurrent();
             Engine.Step();
             Assert.True(zombie == null);
-            Assert.False(Marked());
+            Assert.Null(Marker(uid));
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using Acme.Cloud.DataService.Interfaces;
 using Acme.Gui.Controllers;
 using Dublons.Signals;
 using Save.Models;
-using Survival.Controllers;
 using Xunit;
 
 namespace Game.Tests.Save
@@ -13,8 +12,8 @@ namespace Game.Tests.Save
     {
         private int Balance()
         {
-            Assert.Equal(Get<PlayerManager>().GetPlayerJson().Dublon, Get<IDataService>().GetObject<PlayerJson>("Player").Dublon);
-            return Get<PlayerManager>().GetPlayerJson().Dublon;
+            Assert.Equal(Dublons, Get<IDataService>().GetObject<PlayerJson>("Player").Dublon);
+            return Dublons;
         }
 
         [Fact]

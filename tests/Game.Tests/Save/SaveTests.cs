@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using Acme.Cloud.DataService;
+using Construct;
 using Containers.Controllers;
 using LoadLevelManager;
 using Observer;
 using Save.Models;
+using Statistics;
+using Survival.Controllers;
 using Survival.Models;
 using Things.Models;
 using UnityEngine;
@@ -42,9 +45,11 @@ namespace Game.Tests.Save
         }
 
         [Fact]
-        public void AutosavePauseAndQuitSaveTheClockAndReloadRestoresIt()
+        public void AutosavePauseQuitAndLeavingSaveTheClockAndARestartLoadsTheNewGame()
         {
             StartScene();
+            Assert.Equal(150, Dublons);
+            Assert.Equal(9, Get<Builder>().Sections.Count);
             Engine.Run(14);
             Assert.Equal(0, Saved().CurrentWorldTime);
             Engine.Run(2);
@@ -63,17 +68,14 @@ namespace Game.Tests.Save
 
             StartScene();
             Assert.InRange(Get<ObserverManager>().GetObserver<float>("WorldTime").Value, quitTime, quitTime + 0.1f);
-        }
+            Assert.False(Get<PlayerManager>().IsNewPlayer);
+            Assert.Equal(150, Dublons);
+            Assert.Equal(9, Get<Builder>().Sections.Count);
+            Assert.Equal(2, Get<StatisticsManager>().GetGlobalEntry("player.gameLaunch").Count);
 
-        [Fact]
-        public void LeavingTheSceneSavesAndDropsTheSharedValues()
-        {
-            StartScene();
-            var worldTime = Get<ObserverManager>().GetObserver<float>("WorldTime");
             Engine.Run(3);
             Get<LevelManager>().LoadScene("Map");
-            Assert.InRange(Saved().CurrentWorldTime, 3f, 3.1f);
-            Assert.NotSame(worldTime, Get<ObserverManager>().GetObserver<float>("WorldTime"));
+            Assert.InRange(Saved().CurrentWorldTime, quitTime + 3f, quitTime + 3.1f);
         }
 
         [Fact]
@@ -90,7 +92,7 @@ namespace Game.Tests.Save
                 if (!cell.IsEmpty()) held.Add(cell.Thing.Uid.Uid + ":" + cell.Quantity);
             }
             Assert.Equal(new[] { "Wood:5", "Plastic:5", "CookedFish:2", "Rope:3" }, held);
-            Assert.Equal("Hook", Get<ContainersFactory>().Get("Belt").Storage.Cells[0].Thing.Uid.Uid);
+            Assert.Equal("Hook", Belt[0].Thing.Uid.Uid);
             Assert.False(Saved().IsDie);
         }
 

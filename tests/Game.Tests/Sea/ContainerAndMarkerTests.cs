@@ -5,7 +5,6 @@ using Acme.Gui.Signals;
 using DefaultNamespace.Survival.Islands.Data;
 using DefaultNamespace.Survival.Islands.View;
 using Installers;
-using InteractableInterface.StandartView;
 using Markers;
 using Survival.Components;
 using Survival.Controllers;
@@ -36,8 +35,7 @@ namespace Game.Tests.Sea
 
         private GameObject Panel(Object target)
         {
-            var uid = target.GetInstanceID().ToString();
-            return Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true).FirstOrDefault(c => c.Uid == uid)?.gameObject;
+            return Marker(target.GetInstanceID().ToString());
         }
 
         private string[] Shown()

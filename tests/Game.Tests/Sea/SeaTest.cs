@@ -1,7 +1,6 @@
 using System.Linq;
 using DefaultNamespace.Survival.Islands;
 using Survival.Signals;
-using Survival.Views;
 using UnityEngine;
 
 namespace Game.Tests.Sea
@@ -15,8 +14,6 @@ namespace Game.Tests.Sea
             { "Look", "HookDrop", "HookPull", "IslandReached", "ZombieKilled", "BoxesFound", "RaftReached", "End" };
 
         protected IslandsGenerator Islands => Get<IslandsGenerator>();
-
-        protected Transform Player => Get<Movement>().transform;
 
         protected void StartAfterTutorial()
         {

@@ -8,23 +8,11 @@ using Xunit;
 
 namespace Game.Tests.Stations
 {
-    public class ManufactureTests
+    public class ManufactureTests : StationTest
     {
         private static Item MakeItem(string uid, int stackSize)
         {
             return new Item { Uid = new ThingType(uid), StackSize = stackSize };
-        }
-
-        private static Ingredient Need(Item item, int amount)
-        {
-            return new Ingredient { Thing = item.Uid, Item = item, Amount = amount };
-        }
-
-        private static Cell Holding(Item item, int quantity)
-        {
-            var cell = new Cell();
-            cell.Put(item, quantity);
-            return cell;
         }
 
         [Fact]

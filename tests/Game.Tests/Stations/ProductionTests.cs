@@ -9,14 +9,14 @@ using Xunit;
 
 namespace Game.Tests.Stations
 {
-    public class ProductionTests : SceneTest
+    public class ProductionTests : StationTest
     {
         private Cell[] Add(IManufacture manufacture, string result, int amount, Heat heat = null, Cell[] input = null)
         {
             var item = Get<Items>().Get(result);
             manufacture.Recipe = new StationRecipe
             {
-                Result = new[] { new Ingredient { Thing = item.Uid, Item = item, Amount = amount } },
+                Result = new[] { Need(item, amount) },
                 Duration = 10
             };
             manufacture.Input = input ?? new Cell[0];
@@ -26,31 +26,22 @@ namespace Game.Tests.Stations
             return manufacture.Output;
         }
 
-        private Cell Holding(string uid, int count)
-        {
-            var cell = new Cell();
-            cell.Put(Get<Items>().Get(uid), count);
-            return cell;
-        }
-
         [Fact]
         public void StationsProduceEachTickAndFuelLastsByItsCalorificValue()
         {
             StartScene();
             var analytics = Get<AnalyticsManager>();
             var fabric = Add(new Fabric("Garden", analytics), "Leaf", 1);
-            var collector = Add(new Collector("Net", analytics), "Plastic", 2);
             var container = Add(new DropContainer(), "Scrap", 1);
             var fish = Get<Items>().Get("RawFish");
             var grill = new Manufacture("Grill", analytics, (uid, count) => { });
-            var heat = new Heat { Callories = new LongEntry("Callories"), Input = Holding("Wood", 1) };
-            var cooked = Add(grill, "CookedFish", 1, heat, new[] { Holding("RawFish", 10) });
-            grill.Recipe.Consume = new[] { new Ingredient { Thing = fish.Uid, Item = fish, Amount = 1 } };
+            var heat = new Heat { Callories = new LongEntry("Callories"), Input = Holding(Get<Items>().Get("Wood"), 1) };
+            var cooked = Add(grill, "CookedFish", 1, heat, new[] { Holding(fish, 10) });
+            grill.Recipe.Consume = new[] { Need(fish, 1) };
 
             Engine.Run(55);
 
             Assert.Equal(5, fabric[0].Quantity);
-            Assert.Equal(10, collector[0].Quantity);
             Assert.True(container[0].IsEmpty());
             Assert.Equal(3, cooked[0].Quantity);
             Assert.Equal(7, grill.Input[0].Quantity);

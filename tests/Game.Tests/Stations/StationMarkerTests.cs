@@ -1,6 +1,3 @@
-using System.Linq;
-using InteractableInterface.StandartView;
-using Markers;
 using Survival.Controllers;
 using Survival.Signals;
 using Survival.Widgets.UI.Button;
@@ -22,8 +19,7 @@ namespace Game.Tests.Stations
             Get<PlayerLookAt>().Fire(GameObject.Find("Bonfire").transform.position, 0.1f);
             Engine.Run(0.3f);
 
-            var panel = Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true)
-                .First(c => c.Uid == "Bonfire").gameObject;
+            var panel = Marker("Bonfire");
             Assert.Matches("^00:(29|30)$", panel.transform.Find("timer").GetComponent<Text>().text);
 
             Open("Canopy");

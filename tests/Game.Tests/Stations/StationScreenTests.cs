@@ -1,5 +1,4 @@
 using Acme.Gui.Controllers;
-using Containers.Controllers;
 using Survival.Controllers;
 using Survival.Models;
 using UnityEngine;
@@ -48,7 +47,7 @@ namespace Game.Tests.Stations
 
             Press("slots/Slot0/take");
             Assert.Equal(1, Entry("Loom", "Cell0").Value);
-            Assert.Contains(Get<ContainersFactory>().Get("Belt").Storage.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == "Rope");
+            Assert.Contains(Belt, c => !c.IsEmpty() && c.Thing.Uid.Uid == "Rope");
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using Containers.Controllers;
+using Containers.Models;
 using Survival.Components;
 using Survival.Controllers;
 using Survival.Models;
@@ -12,7 +13,8 @@ using UnityEngine;
 namespace Game.Tests.Stations
 {
     /// <summary>
-    /// The scene with helpers to open the built stations and press the buttons of their screens.
+    /// The scene with helpers to open the built stations and press the buttons of their screens,
+    /// and to fill their cells.
     /// </summary>
     public abstract class StationTest : SceneTest
     {
@@ -63,6 +65,13 @@ namespace Game.Tests.Stations
             Get<AddItem>().Fire(uid, count);
         }
 
+        protected static Cell Holding(Item item, int quantity)
+        {
+            var cell = new Cell();
+            cell.Put(item, quantity);
+            return cell;
+        }
+
         protected int Count(string uid)
         {
             return Get<StackContainer>().Count(new ThingType(uid));
@@ -71,11 +80,6 @@ namespace Game.Tests.Stations
         protected LongEntry Entry(string station, string key)
         {
             return Get<StationManager>().Find(station).Data.First(d => d.Key == key);
-        }
-
-        protected int Dublons
-        {
-            get { return Get<PlayerManager>().GetPlayerJson().Dublon; }
         }
     }
 }

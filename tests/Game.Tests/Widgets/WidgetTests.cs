@@ -33,11 +33,6 @@ namespace Game.Tests.Widgets
                 new PointerEventData(null), ExecuteEvents.pointerClickHandler);
         }
 
-        private static Ingredient Need(Item item, int amount)
-        {
-            return new Ingredient { Thing = item.Uid, Item = item, Amount = amount };
-        }
-
         private static Item Made(string uid)
         {
             return new Item { Uid = new ThingType(uid), Icon = uid.ToLower() };
@@ -94,25 +89,20 @@ namespace Game.Tests.Widgets
         }
 
         [Fact]
-        public void BonfireDisplaysReportTheirButtonsByIndex()
+        public void BonfireDisplaysStopReportingOnUnlistenAndReportBack()
         {
+            // The other buttons report through the station screen (StationScreenTests).
             var display = GameScene.Child<UIBonfireProgressContainerDisplay>(null, "Progress");
-            var slots = new[] { 0, 1 }.Select(i => GameScene.Child<UIBonfireProgressSlot>(display.transform, "" + i)).ToArray();
-            GameScene.Set(display, "_slots", slots);
+            var slot = GameScene.Child<UIBonfireProgressSlot>(display.transform, "0");
+            GameScene.Set(display, "_slots", new[] { slot });
             var reports = new List<string>();
             display.Listen(i => reports.Add("buy" + i), i => reports.Add("take" + i), i => reports.Add("speedUp" + i), i => reports.Add("firstBuy" + i));
+            display.Unlisten();
+            Click(slot, "take");
             var result = GameScene.Child<UIBonfireResultDisplay>(null, "Result");
             result.Listen(() => reports.Add("back"), () => reports.Add("cook"));
-            foreach (var button in new[] { "buy", "take", "speedUp", "firstBuy" })
-            {
-                Click(slots[1], button);
-            }
-            Click(slots[0], "buy");
-            display.Unlisten();
-            Click(slots[0], "take");
             Click(result, "back");
-            Click(result, "cook");
-            Assert.Equal(new[] { "buy1", "take1", "speedUp1", "firstBuy1", "buy0", "back", "cook" }, reports);
+            Assert.Equal(new[] { "back" }, reports);
         }
 
         [Fact]
