@@ -42,6 +42,18 @@ namespace Game.Tests.Ads
             StartScene();
             Assert.True((bool)disabled.GetValue(Get<AdvertiseShow>()));
         }
+
+        [Fact]
+        public void VolumeGoesThroughTheMixerAndNoInternetFollowsReachability()
+        {
+            StartScene();
+            var ads = Get<AdvertiseShow>();
+            ads.SetVolume(-20);
+            Assert.Equal(-20, ads.GetVolume());
+            Assert.False(ads.NoInternet());
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            Assert.True(ads.NoInternet());
+        }
     }
 
     public class AdProviderTests

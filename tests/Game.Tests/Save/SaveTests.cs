@@ -73,8 +73,10 @@ namespace Game.Tests.Save
             Assert.Equal(9, Get<Builder>().Sections.Count);
             Assert.Equal(2, Get<StatisticsManager>().GetGlobalEntry("player.gameLaunch").Count);
 
+            var worldTime = Get<ObserverManager>().GetObserver<float>("WorldTime");
             Engine.Run(3);
             Get<LevelManager>().LoadScene("Map");
+            Assert.NotSame(worldTime, Get<ObserverManager>().GetObserver<float>("WorldTime"));
             Assert.InRange(Saved().CurrentWorldTime, quitTime + 3f, quitTime + 3.1f);
         }
 

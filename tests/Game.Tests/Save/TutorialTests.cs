@@ -37,7 +37,10 @@ namespace Game.Tests.Save
             Assert.Equal("Hold the action button and release it to throw the hook", Shown());
             Assert.Equal("Tutorial02_HookDrop", Get<TutorialManager>().CurrentTutorialName());
 
-            Get<TutorialStepDone>().Fire("HookDrop");
+            var stepDone = Get<TutorialStepDone>();
+            stepDone.Fire("HookPull");
+            Assert.True(Active("HookDrop"));
+            stepDone.Fire("HookDrop");
             Assert.True(Active("HookPull"));
             Assert.Equal("Press the action button to pull the hook back", Shown());
             Engine.Quit();

@@ -32,6 +32,7 @@ namespace Game.Tests.Stations
             StartScene();
             var analytics = Get<AnalyticsManager>();
             var fabric = Add(new Fabric("Garden", analytics), "Leaf", 1);
+            var collector = Add(new Collector("Net", analytics), "Plastic", 2);
             var container = Add(new DropContainer(), "Scrap", 1);
             var fish = Get<Items>().Get("RawFish");
             var grill = new Manufacture("Grill", analytics, (uid, count) => { });
@@ -42,6 +43,7 @@ namespace Game.Tests.Stations
             Engine.Run(55);
 
             Assert.Equal(5, fabric[0].Quantity);
+            Assert.Equal(10, collector[0].Quantity);
             Assert.True(container[0].IsEmpty());
             Assert.Equal(3, cooked[0].Quantity);
             Assert.Equal(7, grill.Input[0].Quantity);
