@@ -1,7 +1,6 @@
 // Plain stand-in for the Unity engine: audio clips, sources (nothing is heard; they keep their playing state) and the mixer.
+using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -15,7 +14,7 @@ namespace UnityEngine
         public float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+            new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
     public sealed class AudioSource : Behaviour
@@ -23,11 +22,9 @@ namespace UnityEngine
         private static readonly List<AudioSource> _waking = new List<AudioSource>();
 
         private bool _paused;
-        private float _pausedAt;
-        private float _pausedTotal;
         private bool _mainPlaying;
         private float _mainStart;
-        private readonly List<float> _oneShotEnds = new List<float>();
+        private float _oneShotsEnd;
 
         private AudioSource()
         {
@@ -37,23 +34,15 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
 
-        /// <summary>Stand-in only: the clip last started by Play or PlayOneShot, and how many clips were started.</summary>
-        public AudioClip LastPlayed { get; private set; }
-        public int PlayedCount { get; private set; }
+        private bool MainActive => _mainPlaying && clip != null && (loop || Time.time - _mainStart < clip.length);
 
-        // Game time with the paused stretches left out.
-        private float Clock => (_paused ? _pausedAt : Time.time) - _pausedTotal;
-
-        private bool MainActive => _mainPlaying && clip != null && (loop || Clock - _mainStart < clip.length);
-
-        public bool isPlaying => isActiveAndEnabled && !_paused && (MainActive || _oneShotEnds.Any(end => end > Clock));
+        public bool isPlaying => isActiveAndEnabled && !_paused && (MainActive || _oneShotsEnd > Time.time);
 
         public void Play()
         {
-            UnPause();
+            _paused = false;
             _mainPlaying = true;
-            _mainStart = Clock;
-            Played(clip);
+            _mainStart = Time.time;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -63,43 +52,17 @@ namespace UnityEngine
                 Debug.LogError("PlayOneShot was called with a null AudioClip.");
                 return;
             }
-            _oneShotEnds.RemoveAll(end => end <= Clock);
-            _oneShotEnds.Add(Clock + clip.length);
-            Played(clip);
+            _oneShotsEnd = Math.Max(_oneShotsEnd, Time.time + clip.length);
         }
 
-        public void Pause()
-        {
-            if (_paused) return;
-            _pausedAt = Time.time;
-            _paused = true;
-        }
+        public void Pause() => _paused = true;
 
-        public void UnPause()
-        {
-            if (!_paused) return;
-            _pausedTotal += Time.time - _pausedAt;
-            _paused = false;
-        }
+        public void UnPause() => _paused = false;
 
-        private void Played(AudioClip c)
-        {
-            if (c == null) return;
-            LastPlayed = c;
-            PlayedCount++;
-        }
-
-#pragma warning disable CA2255 // the stand-in's own hook into its frame loop
-        [ModuleInitializer]
-#pragma warning restore CA2255
-        internal static void HookIntoLoop()
-        {
-            Engine.BeforeUpdate += WakeNewSources;
-            Engine.Resetting += () => _waking.Clear();
-        }
+        internal static void Reset() => _waking.Clear();
 
         // Play on awake: a new source starts its clip at the first frame it is active and enabled.
-        private static void WakeNewSources()
+        internal static void WakeNewSources()
         {
             foreach (AudioSource source in _waking.ToArray())
             {

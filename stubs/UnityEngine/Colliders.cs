@@ -5,24 +5,21 @@ namespace UnityEngine
 {
     public abstract class Collider : Component
     {
-        private bool _enabled = true;
-
-        public bool enabled { get => _enabled; set => _enabled = value; }
+        public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
-        /// <summary>World-space box around the collider (empty when it is disabled or inactive, as in Unity).</summary>
+        /// <summary>The centre of the collider's world-space box (the transform's position when it is disabled or inactive, as in Unity).</summary>
         public Bounds bounds
         {
             get
             {
-                if (!IsLive) return new Bounds(transform.position, Vector3.zero);
+                if (!IsLive) return new Bounds(transform.position);
                 Shape s = GetShape();
-                Vector3 grow = new Vector3(s.Radius, s.Radius, s.Radius) * 2f;
-                return new Bounds((s.Min + s.Max) * 0.5f, s.Max - s.Min + grow);
+                return new Bounds((s.Min + s.Max) * 0.5f);
             }
         }
 
-        internal bool IsLive => this && _enabled && gameObject.activeInHierarchy;
+        internal bool IsLive => this && enabled && gameObject.activeInHierarchy;
 
         internal abstract Shape GetShape();
 

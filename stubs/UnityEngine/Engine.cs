@@ -27,11 +27,6 @@ namespace UnityEngine
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<InvokeTimer> _invokes = new List<InvokeTimer>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
-        private static bool _quitting;
-
-        internal static event Action FixedStep;
-        internal static event Action BeforeUpdate;
-        internal static event Action Resetting;
 
         internal static bool InFrame { get; private set; }
 
@@ -66,14 +61,14 @@ namespace UnityEngine
                     try
                     {
                         SendToStarted("FixedUpdate");
-                        Raise(FixedStep);
+                        Physics.SyncTransforms();
                     }
                     finally
                     {
                         Time._inFixedStep = false;
                     }
                 }
-                Raise(BeforeUpdate);
+                AudioSource.WakeNewSources();
                 SendToStarted("Update");
                 RunCoroutines();
                 RunTimers();
@@ -106,17 +101,8 @@ namespace UnityEngine
         /// <summary>OnApplicationQuit to every behaviour, then every object is destroyed.</summary>
         public static void Quit()
         {
-            if (_quitting) return;
-            _quitting = true;
-            try
-            {
-                SendToAll("OnApplicationQuit", null);
-                DestroyAll();
-            }
-            finally
-            {
-                _quitting = false;
-            }
+            SendToAll("OnApplicationQuit", null);
+            DestroyAll();
         }
 
         /// <summary>Destroys every object and resets the stand-in's static state, for the next test.</summary>
@@ -133,23 +119,8 @@ namespace UnityEngine
             Input.Reset();
             SceneManager.Reset();
             Application.Reset();
-            Raise(Resetting);
-        }
-
-        private static void Raise(Action hook)
-        {
-            if (hook == null) return;
-            foreach (Action a in hook.GetInvocationList())
-            {
-                try
-                {
-                    a();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
+            Physics.Reset();
+            AudioSource.Reset();
         }
 
         private static void SendToStarted(string message)
@@ -205,11 +176,6 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (ReferenceEquals(obj, null) || obj._destroyed || obj._dying) return;
-            if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
             if (obj is Component component)
             {
                 component._dying = true;
@@ -219,11 +185,7 @@ namespace UnityEngine
                 Forget(component as MonoBehaviour);
                 return;
             }
-            if (!(obj is GameObject go))
-            {
-                obj._destroyed = true;
-                return;
-            }
+            GameObject go = (GameObject)obj;
             List<GameObject> all = go.SelfAndDescendants().ToList();
             all.ForEach(g => g._dying = true);
             SendGoodbye(all.SelectMany(g => g._components).ToArray());
@@ -354,12 +316,12 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a parameterless message (Awake, Start, Update...). Exceptions are logged, like Unity.</summary>
-        internal static bool Send(object target, string name) => Send(target, name, 0, null);
+        internal static void Send(object target, string name) => Send(target, name, 0, null);
 
-        internal static bool Send(object target, string name, int maxParams, object arg)
+        internal static void Send(object target, string name, int maxParams, object arg)
         {
             MethodInfo m = Find(target.GetType(), name, maxParams);
-            if (m == null) return false;
+            if (m == null) return;
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
             try
@@ -371,27 +333,17 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e);
             }
-            catch (ArgumentException e)
-            {
-                Debug.LogException(e);
-            }
-            return true;
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>Started by MonoBehaviour.StartCoroutine and resumed by the loop; a nested IEnumerator runs to its end first.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour _owner;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool _done;
         private int _frame;
         private double _resumeAt = -1;
-        private Coroutine _waitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -404,7 +356,6 @@ namespace UnityEngine
             get
             {
                 if (_done) return false;
-                if (_waitFor != null) return _waitFor._done;
                 if (Time.frameCount <= _frame) return false;
                 return _resumeAt < 0 || Time._time + 1e-5 >= _resumeAt;
             }
@@ -412,7 +363,6 @@ namespace UnityEngine
 
         internal void Advance()
         {
-            _waitFor = null;
             _resumeAt = -1;
             while (_stack.Count > 0 && !_done)
             {
@@ -441,14 +391,13 @@ namespace UnityEngine
                 }
                 _frame = Time.frameCount;
                 if (yielded is WaitForSeconds wait) _resumeAt = Time._time + wait._seconds;
-                else if (yielded is Coroutine other) _waitFor = other;
                 return;
             }
             _done = true;
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float _seconds;
 

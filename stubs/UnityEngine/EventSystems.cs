@@ -39,18 +39,8 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        private static EventSystem _current;
-
-        /// <summary>The one set, else the first active EventSystem of the scene.</summary>
-        public static EventSystem current
-        {
-            get
-            {
-                if (!_current) _current = FindObjectOfType<EventSystem>();
-                return _current;
-            }
-            set => _current = value;
-        }
+        /// <summary>The first active EventSystem of the scene.</summary>
+        public static EventSystem current => FindObjectOfType<EventSystem>();
     }
 
     public class BaseEventData
@@ -68,8 +58,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-
-        public override string ToString() => "Position: " + position + " Delta: " + delta;
     }
 
     public static class ExecuteEvents

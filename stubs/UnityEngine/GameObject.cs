@@ -13,17 +13,11 @@ namespace UnityEngine
         internal bool _building;
         internal bool _dontDestroyOnLoad;
 
-        public GameObject(string name) : this(name, Type.EmptyTypes) { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             _transform = (Transform)AttachNew(typeof(Transform));
             Engine.Register(this);
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public string tag { get; set; } = "Untagged";
@@ -71,7 +65,7 @@ namespace UnityEngine
             if (componentType == typeof(RectTransform)) return _transform as RectTransform ?? ReplaceTransform();
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = AttachNew(componentType);
             (c as MonoBehaviour)?.Refresh();
@@ -99,14 +93,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in _components)
-            {
-                if (!c._destroyed && c is T t) return t;
-            }
-            return default(T);
-        }
+        public T GetComponent<T>() => _components.Where(c => !c._destroyed).OfType<T>().FirstOrDefault();
 
         public T[] GetComponents<T>() => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
 
@@ -123,20 +110,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The active object of that name; a path "a/b" looks below the root object "a".</summary>
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
-            foreach (GameObject go in Engine.GameObjects.ToArray())
-            {
-                if (!go.activeInHierarchy || go.name != parts[0]) continue;
-                if (parts.Length == 1) return go;
-                if (go._transform._parent != null) continue;
-                Transform t = go._transform.Find(parts[1]);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
-        }
+        /// <summary>The active object of that name.</summary>
+        public static GameObject Find(string name) => Engine.GameObjects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
     }
 
     public class Component : Object

@@ -2,24 +2,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
+    /// <summary>The keys the game binds.</summary>
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2
+        None,
+        Escape,
+        Alpha1, Alpha2, Alpha3, Alpha4, Alpha5,
+        C, E, I, M, P, Q,
+        Mouse0, Mouse1
     }
 
     /// <summary>Keys, axes and mouse set by the host and tests; "down" and "up" last one frame.</summary>
@@ -130,18 +123,9 @@ namespace UnityEngine
         public static void Log(object message) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogException(Exception exception) => Write("Error: ", Describe(exception));
+        public static void LogException(Exception exception) => Write("Error: ", exception);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
-
-        // The exception with its stack, without the frames of the reflection call that delivered the message.
-        private static string Describe(Exception e)
-        {
-            if (e == null) return null;
-            IEnumerable<string> frames = (e.StackTrace ?? "").Split('\n')
-                .Where(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_")).Select(l => l.TrimEnd('\r'));
-            return e.GetType().FullName + ": " + e.Message + "\n" + string.Join("\n", frames);
-        }
 
         private static void Write(string prefix, object message)
         {

@@ -1,5 +1,4 @@
 // Plain stand-in for the Unity engine: textures (a size and the PNG loaded), sprites and the Android bridge's object type.
-using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -102,7 +101,6 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            if (texture == null) throw new ArgumentNullException(nameof(texture));
             return new Sprite { name = texture.name, texture = texture };
         }
     }

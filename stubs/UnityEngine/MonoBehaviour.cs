@@ -1,5 +1,4 @@
 // Plain stand-in for the Unity engine: MonoBehaviour with its message state, coroutines and Invoke timers (driven by Engine).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -34,7 +33,6 @@ namespace UnityEngine
         /// <summary>Runs the routine to its first yield now; the loop resumes it later. Fails on an inactive object, like Unity.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new ArgumentNullException(nameof(routine));
             if (_destroyed || !_gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -50,11 +48,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0f);
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (repeatRate <= 0.00001f) throw new ArgumentException("Invoke repeat rate has to be larger than 0.00001F");
-            Engine.AddInvoke(this, methodName, time, repeatRate);
-        }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
 
         public void CancelInvoke() => Engine.CancelInvokes(this, null);
 

@@ -53,22 +53,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
-            FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.GameObjects)
-            {
-                if (go._destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go._components)
-                {
-                    if (!c._destroyed && type.IsInstanceOfType(c)) found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
+            Engine.GameObjects.Where(go => !go._destroyed && (includeInactive || go.activeInHierarchy)).SelectMany(go => go.GetComponents<T>()).ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true);
 
@@ -104,8 +89,9 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            GameObject copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
+            GameObject copy = new GameObject(source.name);
             copy._building = true;
+            if (source.transform is RectTransform) copy.AddComponent(typeof(RectTransform));
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy._activeSelf = source._activeSelf;

@@ -2,34 +2,25 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 _origin;
-        private Vector3 _direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            _origin = origin;
-            _direction = direction.normalized;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin { get => _origin; set => _origin = value; }
-        public Vector3 direction { get => _direction; set => _direction = value.normalized; }
-
-        public Vector3 GetPoint(float distance) => _origin + _direction * distance;
-
-        public override string ToString() => "Origin: " + _origin + ", Dir: " + _direction;
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; set; }
-        public float distance { get; set; }
+        public float distance { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
 
@@ -48,20 +39,11 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
-            lock (_names)
-            {
-                int index = Array.IndexOf(_names, layerName);
-                if (index >= 0) return index;
-                for (int i = 8; i < _names.Length; i++)
-                {
-                    if (_names[i] == null)
-                    {
-                        _names[i] = layerName;
-                        return i;
-                    }
-                }
-                return -1;
-            }
+            int index = Array.IndexOf(_names, layerName);
+            if (index >= 0) return index;
+            index = Array.IndexOf(_names, null, 8);
+            if (index >= 0) _names[index] = layerName;
+            return index;
         }
 
         public static int GetMask(params string[] layerNames)
@@ -204,18 +186,10 @@ namespace UnityEngine
         private static readonly HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
         private static bool _syncing;
 
-        // Trigger contacts are brought up to date at each fixed step of the frame loop, as Unity's physics step does.
-#pragma warning disable CA2255 // the stand-in's own hook into its frame loop
-        [ModuleInitializer]
-#pragma warning restore CA2255
-        internal static void HookIntoLoop()
+        internal static void Reset()
         {
-            Engine.FixedStep += SyncTransforms;
-            Engine.Resetting += () =>
-            {
-                _lastShapes = new Dictionary<Collider, Shape>();
-                _touching.Clear();
-            };
+            _lastShapes = new Dictionary<Collider, Shape>();
+            _touching.Clear();
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
@@ -247,7 +221,7 @@ namespace UnityEngine
                 if (skip != null && skip(c)) continue;
                 if (c.GetShape().Cast(ray, maxDistance, out float t))
                 {
-                    hits.Add(new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t) });
+                    hits.Add(new RaycastHit { collider = c, distance = t });
                 }
             }
             return hits.OrderBy(h => h.distance).ToArray();
@@ -258,7 +232,7 @@ namespace UnityEngine
             return Object.FindObjectsOfType<Collider>()
                 .Where(c => c.IsLive && ((1 << c.gameObject.layer) & layerMask) != 0 && (triggers || !c.isTrigger));
         }
-        /// <summary>Brings trigger contacts up to date with where the colliders are now and sends the enter/exit messages.</summary>
+        /// <summary>Brings trigger contacts up to date with where the colliders are now and sends OnTriggerEnter (the loop calls it each fixed step, like Unity's physics step).</summary>
         internal static void SyncTransforms()
         {
             if (_syncing) return;
@@ -277,19 +251,9 @@ namespace UnityEngine
                 }
                 _lastShapes = shapes;
 
-                foreach ((Collider, Collider) pair in _touching.ToList())
-                {
-                    // A disabled or destroyed collider leaves its contacts without a message, as in Unity.
-                    if (!shapes.TryGetValue(pair.Item1, out Shape a) || !shapes.TryGetValue(pair.Item2, out Shape b))
-                    {
-                        _touching.Remove(pair);
-                    }
-                    else if (!(pair.Item1.isTrigger || pair.Item2.isTrigger) || !a.Overlaps(b))
-                    {
-                        _touching.Remove(pair);
-                        Send("OnTriggerExit", pair.Item1, pair.Item2);
-                    }
-                }
+                // A pair that is no longer live, a trigger and overlapping can enter again later.
+                _touching.RemoveWhere(p => !shapes.TryGetValue(p.Item1, out Shape a) || !shapes.TryGetValue(p.Item2, out Shape b)
+                    || !(p.Item1.isTrigger || p.Item2.isTrigger) || !a.Overlaps(b));
 
                 foreach (Collider m in moved)
                 {

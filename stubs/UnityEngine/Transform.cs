@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine: Transform with a real hierarchy (world pose through the parents) and RectTransform.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -28,20 +29,16 @@ namespace UnityEngine
             set => _localRotation = (_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value).normalized;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => _children.Count;
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value);
-        }
+        public Transform parent => _parent;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -49,10 +46,6 @@ namespace UnityEngine
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == _parent) return;
-            for (Transform t = parent; t != null; t = t._parent)
-            {
-                if (t == this) return;
-            }
             Vector3 worldPosition = position, worldScale = lossyScale;
             Quaternion worldRotation = rotation;
             _parent?._children.Remove(this);
@@ -84,22 +77,9 @@ namespace UnityEngine
         /// <summary>The child of that name; "a/b" walks down the path.</summary>
         public Transform Find(string n)
         {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current._children)
-                {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null) return null;
-                current = next;
-            }
-            return current;
+            string[] parts = n.Split('/', 2);
+            Transform child = _children.FirstOrDefault(c => c.name == parts[0]);
+            return child == null || parts.Length == 1 ? child : child.Find(parts[1]);
         }
 
         public void LookAt(Vector3 worldPosition)
