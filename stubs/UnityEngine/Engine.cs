@@ -295,16 +295,11 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(Type, string, int), MethodInfo> _cache = new Dictionary<(Type, string, int), MethodInfo>();
 
-        private static readonly HashSet<Type> _engineBases = new HashSet<Type>
-        {
-            typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour)
-        };
-
         /// <summary>The most derived method of that name with at most maxParams parameters (the most preferred), or null.</summary>
         internal static MethodInfo Find(Type type, string name, int maxParams)
         {
             if (_cache.TryGetValue((type, name, maxParams), out MethodInfo found)) return found;
-            for (Type t = type; t != null && !_engineBases.Contains(t) && found == null; t = t.BaseType)
+            for (Type t = type; !Object.EngineBases.Contains(t) && found == null; t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= maxParams)

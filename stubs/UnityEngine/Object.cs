@@ -115,8 +115,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // The engine's own bookkeeping lives in these base classes; their state is not copied field by field.
-        private static readonly HashSet<Type> _engineBases = new HashSet<Type>
+        // The engine's own bookkeeping lives in these base classes: their state is not copied field by field, nor are messages looked up in them.
+        internal static readonly HashSet<Type> EngineBases = new HashSet<Type>
         {
             typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform)
         };
@@ -131,7 +131,7 @@ namespace UnityEngine
                 tt._localScale = ft._localScale;
             }
             if (from is Behaviour fb) ((Behaviour)to)._enabled = fb._enabled;
-            for (Type type = from.GetType(); type != null && !_engineBases.Contains(type); type = type.BaseType)
+            for (Type type = from.GetType(); !EngineBases.Contains(type); type = type.BaseType)
             {
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
