@@ -53,22 +53,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
-            FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.GameObjects)
-            {
-                if (go._destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go._components)
-                {
-                    if (!c._destroyed && type.IsInstanceOfType(c)) found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
+            Engine.GameObjects.Where(go => !go._destroyed && (includeInactive || go.activeInHierarchy)).SelectMany(go => go.GetComponents<T>()).ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true);
 
@@ -104,8 +89,9 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            GameObject copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
+            GameObject copy = new GameObject(source.name);
             copy._building = true;
+            if (source.transform is RectTransform) copy.AddComponent(typeof(RectTransform));
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy._activeSelf = source._activeSelf;
@@ -129,8 +115,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // The engine's own bookkeeping lives in these base classes; their state is not copied field by field.
-        private static readonly HashSet<Type> _engineBases = new HashSet<Type>
+        // The engine's own bookkeeping lives in these base classes: their state is not copied field by field, nor are messages looked up in them.
+        internal static readonly HashSet<Type> EngineBases = new HashSet<Type>
         {
             typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform)
         };
@@ -145,7 +131,7 @@ namespace UnityEngine
                 tt._localScale = ft._localScale;
             }
             if (from is Behaviour fb) ((Behaviour)to)._enabled = fb._enabled;
-            for (Type type = from.GetType(); type != null && !_engineBases.Contains(type); type = type.BaseType)
+            for (Type type = from.GetType(); !EngineBases.Contains(type); type = type.BaseType)
             {
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
