@@ -29,7 +29,12 @@ namespace Host
                 switch (words[0])
                 {
                     case "key":
-                        var key = Enum.Parse<KeyCode>(words[2]);
+                        KeyCode key;
+                        if (!Enum.TryParse(words[2], out key))
+                        {
+                            Debug.LogWarning("no game key " + words[2]);
+                            break;
+                        }
                         if (words[1] == "down") Input.PressKey(key); else Input.ReleaseKey(key);
                         break;
                     case "axis":
