@@ -1,7 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
+using System.Threading;
+using InteractableInterface.StandartView;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Debug = UnityEngine.Debug;
 
 namespace Host
 {
@@ -9,9 +15,10 @@ namespace Host
     /// Starts the Game scene with the save folder given as the first argument (without one, the
     /// stand-in's default persistent folder), then reads input lines from stdin and runs a frame
     /// after each:
-    ///   key down|up KEYCODE, axis NAME VALUE, mouse X Y, pointer down|drag|up OBJECT X Y [DX DY],
-    ///   wait SECONDS, quit.
-    /// The application quits at "quit" or at the end of the input, logging where the player is.
+    ///   key down|up KEYCODE, axis NAME VALUE, mouse X Y, pointer down|drag|up|click OBJECT X Y [DX DY],
+    ///   pause, resume, wait SECONDS, quit.
+    /// The application quits at "quit", at the end of the input or when the Game scene has gone,
+    /// logging where the player is.
     /// </summary>
     public static class Program
     {
@@ -19,7 +26,7 @@ namespace Host
         {
             GameScene.Start(args.Length > 0 ? args[0] : null);
             string line;
-            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            while (SceneManager.GetActiveScene().name == "Game" && (line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0)
@@ -38,7 +45,7 @@ namespace Host
                         if (words[1] == "down") Input.PressKey(key); else Input.ReleaseKey(key);
                         break;
                     case "axis":
-                        Input.SetAxis(words[1], Number(words[2]));
+                        Input.SetAxis(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Number(words[words.Length - 1]));
                         break;
                     case "mouse":
                         Input.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0));
@@ -46,8 +53,12 @@ namespace Host
                     case "pointer":
                         Pointer(words);
                         break;
+                    case "pause":
+                    case "resume":
+                        Engine.Pause(words[0] == "pause");
+                        break;
                     case "wait":
-                        Engine.Run(Number(words[1]));
+                        Wait(Number(words[1]));
                         continue;
                     default:
                         Debug.LogWarning("unknown input: " + line);
@@ -55,13 +66,48 @@ namespace Host
                 }
                 Engine.Step();
             }
-            Debug.Log("player at " + GameObject.Find("Player").transform.position);
+            var player = GameObject.Find("Player");
+            if (player != null)
+            {
+                Debug.Log("player at " + player.transform.position + " facing " + Mathf.RoundToInt(player.transform.eulerAngles.y));
+            }
+            else
+            {
+                Debug.Log("scene " + SceneManager.GetActiveScene().name + " loaded");
+            }
             Engine.Quit();
+        }
+
+        /// <summary>Runs frames for that much game time, taking the same real time.</summary>
+        private static void Wait(float seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            for (var frames = 1; frames * 0.02f <= seconds + 1e-4f && SceneManager.GetActiveScene().name == "Game"; frames++)
+            {
+                Engine.Step();
+                var ahead = (int)(frames * 20 - clock.ElapsedMilliseconds);
+                if (ahead > 0)
+                {
+                    Thread.Sleep(ahead);
+                }
+            }
+        }
+
+        /// <summary>The active object of that name or path (first/child/...), or the HUD marker of that uid.</summary>
+        private static GameObject Target(string name)
+        {
+            var path = name.Split('/', 2);
+            var target = GameObject.Find(path[0]);
+            if (target != null && path.Length > 1)
+            {
+                return target.transform.Find(path[1])?.gameObject;
+            }
+            return target ?? UnityEngine.Object.FindObjectsOfType<InteractableComponentMarker>().FirstOrDefault(m => m.Uid == name)?.gameObject;
         }
 
         public static void Pointer(string[] words)
         {
-            var target = GameObject.Find(words[2]);
+            var target = Target(words[2]);
             if (target == null)
             {
                 Debug.LogWarning("no object " + words[2]);
@@ -79,6 +125,9 @@ namespace Host
                     break;
                 case "drag":
                     ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
+                    break;
+                case "click":
+                    ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
                     break;
                 default:
                     ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
