@@ -93,16 +93,17 @@ namespace Host
             }
         }
 
-        /// <summary>The active object of that name or path (first/child/...), or the HUD marker of that uid.</summary>
+        /// <summary>The active HUD marker of that uid (or uid kind: "island"), else the active object of that name or path (first/child/...).</summary>
         private static GameObject Target(string name)
         {
+            var marker = UnityEngine.Object.FindObjectsOfType<InteractableComponentMarker>().FirstOrDefault(m => m.Uid == name || m.Uid?.StartsWith(name + ".") == true);
+            if (marker != null)
+            {
+                return marker.gameObject;
+            }
             var path = name.Split('/', 2);
             var target = GameObject.Find(path[0]);
-            if (target != null && path.Length > 1)
-            {
-                return target.transform.Find(path[1])?.gameObject;
-            }
-            return target ?? UnityEngine.Object.FindObjectsOfType<InteractableComponentMarker>().FirstOrDefault(m => m.Uid == name)?.gameObject;
+            return target != null && path.Length > 1 ? target.transform.Find(path[1])?.gameObject : target;
         }
 
         public static void Pointer(string[] words)
