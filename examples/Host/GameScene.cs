@@ -75,6 +75,8 @@ namespace Host
 
             var hud = Child<Canvas>(root.transform, "Hud").transform;
             var markers = Child<UIHudMarkerView>(hud, "HudMarkerView");
+            // The HUD is no window: it has no close control.
+            UnityEngine.Object.DestroyImmediate(markers.transform.Find("close").gameObject);
             markers.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             var marker = markers.GetComponentInChildren<UIMarkerPanel>(true).gameObject;
             marker.AddComponent<InteractableComponentMarker>();
@@ -99,7 +101,8 @@ namespace Host
             Child<UIStick>(hud, "Stick").transform.Find("touchObject").gameObject.AddComponent<RectTransform>();
             Child<UITouchpad>(hud, "Touchpad");
             Child<UIButtons>(hud, "Buttons").gameObject.AddComponent<UIGameWorldRaycast>();
-            Child<UIBackpackPanel>(hud, "BackpackPanel");
+            Child<UIBackpackPanel>(hud, "BackpackPanel").gameObject.SetActive(false);
+            Child<UIPopupPanel>(hud, "PopupPanel").gameObject.SetActive(false);
 
             var context = Child<SceneContext>(root.transform, "SceneContext");
             context.Installers = new List<MonoInstaller> { context.gameObject.AddComponent<SurvivalInstaller>() };

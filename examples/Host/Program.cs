@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using InteractableInterface.StandartView;
+using Survival.Controllers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -16,7 +17,7 @@ namespace Host
     /// stand-in's default persistent folder), then reads input lines from stdin and runs a frame
     /// after each:
     ///   key down|up KEYCODE, axis NAME VALUE, mouse X Y, pointer down|drag|up|click OBJECT X Y [DX DY],
-    ///   pause, resume, wait SECONDS, quit.
+    ///   pause, resume, seed N, wait SECONDS, quit.
     /// The application quits at "quit", at the end of the input or when the Game scene has gone,
     /// logging where the player is.
     /// </summary>
@@ -24,7 +25,7 @@ namespace Host
     {
         public static void Main(string[] args)
         {
-            GameScene.Start(args.Length > 0 ? args[0] : null);
+            var context = GameScene.Start(args.Length > 0 ? args[0] : null);
             string line;
             while (SceneManager.GetActiveScene().name == "Game" && (line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
@@ -53,6 +54,9 @@ namespace Host
                     case "pointer":
                         Pointer(words);
                         break;
+                    case "seed":
+                        UnityEngine.Random.InitState((int)Number(words[1]));
+                        break;
                     case "pause":
                     case "resume":
                         Engine.Pause(words[0] == "pause");
@@ -69,7 +73,8 @@ namespace Host
             var player = GameObject.Find("Player");
             if (player != null)
             {
-                Debug.Log("player at " + player.transform.position + " facing " + Mathf.RoundToInt(player.transform.eulerAngles.y));
+                Debug.Log("player at " + player.transform.position + " facing " + Mathf.RoundToInt(player.transform.eulerAngles.y)
+                    + ", dublons " + context.Container.Resolve<PlayerManager>().GetPlayerJson().Dublon);
             }
             else
             {
@@ -93,7 +98,10 @@ namespace Host
             }
         }
 
-        /// <summary>The active HUD marker of that uid (or uid kind: "island"), else the active object of that name or path (first/child/...).</summary>
+        /// <summary>
+        /// The active HUD marker of that uid (or uid kind: "island"), else the active object of
+        /// that name or path (first/child/...; a part may be a child's index).
+        /// </summary>
         private static GameObject Target(string name)
         {
             var marker = UnityEngine.Object.FindObjectsOfType<InteractableComponentMarker>().FirstOrDefault(m => m.Uid == name || m.Uid?.StartsWith(name + ".") == true);
@@ -101,9 +109,14 @@ namespace Host
             {
                 return marker.gameObject;
             }
-            var path = name.Split('/', 2);
-            var target = GameObject.Find(path[0]);
-            return target != null && path.Length > 1 ? target.transform.Find(path[1])?.gameObject : target;
+            var path = name.Split('/');
+            var target = GameObject.Find(path[0])?.transform;
+            int index;
+            foreach (var part in path.Skip(1))
+            {
+                target = target == null ? null : int.TryParse(part, out index) && index < target.childCount ? target.GetChild(index) : target.Find(part);
+            }
+            return target?.gameObject;
         }
 
         public static void Pointer(string[] words)

@@ -3,6 +3,7 @@ using DamageSystem.Interfaces;
 using Installers;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Signals;
 using UnityEngine;
 using Zenject;
 
@@ -18,6 +19,7 @@ namespace DamageSystem
         [SerializeField] private AudioClip _hitSound;
         [Inject] private DropContainerManager _dropContainerManager;
         [Inject] private MarkerInstaller _markerInstaller;
+        [Inject] private TutorialStepDone _stepDone;
 
         /// <summary>
         /// Uid of the drop container (its items) the body becomes.
@@ -39,7 +41,8 @@ namespace DamageSystem
         }
 
         /// <summary>
-        /// Stops taking damage and turns the body into loot that the player opens like a chest.
+        /// Stops taking damage, reports the kill as the step "UidKilled" (an enemy is named by its
+        /// uid) and turns the body into loot that the player opens like a chest.
         /// </summary>
         protected void CreateMarkerForPickUp()
         {
@@ -51,6 +54,7 @@ namespace DamageSystem
             container.Type = DropContainerManager.Container.ContainerType.Enemy;
             _dropContainerManager.CreateContainer(container);
             _markerInstaller.CreateMarkers(new List<DropContainerComponent> {container}, false);
+            _stepDone.Fire(name + "Killed");
         }
 
         /// <summary>

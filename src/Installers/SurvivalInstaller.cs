@@ -120,7 +120,18 @@ namespace Installers
             {
                 Container.Bind(type).AsSingle();
             }
-            Container.Bind<Survival.Windows.BackpackManager>().AsSingle();
+            foreach (var type in new[]
+            {
+                typeof(Survival.Windows.BackpackManager), typeof(Survival.Windows.AlertPopupManager),
+                typeof(Survival.Windows.AlertAttentionPopupManager), typeof(Survival.Windows.BuildStatusStoragePopupManager),
+                typeof(Survival.Windows.GoToStatusStoragePopupManager), typeof(Survival.Windows.YesNoPopupManager),
+                typeof(Survival.Windows.NotEnoughSpacePopupManager), typeof(Survival.Windows.UpgradeForDublonsManager),
+                typeof(Survival.Windows.CraftUpgradableManager), typeof(Survival.Windows.DublonChestOpenManager),
+                typeof(Survival.Windows.BackToRaftPopupManager)
+            })
+            {
+                Container.Bind(type).AsSingle();
+            }
             Container.BindInstance(new Pickup.Settings { RayCastLayer = LayerMask.GetMask("Item") });
             Container.BindInstance(new PickupContainer.Settings { RayCastLayer = LayerMask.GetMask("DropContainer") });
             Container.BindInstance(new Station.Settings { RayCastLayer = LayerMask.GetMask("Station") });
@@ -143,6 +154,7 @@ namespace Installers
             Container.Bind<UIStationUpgradablePanel>().FromComponentInHierarchy();
             Container.Bind<UIStatusStoragePanel>().FromComponentInHierarchy();
             Container.Bind<UIBackpackPanel>().FromComponentInHierarchy();
+            Container.Bind<UIPopupPanel>().FromComponentInHierarchy();
             var audioMixer = new AudioMixer();
             audioMixer.Expose("Volume", 0);
             Container.BindInstance(audioMixer);
@@ -206,6 +218,7 @@ namespace Installers
         {
             Container.Resolve<SaveGameManager>().Load();
             Container.Resolve<IslandsGenerator>();
+            Container.Resolve<TutorialManager>().PassFirstLaunchQuests();
             Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
             Container.Resolve<StatusManager>().Listen();
             Container.Resolve<DamageManager>();

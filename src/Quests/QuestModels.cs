@@ -5,7 +5,8 @@ namespace Quests
 {
     /// <summary>
     /// The quests in the order they run: each finishes when its Step is reported done
-    /// (TutorialStepDone). EndTutorialQuest names the quest that ends the tutorial.
+    /// (TutorialStepDone). EndTutorialQuest names the quest that ends the tutorial; it finishes
+    /// once it has started.
     /// </summary>
     public class QuestModels
     {
@@ -14,6 +15,10 @@ namespace Quests
         {
             public string Name;
             public string Step;
+            /// <summary>
+            /// Its step is reported by the first launch's tutorial view alone.
+            /// </summary>
+            public bool FirstLaunch;
         }
 
         public List<Quest> Quests = new List<Quest>();

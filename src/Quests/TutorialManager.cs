@@ -1,6 +1,7 @@
 using Acme.Cloud.DataService.Interfaces;
 using Quests.Signals;
 using Survival.Signals;
+using Tutorial;
 using UnityEngine;
 
 namespace Quests
@@ -109,6 +110,23 @@ namespace Quests
             if (next != null)
             {
                 _questStart.Fire(next.Name);
+                // The end quest waits for nothing but its start: it finishes once that has run.
+                if (next.Name == EndTutorialQuestName)
+                {
+                    OnStepDone(next.Step);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only the first launch's tutorial view reports the steps of the FirstLaunch quests, so
+        /// a later launch finishes them at once, once the game has loaded.
+        /// </summary>
+        public void PassFirstLaunchQuests()
+        {
+            while (!UITutorialView.IsStart && _quests.Current != null && _quests.Current.FirstLaunch)
+            {
+                OnStepDone(_quests.Current.Step);
             }
         }
     }

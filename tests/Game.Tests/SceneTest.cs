@@ -46,6 +46,12 @@ namespace Game.Tests
             return Get<UIHudMarkerView>().GetComponentsInChildren<InteractableComponentMarker>(true).FirstOrDefault(c => c.Uid == uid)?.gameObject;
         }
 
+        /// <summary>A host click line on the object (name or path) or the marker of that uid.</summary>
+        protected static void Click(string target)
+        {
+            Program.Pointer(new[] { "pointer", "click", target, "0", "0" });
+        }
+
         protected static Ingredient Need(Item item, int amount)
         {
             return new Ingredient { Thing = item.Uid, Item = item, Amount = amount };

@@ -116,6 +116,7 @@ namespace Containers.Controllers
         /// </summary>
         private void OnAddItem(string uid, int count)
         {
+            UnityEngine.Debug.Log("[StackContainer] +" + count + " " + uid);
             var item = _items.Get(uid);
             foreach (var cell in Cells())
             {

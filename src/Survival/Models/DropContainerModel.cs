@@ -58,6 +58,10 @@ namespace Survival.Models
         public string Uid;
         public string Name;
         public bool IsAnimation;
+        /// <summary>
+        /// The dublons a dublon chest holds.
+        /// </summary>
+        public int Dublons;
         public ContainerOpened OpenedContainer = new ContainerOpened();
         public ContainerClosed ClosedContainer = new ContainerClosed();
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Manufactures;
 
 namespace Survival.Models
@@ -19,5 +20,17 @@ namespace Survival.Models
         public Storage StorageInput;
         public Storage StorageOutput;
         public StationUpgrade[] Upgrades = new StationUpgrade[0];
+
+        /// <summary>The upgrade to the next level, indexed by the Level entry.</summary>
+        public StationUpgrade NextUpgrade => Upgrades[Data.First(d => d.Key == "Level").Value];
+
+        /// <summary>One level up: the count of cooks towards the next one starts again.</summary>
+        public void LevelUp()
+        {
+            var level = Data.First(d => d.Key == "Level");
+            level.Value++;
+            Data.First(d => d.Key == "ProcessCount").Value = 0;
+            UnityEngine.Debug.Log("[Station] " + Name + " level " + (level.Value + 1));
+        }
     }
 }

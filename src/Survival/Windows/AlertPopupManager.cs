@@ -1,7 +1,11 @@
 namespace Survival.Windows
 {
-    /// <summary>Popup with a message, opened with its localization key.</summary>
-    public class AlertPopupManager
+    /// <summary>Popup with a message, opened with its localization key; OK closes it.</summary>
+    public class AlertPopupManager : Popup<string>
     {
+        protected override string Text()
+        {
+            return Localization.Get(Param);
+        }
     }
 }

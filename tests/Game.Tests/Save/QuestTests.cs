@@ -46,11 +46,13 @@ namespace Game.Tests.Save
 
             var tutorial = Load(models);
             Assert.Equal(quests[1].Name, tutorial.CurrentTutorialName());
-            foreach (var quest in quests.GetRange(1, quests.Count - 1))
+            // The end quest finishes as soon as it starts.
+            foreach (var quest in quests.GetRange(1, quests.Count - 2))
             {
                 Assert.False(tutorial.TutorDone());
                 _stepDone.Fire(quest.Step);
             }
+            Assert.True(tutorial.TutorDone());
             Assert.Contains("Tutorial35_NewIsland,start Tutorial36_IslandZombie,start Tutorial37_FindBoxes,start Tutorial38_ReturnToRaft",
                 string.Join(",", _events.FindAll(e => e.StartsWith("start"))));
             Assert.Equal("done " + tutorial.EndTutorialQuestName, _events[_events.Count - 1]);

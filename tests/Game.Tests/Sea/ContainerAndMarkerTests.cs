@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Acme.Gui.Controllers;
 using Acme.Gui.Signals;
+using Containers.Controllers;
 using DefaultNamespace.Survival.Islands.Data;
 using DefaultNamespace.Survival.Islands.View;
 using Installers;
@@ -13,6 +14,7 @@ using Survival.Views.UIPanels;
 using Survival.Widgets;
 using Survival.Widgets.UI.Button;
 using Survival.Windows;
+using Things.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,6 +38,16 @@ namespace Game.Tests.Sea
         private GameObject Panel(Object target)
         {
             return Marker(target.GetInstanceID().ToString());
+        }
+
+        private int Count(string uid)
+        {
+            return Get<StackContainer>().Count(new ThingType(uid));
+        }
+
+        private void Take(int cell)
+        {
+            Click("BackpackPanel/container/" + (cell + 1));
         }
 
         private string[] Shown()
@@ -64,22 +76,33 @@ namespace Game.Tests.Sea
             Assert.Equal(("BackpackManager", "DropContainerClosed"), (Windows.Current, (string)Windows.LastParam));
             Assert.Equal(new[] { "3", "2" }, Shown());
 
-            manager.Break(manager.Current);
+            // Taking an item breaks the closed chest; what is left shows when it opens again, and
+            // taking the last one removes the chest (its object stays) and closes the window.
+            Take(0);
+            Assert.Equal(Type.StorageOpen, manager.Current.Type);
             Windows.Back();
             Assert.Equal(ScreenState.SURVIVAL, states.Last());
             Get<OnPickupDropContainer>().Fire(chest);
             Engine.Run(1.1f);
             Assert.Equal("DropContainer", Windows.LastParam);
-            Assert.Empty(Shown());
-
-            manager.DestroyCurrent();
+            Assert.Equal(new[] { "", "2" }, Shown());
+            Take(0);
+            Assert.Equal(2, Windows.OpenWindows());
+            Take(1);
             Engine.Step();
             Assert.True(chest == null);
             Assert.NotNull(GameObject.Find("Chest(Clone)"));
+            Assert.Equal(1, Windows.OpenWindows());
+            Assert.Equal((3, 2), (Count("Scrap"), Count("Rope")));
 
-            Windows.Back();
-            Get<OnPickupDropContainer>().Fire(MakeContainer("DublonChest", Type.Dublon, 1f));
+            // A dublon chest's dublons are taken on its OK and the chest goes.
+            var dublons = MakeContainer("DublonChest", Type.Dublon, 1f);
+            Get<OnPickupDropContainer>().Fire(dublons);
             Assert.Equal("DublonChestOpenManager", Windows.Current);
+            Click("PopupPanel/ok");
+            Engine.Step();
+            Assert.Equal((175, 1), (Dublons, Windows.OpenWindows()));
+            Assert.True(dublons == null);
         }
 
         [Fact]

@@ -22,9 +22,8 @@ namespace Game.Tests.Sea
             Assert.Equal("Zombie", Island(0).GetModel().Enemies.Single().Uid);
             Done("IslandReached");
             Assert.True(Get<MovementController>().IsOnIsland());
+            // The end quest finishes once started: the tutorial island goes, the start islands come.
             Done("ZombieKilled", "BoxesFound", "RaftReached");
-            Assert.Empty(Islands.IslandManagers);
-            Done("End");
             Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, Islands.IslandManagers.Select(m => m.GetModel().Index.GetUid()));
             Assert.All(Islands.IslandManagers, m => Assert.Equal(400f, m.GetModel().position.magnitude, 1));
             var ids = Ids();

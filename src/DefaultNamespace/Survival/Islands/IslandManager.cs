@@ -8,6 +8,7 @@ using Markers.Models;
 using Markers.Signals;
 using Survival.Components;
 using Survival.Controllers;
+using Survival.Signals;
 using Survival.Views;
 using UnityEngine;
 using Zenject;
@@ -35,6 +36,7 @@ namespace DefaultNamespace.Survival.Islands
         [Inject] private Movement _movement;
         [Inject] private MovementController _movementController;
         [Inject] private Pause _pause;
+        [Inject] private TutorialStepDone _stepDone;
 
         private IslandModel _model;
         private GameObject _root;
@@ -205,6 +207,7 @@ namespace DefaultNamespace.Survival.Islands
             _sailing = false;
             _swimSaver.Delete();
             StartScene();
+            _stepDone.Fire("IslandReached");
         }
 
         private Marker CreateIslandMarker()

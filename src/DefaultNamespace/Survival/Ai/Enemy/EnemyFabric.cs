@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Acme.Gui.Signals;
 using Survival.Ai.Behaviour.Components;
 using UnityEngine;
@@ -51,6 +52,9 @@ namespace DefaultNamespace.Survival.Ai.Enemy
             mover.Initialize(controller, model.Speed);
             persecutor.Initialize(controller, model.Reaction);
             attacker.Initialize(animation, model, model.Reaction);
+            // The attack sound a prefab would hold: blank, as the art is.
+            typeof(Attacker).GetField("_sound", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(attacker, AudioClip.Create("attack", 44100, 1, 44100, false));
             mortal.Initialize(animation, model.Health);
             mortal.Loot = model.Loot;
             controller.Pause(_pause);
