@@ -48,9 +48,11 @@ namespace Host
             var player = Child<CharacterController>(root.transform, "Player").gameObject;
             player.tag = "Player";
             player.layer = LayerMask.NameToLayer("Player");
+            // Over the raft's first section, as Respawn places the player; it settles on the deck.
+            player.transform.position = Vector3.up;
             var camera = Child<Camera>(player.transform, "Main Camera");
             camera.tag = "MainCamera";
-            camera.transform.localPosition = new Vector3(0, 1.6f, 0);
+            camera.transform.localPosition = new Vector3(0, 0.6f, 0);
             var movement = player.AddComponent<Movement>();
             Set(movement, "_camera", camera.transform);
             Fill(movement);

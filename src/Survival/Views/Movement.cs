@@ -21,6 +21,9 @@ namespace Survival.Views
         [SerializeField] private float _turnSpeed = 3f;
         [SerializeField] private float _maxPitch = 80f;
         [SerializeField] private float _waterLevel = 0f;
+        [SerializeField] private float _swimDepth = 0.5f;
+        [SerializeField] private float _gravity = 9.8f;
+        [SerializeField] private float _climb = 2.5f;
         [SerializeField] private Transform _camera;
 
         [Inject] private PlayerLookAt _lookAt;
@@ -127,7 +130,12 @@ namespace Survival.Views
             {
                 move = move.normalized;
             }
-            _controller.Move(move * (_speed * Time.deltaTime));
+            // A swimmer that swims first rises by _climb (over the raft's deck or an island's shore),
+            // so it climbs onto the one it reaches.
+            var lift = _isSwim && move.sqrMagnitude > 0 ? _climb : 0f;
+            _controller.Move(move * (_speed * Time.deltaTime) + Vector3.up * lift);
+            // Gravity holds the body on what is under it; with nothing there it falls to swimming depth.
+            _controller.Move(Vector3.down * Mathf.Min(_gravity * Time.deltaTime + lift, transform.position.y - _waterLevel + _swimDepth));
         }
 
         private void CheckWater()
@@ -136,6 +144,7 @@ namespace Survival.Views
             if (swim != _isSwim)
             {
                 _isSwim = swim;
+                Debug.Log("[Movement] swimming " + swim + " at " + transform.position);
                 _swimming.Fire(swim);
             }
         }

@@ -142,7 +142,7 @@ namespace Game.Tests.Controls
             Assert.IsType<Survival.Activities.Swimming>(Controls.Current);
             Engine.Run(5);
             Assert.True(rope);
-            Player.position = Vector3.zero;
+            Player.position = Vector3.up;
             Key(KeyCode.Alpha1);
             Engine.Step();
             Assert.IsType<Nothing>(Controls.Current);

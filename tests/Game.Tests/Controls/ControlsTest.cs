@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Game.Tests.Controls
 {
     /// <summary>
-    /// A new game as the host starts it (the player at the origin, facing +z, the eye 1.6 up),
+    /// A new game as the host starts it (the player on the raft over the origin, facing +z, the eye 1.6 above the deck),
     /// with input and world helpers.
     /// </summary>
     public abstract class ControlsTest : SceneTest

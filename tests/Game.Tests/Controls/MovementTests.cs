@@ -1,3 +1,4 @@
+using Survival.Activities;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,21 @@ namespace Game.Tests.Controls
             Engine.Run(1);
             Assert.InRange(Position.x - stop.x, 2.9f, 3.1f);
             Assert.Equal(stop.z, Position.z, 3);
+        }
+
+        [Fact]
+        public void WalkingOffTheRaftSwimsAndSwimmingBackClimbsOnIt()
+        {
+            Pointer("down Stick 0 0");
+            Pointer("drag Stick 0 160");
+            Engine.Run(1);
+            Assert.Equal(-0.5f, Position.y, 3);
+            Assert.IsType<Swimming>(Controls.Current);
+
+            Pointer("drag Stick 0 -160");
+            Engine.Run(0.5f);
+            Assert.Equal(1.25f, Position.y, 3);
+            Assert.IsType<Nothing>(Controls.Current);
         }
 
         [Fact]
