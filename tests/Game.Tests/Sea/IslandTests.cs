@@ -3,7 +3,9 @@ using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
 using DefaultNamespace.Survival.Islands;
 using DefaultNamespace.Survival.Islands.View;
+using DamageSystem;
 using Installers;
+using Quests;
 using Survival.Controllers;
 using Survival.Components;
 using UnityEngine;
@@ -13,17 +15,34 @@ namespace Game.Tests.Sea
 {
     public class IslandTests : SeaTest
     {
+        /// <summary>The tutorial quest that runs, as its step is reported.</summary>
+        private string Quest => Get<TutorialManager>().CurrentTutorialName();
+
         [Fact]
-        public void TutorialIslandComesAndGoesThenStartIslandsAreSavedAndRestored()
+        public void TutorialIslandIsPlayedToItsEndThenStartIslandsAreSavedAndRestored()
         {
             StartScene();
             Done("Look", "HookDrop", "HookPull");
             Assert.True(Island(0).GetModel().Index.IsTutorial());
             Assert.Equal("Zombie", Island(0).GetModel().Enemies.Single().Uid);
-            Done("IslandReached");
+            Island(0).StartMovingToIsland();
+            Engine.Run(31);
             Assert.True(Get<MovementController>().IsOnIsland());
-            // The end quest finishes once started: the tutorial island goes, the start islands come.
-            Done("ZombieKilled", "BoxesFound", "RaftReached");
+            Assert.Equal("Tutorial36_IslandZombie", Quest);
+            Get<DamageManager>().DoDamage(GameObject.Find("Zombie"), 100);
+            Engine.Run(1.1f);
+            Assert.Equal("Tutorial37_FindBoxes", Quest);
+            var box = UnityEngine.Object.FindObjectsOfType<DropContainerComponent>().First(c => c.Uid == "Barrel");
+            Player.position = box.transform.position + Vector3.up * 0.5f;
+            Get<OnPickupDropContainer>().Fire(box);
+            Assert.Equal("Tutorial38_ReturnToRaft", Quest);
+            Get<Acme.Gui.Controllers.WindowsController>().Back();
+
+            // Back on the raft by the boat, the end quest finishes once started: the tutorial
+            // island goes, the start islands come.
+            MovePlayerTo(UnityEngine.Object.FindObjectOfType<BoatView>().transform.position);
+            Click("PopupPanel/ok");
+            Assert.True(Get<TutorialManager>().TutorDone());
             Assert.Equal(new[] { "1.1", "1.2", "1.3", "2.1" }, Islands.IslandManagers.Select(m => m.GetModel().Index.GetUid()));
             Assert.All(Islands.IslandManagers, m => Assert.Equal(400f, m.GetModel().position.magnitude, 1));
             var ids = Ids();
@@ -101,10 +120,23 @@ namespace Game.Tests.Sea
             MovePlayerTo(shore);
             Assert.Equal("BackToRaftPopupManager", windows.Current);
 
-            // Swimming back into the ring 330 from the raft offers it too.
             windows.Back();
+            // Swimming back into the ring 330 from the raft offers it too.
             MovePlayerTo(shore.normalized * 330.4f);
             Assert.Equal(2, windows.OpenWindows());
+
+            // Its no leaves the player on the island; its yes takes the player to the raft, the
+            // island kept, its marker shown.
+            Click("PopupPanel/close");
+            Assert.Equal((1, true), (windows.OpenWindows(), Get<MovementController>().IsOnIsland()));
+            Islands.ShowMarkers(false);
+            MovePlayerTo(shore * 0.97f);
+            MovePlayerTo(shore);
+            Click("PopupPanel/ok");
+            Assert.Equal((1, false), (windows.OpenWindows(), Get<MovementController>().IsOnIsland()));
+            Assert.InRange(Player.position.magnitude, 0f, 4f);
+            Assert.NotNull(Marker("island." + Island(0).GetModel().id));
+            Assert.NotNull(GameObject.Find("Island 1.1"));
         }
     }
 }

@@ -1,6 +1,7 @@
 using Acme.Gui.Controllers;
 using Survival.Controllers;
 using Survival.Models;
+using Survival.Views.UIPanels;
 using UnityEngine;
 using Xunit;
 
@@ -63,6 +64,62 @@ namespace Game.Tests.Stations
             Press("slots/Slot0/take");
             Assert.Equal(3, Entry("Loom", "Cell0").Value);
             Assert.Equal("NotEnoughSpacePopupManager", Get<WindowsController>().Current);
+
+            // Its OK takes the item once space is made.
+            Get<Containers.Controllers.StackContainer>().Remove(new Things.Models.ThingType("Scrap"), 1000);
+            Click("PopupPanel/ok");
+            Assert.Equal(1, Entry("Loom", "Cell0").Value);
+            Assert.Equal(1, Count("Rope"));
+            Assert.Equal("StationUpgradableManager", Get<WindowsController>().Current);
+        }
+
+        [Fact]
+        public void StationScreenClosesAndUpgradesForDublonsOrAsksForMore()
+        {
+            StartScene();
+            var windows = Get<WindowsController>();
+            Open("Bonfire");
+            Click("StationUpgradablePanel/close");
+            Assert.Equal(1, windows.OpenWindows());
+
+            Open("Bonfire");
+            Press("upgrade");
+            Assert.Equal(("UpgradeForDublonsManager", 50), (windows.Current, (int)windows.LastParam));
+            Click("PopupPanel/ok");
+            Assert.Equal((1, 0), (Entry("Bonfire", "Level").Value, Entry("Bonfire", "ProcessCount").Value));
+            Assert.Equal("Level 2", Get<UIStationUpgradablePanel>().transform.Find("level").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal((100, 2), (Dublons, windows.OpenWindows()));
+
+            // Too few dublons: the yes/no popup, whose no closes it.
+            Get<PlayerManager>().GetPlayerJson().Dublon = 10;
+            Back();
+            Open("WaterPurifier");
+            Press("upgrade");
+            Click("PopupPanel/ok");
+            Assert.Equal(("YesNoPopupManager", 0L), (windows.Current, Entry("WaterPurifier", "Level").Value));
+            Click("PopupPanel/close");
+            Assert.Equal(("StationUpgradableManager", 10), (windows.Current, Dublons));
+        }
+
+        [Fact]
+        public void UpgradeByCraftTakesTheIngredientsOrAlerts()
+        {
+            StartScene();
+            var windows = Get<WindowsController>();
+            Entry("Bonfire", "ProcessCount").Value = 5;
+            Open("Bonfire");
+            Press("upgrade");
+            Assert.Equal(("CraftUpgradableManager", 1), (windows.Current, windows.OpenWindows() - 1));
+            Click("PopupPanel/ok");
+            Assert.Equal(("AlertPopupManager", "NotEnoughProducts"), (windows.Current, (string)windows.LastParam));
+            Click("PopupPanel/ok");
+            Assert.Equal(1, windows.OpenWindows());
+
+            Give("Wood", 1);
+            Open("Bonfire");
+            Press("upgrade");
+            Click("PopupPanel/ok");
+            Assert.Equal((1, 0, 0), (Entry("Bonfire", "Level").Value, Entry("Bonfire", "ProcessCount").Value, Count("Wood")));
         }
 
         [Fact]
@@ -90,6 +147,10 @@ namespace Game.Tests.Stations
             Press("slots/Slot0/take");
             Assert.Equal(3, Entry("Bonfire", "Cell0").Value);
             Assert.Equal("GoToStatusStoragePopupManager", Get<WindowsController>().Current);
+
+            // Its OK opens that storage's screen.
+            Click("PopupPanel/ok");
+            Assert.Equal(("StatusStorageManager", "FoodStorage"), (Get<WindowsController>().Current, Get<StationManager>().Current.Name));
         }
 
         [Fact]
@@ -108,6 +169,8 @@ namespace Game.Tests.Stations
             Assert.Equal(1, Entry("Loom", "Cell0").Value);
             Assert.Equal(2, Count("Leaf"));
             Assert.Equal("NeedMoreProcesses", Get<WindowsController>().LastParam);
+            Click("PopupPanel/ok");
+            Assert.Equal("StationUpgradableManager", Get<WindowsController>().Current);
         }
     }
 }
