@@ -200,13 +200,14 @@ namespace Installers
         }
 
         /// <summary>
-        /// Bound first, so the game is loaded before the other initializables take its player.
+        /// Bound first, so the game is loaded before the other initializables take its player; the
+        /// stations before the player, whose statuses load within the maxima their storages raise.
         /// </summary>
         public void Initialize()
         {
+            Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
             Container.Resolve<SaveGameManager>().Load();
             Container.Resolve<IslandsGenerator>();
-            Container.Resolve<StationManager>().Load(Container.Resolve<StationModels>());
             Container.Resolve<StatusManager>().Listen();
             Container.Resolve<DamageManager>();
             Container.Resolve<WindowsController>().Open<IHud>();

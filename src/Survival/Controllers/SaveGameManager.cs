@@ -58,6 +58,7 @@ namespace Survival.Controllers
         private readonly ProcessesManager _processesManager;
         private readonly PlayerLevels _levels;
         private readonly PlayerStatus _playerStatus;
+        private readonly StationManager _stationManager;
 
         private double _previous;
         private PlayerJson _playerJson;
@@ -72,7 +73,7 @@ namespace Survival.Controllers
             StatisticsManager statisticsManager, QuestManager questManager, TutorialManager tutorial, InteractableTutorial.InteractableTutorialManager interactable,
             TutorialStepDone tutorialStepDone, LevelManager levelManager, ObserverManager observerManager, Other.WorldTimeManager worldTimeManager, 
             PlayerManager playerManager, UnloadLevel unLoadLevel, MapEventsManager eventsManager, Items items, Pause pause, PlayerLevels levels, 
-            PlayerStatus playerStatus, ProcessesManager processesManager)
+            PlayerStatus playerStatus, ProcessesManager processesManager, StationManager stationManager)
         {
             _containers = containers;
             _builder = builder;
@@ -100,6 +101,7 @@ namespace Survival.Controllers
             _processesManager = processesManager;
             _levels = levels;
             _playerStatus = playerStatus;
+            _stationManager = stationManager;
 
             // This static event subscription is never removed here, so the handler lives as long
             // as the static event.
@@ -178,6 +180,7 @@ namespace Survival.Controllers
             _playerJson.CurrentWorldTime = _worldTime.Value;
             _playerJson.TotalPlayerTime = _totalPlayerTime.Value;
 
+            _stationManager.Save();
             _playerManager.Save();
             _statisticsManager.SaveLocal();
             // Records the build version that wrote this save.
@@ -254,7 +257,6 @@ namespace Survival.Controllers
             // points.
             _playerStatus.Health.Maximum = _levels.Levels[_playerJson.Level].HitPoints;
 
-            _playerStatus.Health.Regenerate = 0;
             // A saved health of zero counts as an unusable save, so all three stats are refilled
             // to their maximums.
             if (_playerJson.Health.Value == 0)
@@ -465,7 +467,6 @@ namespace Survival.Controllers
             _playerJson = _playerManager.Create();
             _playerStatus.Health.Maximum = _levels.Levels[level].HitPoints;
 
-            _playerStatus.Health.Regenerate = 0;
             _playerStatus.Health.SetValue(_playerStatus.Health.Maximum);
             _playerStatus.Hunger.SetValue(_playerStatus.Hunger.Start);
             _playerStatus.Thirst.SetValue(_playerStatus.Thirst.Start);

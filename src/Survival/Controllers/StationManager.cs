@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Acme.Analytics;
+using Acme.Cloud.DataService.Interfaces;
 using Acme.Gui.Controllers;
 using LocalPushNotification.StationPush;
 using Markers.Models;
@@ -13,6 +14,7 @@ using Survival.Models;
 using Survival.Signals;
 using Survival.Windows;
 using Survival.Windows.Panels;
+using Things.Models;
 using UnityEngine;
 using Zenject;
 
@@ -26,6 +28,7 @@ namespace Survival.Controllers
     public class StationManager : ITickable
     {
         private static readonly string[] StatusStorages = { "FoodStorage", "WaterStorage", "Canopy" };
+        private const string PREFIX = "Station.";
 
         private readonly Dictionary<string, StationInstance> _stations = new Dictionary<string, StationInstance>();
         private readonly OpenStation _openStation;
@@ -34,11 +37,18 @@ namespace Survival.Controllers
         private readonly WindowsController _windows;
         private readonly AnalyticsManager _analytics;
         private readonly StatisticsAdd _statisticsAdd;
+        private readonly IDataService _dataService;
+        private readonly Items _items;
+        private readonly PlayerStatus _playerStatus;
         private float _elapsed;
 
         public StationManager(OpenStation openStation, ScreenStateChange screenState, WindowsController windows,
-                              AnalyticsManager analytics, StatisticsAdd statisticsAdd, ListenMarker listenMarker)
+                              AnalyticsManager analytics, StatisticsAdd statisticsAdd, ListenMarker listenMarker,
+                              IDataService dataService, Items items, PlayerStatus playerStatus)
         {
+            _dataService = dataService;
+            _items = items;
+            _playerStatus = playerStatus;
             _listenMarker = listenMarker;
             _openStation = openStation;
             _screenState = screenState;
@@ -57,9 +67,11 @@ namespace Survival.Controllers
 
         /// <summary>
         /// Builds the stations of the data: their entries (Level, ProcessCount, Recipie, then Cell,
-        /// Timestamp and Duration a slot), storages, a manufacture holding the chosen recipe when
-        /// they have slots, an object on the Station layer that opens them, and for those with
-        /// slots a bubble marker with their timers that opens them on a click.
+        /// Timestamp and Duration a slot) and storages' cells as saved, else new; a status storage
+        /// raises its status by its level (the Canopy heals 10 + 5 x level a minute); a manufacture
+        /// holding the chosen recipe when they have slots, an object on the Station layer that
+        /// opens them, and for those with slots a bubble marker with their timers that opens them
+        /// on a click.
         /// </summary>
         public void Load(StationModels models)
         {
@@ -71,7 +83,6 @@ namespace Survival.Controllers
                     Name = name,
                     Recipes = model.Recipes,
                     Upgrades = model.Upgrades,
-                    StorageInput = new Storage(new Storage.Settings()),
                     StorageOutput = new Storage(new Storage.Settings { Size = model.Slots })
                 };
                 instance.Data.Add(new LongEntry("Level"));
@@ -82,6 +93,31 @@ namespace Survival.Controllers
                     instance.Data.Add(new LongEntry("Cell" + i));
                     instance.Data.Add(new LongEntry("Timestamp" + i));
                     instance.Data.Add(new LongEntry("Duration" + i));
+                }
+                var saved = _dataService.GetObject<Dictionary<string, long>>(PREFIX + model.Uid) ?? new Dictionary<string, long>();
+                foreach (var entry in instance.Data)
+                {
+                    entry.Value = saved.GetValueOrDefault(entry.Key, entry.Value);
+                }
+                var cells = Cells(instance);
+                var entries = _dataService.GetObject<List<ItemEntry>>(PREFIX + model.Uid + ".Cells") ?? new List<ItemEntry>();
+                for (var i = 0; i < entries.Count; i++)
+                {
+                    cells[i].Put(_items.Get(entries[i].Uid), entries[i].Count);
+                }
+                var level = (int)instance.Data[0].Value;
+                switch (name)
+                {
+                    case "FoodStorage":
+                        _playerStatus.Hunger.Maximum += 5 * level;
+                        break;
+                    case "WaterStorage":
+                        _playerStatus.Thirst.Maximum += 5 * level;
+                        break;
+                    case "Canopy":
+                        _playerStatus.Health.Regenerate = 10 + 5 * level;
+                        _playerStatus.Health.TimerAdv = _playerStatus.Health.Period;
+                        break;
                 }
                 if (model.Slots > 0)
                 {
@@ -105,6 +141,25 @@ namespace Survival.Controllers
                         () => _openStation.Fire(component), instance) { MarkerType = Marker.Type.Bubble });
                 }
             }
+        }
+
+        /// <summary>
+        /// Stores each station's entries by key under "Station." + uid and its storages' cells
+        /// under "Station." + uid + ".Cells"; the save game writes them out.
+        /// </summary>
+        public void Save()
+        {
+            foreach (var pair in _stations)
+            {
+                _dataService.SetObject(PREFIX + pair.Key, pair.Value.Data.ToDictionary(d => d.Key, d => d.Value));
+                _dataService.SetObject(PREFIX + pair.Key + ".Cells", Cells(pair.Value)
+                    .Select(c => c.IsEmpty() ? new ItemEntry() : new ItemEntry { Uid = c.Thing.Uid.Uid, Count = c.Quantity }).ToList());
+            }
+        }
+
+        private static Containers.Models.Cell[] Cells(StationInstance station)
+        {
+            return station.StorageInput.Cells.Concat(station.StorageOutput.Cells).ToArray();
         }
 
         public StationInstance Find(string uid)

@@ -16,8 +16,8 @@ namespace Survival.Models
         /// </summary>
         public Heat Heat;
         public List<StationRecipe> Recipes = new List<StationRecipe>();
-        public Storage StorageInput;
-        public Storage StorageOutput;
+        public Storage StorageInput = new Storage(new Storage.Settings());
+        public Storage StorageOutput = new Storage(new Storage.Settings());
         public StationUpgrade[] Upgrades = new StationUpgrade[0];
     }
 }
