@@ -143,7 +143,7 @@ namespace Game.Tests.Sea
         public void IslandMarkerAtScreenCentreStartsTheTrip()
         {
             StartAfterTutorial();
-            Player.position = Vector3.zero;
+            Player.position = Vector3.up;
             var hud = Get<HudMarkerManager>();
             Get<PlayerLookAt>().Fire(Vector3.up * 100f, 0f);
             Engine.Run(0.04f);
