@@ -34,9 +34,15 @@ namespace Game.Tests.Sea
             Assert.Equal("Tutorial37_FindBoxes", Quest);
             var box = UnityEngine.Object.FindObjectsOfType<DropContainerComponent>().First(c => c.Uid == "Barrel");
             Player.position = box.transform.position + Vector3.up * 0.5f;
+            var marker = Marker(box.gameObject.GetInstanceID().ToString());
+            Assert.NotNull(marker);
             Get<OnPickupDropContainer>().Fire(box);
             Assert.Equal("Tutorial38_ReturnToRaft", Quest);
-            Get<Acme.Gui.Controllers.WindowsController>().Back();
+            // Taking its items empties the barrel: it goes with its marker.
+            Click("BackpackPanel/container/1");
+            Click("BackpackPanel/container/2");
+            Engine.Step();
+            Assert.True(box == null && marker == null);
 
             // Back on the raft by the boat, the end quest finishes once started: the tutorial
             // island goes, the start islands come.
