@@ -46,6 +46,7 @@ using Survival.Views.Panels;
 using Survival.Views.UIPanels;
 using Survival.Views.UIView;
 using Survival.Weapon.Models;
+using Survival.Windows;
 using Survival.Windows.Panels;
 using Things.Models;
 using UnityEngine;
@@ -115,19 +116,11 @@ namespace Installers
                 typeof(StatusStorageManager), typeof(DropContainerManager.Transitions), typeof(DublonsManager.Transitions),
                 typeof(AdvertiseShow.Transitions), typeof(StationUpgradableManager.Transitions),
                 typeof(StatusStorageManager.Transitions), typeof(Hook), typeof(Spear), typeof(Pickup),
-                typeof(PickupContainer), typeof(Station), typeof(Survival.Activities.Swimming), typeof(Nothing)
-            })
-            {
-                Container.Bind(type).AsSingle();
-            }
-            foreach (var type in new[]
-            {
-                typeof(Survival.Windows.BackpackManager), typeof(Survival.Windows.AlertPopupManager),
-                typeof(Survival.Windows.AlertAttentionPopupManager), typeof(Survival.Windows.BuildStatusStoragePopupManager),
-                typeof(Survival.Windows.GoToStatusStoragePopupManager), typeof(Survival.Windows.YesNoPopupManager),
-                typeof(Survival.Windows.NotEnoughSpacePopupManager), typeof(Survival.Windows.UpgradeForDublonsManager),
-                typeof(Survival.Windows.CraftUpgradableManager), typeof(Survival.Windows.DublonChestOpenManager),
-                typeof(Survival.Windows.BackToRaftPopupManager)
+                typeof(PickupContainer), typeof(Station), typeof(Survival.Activities.Swimming), typeof(Nothing),
+                typeof(BackpackManager), typeof(AlertPopupManager), typeof(AlertAttentionPopupManager),
+                typeof(BuildStatusStoragePopupManager), typeof(GoToStatusStoragePopupManager), typeof(YesNoPopupManager),
+                typeof(NotEnoughSpacePopupManager), typeof(UpgradeForDublonsManager), typeof(CraftUpgradableManager),
+                typeof(DublonChestOpenManager), typeof(BackToRaftPopupManager)
             })
             {
                 Container.Bind(type).AsSingle();

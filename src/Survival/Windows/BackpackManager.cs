@@ -93,7 +93,7 @@ namespace Survival.Windows
 
             if (!_container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
             {
-                _windows.Window<Survival.Windows.NotEnoughSpacePopupManager, Action[]>().Fire(new Action[] { () => OnTake(index) });
+                _windows.Window<NotEnoughSpacePopupManager, Action[]>().Fire(new Action[] { () => OnTake(index) });
                 return;
             }
 
