@@ -51,11 +51,6 @@ namespace Zenject
             return Bind<T>().FromInstance(instance);
         }
 
-        public bool HasBinding<T>()
-        {
-            return _bindings.Any(b => b.Contracts.Contains(typeof(T)));
-        }
-
         // ---- resolving ----
 
         public T Resolve<T>()

@@ -14,7 +14,7 @@ namespace Survival.Windows
     public abstract class Popup<TParam> : IWindow<TParam>
     {
         [Inject] private UIPopupPanel _view;
-        [Inject] private OnBack _onBack;
+        [Inject] protected OnBack Back;
         [Inject] protected LocalizationManager Localization;
 
         protected TParam Param;
@@ -40,7 +40,7 @@ namespace Survival.Windows
         {
             _view.Show(Text(), () =>
             {
-                _onBack.Fire();
+                Back.Fire();
                 Ok();
             });
         }

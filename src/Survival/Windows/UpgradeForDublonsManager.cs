@@ -17,7 +17,6 @@ namespace Survival.Windows
         [Inject] private DublonSignals _dublons;
         [Inject] private StationManager _stations;
         [Inject] private OpenStation _openStation;
-        [Inject] private Acme.Gui.Signals.OnBack _onBack;
 
         protected override string Text()
         {
@@ -29,7 +28,7 @@ namespace Survival.Windows
             _dublons.DublonSubtract.Fire(Param, () =>
             {
                 _stations.Current.LevelUp();
-                _onBack.Fire();
+                Back.Fire();
                 _openStation.Fire(GameObject.Find(_stations.Current.Name).GetComponent<UIStationComponent>());
             }, null);
         }

@@ -6,12 +6,13 @@ using UnityEngine;
 namespace Game.Tests.Sea
 {
     /// <summary>
-    /// Scene tests at sea: the tutorial walked to its end, which places the start islands.
+    /// Scene tests at sea: the tutorial walked to its end (the end quest finishes on its own),
+    /// which places the start islands.
     /// </summary>
     public abstract class SeaTest : SceneTest
     {
         private static readonly string[] Steps =
-            { "Look", "HookDrop", "HookPull", "IslandReached", "ZombieKilled", "BoxesFound", "RaftReached", "End" };
+            { "Look", "HookDrop", "HookPull", "IslandReached", "ZombieKilled", "BoxesFound", "RaftReached" };
 
         protected IslandsGenerator Islands => Get<IslandsGenerator>();
 

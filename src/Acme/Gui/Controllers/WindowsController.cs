@@ -11,11 +11,9 @@ using Zenject;
 namespace Acme.Gui.Controllers
 {
     /// <summary>
-    /// Keeps the open windows as a stack. A window type bound in the container is resolved and,
-    /// when it is an IWindow, attached under Root and listened (a HUD panel is attached and
-    /// late-stepped); OnBack closes the top window.
-    /// Unbound window types still count as open, as records of what was opened. When the last
-    /// window closes, or all but the HUD (IHud, opened at the start), the screen state goes back
+    /// Keeps the open windows as a stack. A window type is resolved from the container and, when
+    /// it is an IWindow, attached under Root and listened (a HUD panel is attached and
+    /// late-stepped); OnBack closes the top window. When the last window closes, or all but the HUD (IHud, opened at the start), the screen state goes back
     /// to SURVIVAL.
     /// </summary>
     public class WindowsController : ITickable, ILateTickable
@@ -79,14 +77,14 @@ namespace Acme.Gui.Controllers
         public void Open<T>()
         {
             UnityEngine.Debug.Log("open window " + typeof(T).Name);
-            Push(typeof(T), Resolve<T>());
+            Push(typeof(T), _container.Resolve<T>());
         }
 
         public void Open<T, TP>(TP param)
         {
             UnityEngine.Debug.Log("open window " + typeof(T).Name + " (" + param + ")");
             LastParam = param;
-            var window = Resolve<T>();
+            var window = _container.Resolve<T>();
             var withParam = window as IWindow<TP>;
             if (withParam != null)
             {
@@ -141,11 +139,6 @@ namespace Acme.Gui.Controllers
                     stepable.LateStep();
                 }
             }
-        }
-
-        private object Resolve<T>()
-        {
-            return _container.HasBinding<T>() ? (object)_container.Resolve<T>() : null;
         }
 
         private void Push(Type type, object resolved)
