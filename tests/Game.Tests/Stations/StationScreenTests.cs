@@ -65,6 +65,11 @@ namespace Game.Tests.Stations
             Assert.Equal(3, Entry("Loom", "Cell0").Value);
             Assert.Equal("NotEnoughSpacePopupManager", Get<WindowsController>().Current);
 
+            // OK while still full keeps the item and asks again.
+            Click("PopupPanel/ok");
+            Assert.Equal((3, 0), (Entry("Loom", "Cell0").Value, Count("Rope")));
+            Assert.Equal("NotEnoughSpacePopupManager", Get<WindowsController>().Current);
+
             // Its OK takes the item once space is made.
             Get<Containers.Controllers.StackContainer>().Remove(new Things.Models.ThingType("Scrap"), 1000);
             Click("PopupPanel/ok");

@@ -289,7 +289,7 @@ namespace Survival.Windows.Panels
             {
                 // The popup is given the collect action to run later, so the item is taken once
                 // the player frees space.
-                _transitions.NotEnoughSpaceOpen.Fire(new Action[] { () => OnExtend(cell, index) });
+                _transitions.NotEnoughSpaceOpen.Fire(new Action[] { () => OnCollect(index) });
                 return;
             }
 
