@@ -86,8 +86,8 @@ namespace Dublons
 
 
         /// <summary>
-        /// The charge waits until the callback given to onEnough is invoked. The balance stored
-        /// then is the one computed here, not re-read.
+        /// The charge waits until the callback given to onEnough is invoked; value is then taken
+        /// from the balance of that moment, so changes in between are kept.
         /// </summary>
         void OnDelayedSubstractDublons(int value, Action<Action> onEnough, Action onYes)
         {
@@ -101,7 +101,7 @@ namespace Dublons
             onEnough(() =>
             {
                 onYes();
-                _player.Dublon = delta;
+                _player.Dublon -= value;
                 _playerManager.SaveData();
             });
         }

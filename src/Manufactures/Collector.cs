@@ -80,8 +80,9 @@ namespace Manufactures
                     // Production is capped at the number of steps the output can hold, and the
                     // leftover progress is discarded.
                     Produce(steps);
+                    var used = steps * Recipe.Duration - (int)Progress.Value;
                     Progress.Value = 0;
-                    return steps * Recipe.Duration - (int)Progress.Value;
+                    return used;
                 }
 
                 if (need > 0)
@@ -106,16 +107,18 @@ namespace Manufactures
         
         /// <summary>
         /// Returns -1 when any result has no room for one more batch; otherwise returns the
-        /// smallest per-result room, capped at that result's Amount.
+        /// smallest per-result room in whole batches of that result's Amount.
         /// </summary>
         public int CalculateSteps()
         {
             var steps = new int[Recipe.Result.Length];
+            var empty = 0;
             for (var i = 0; i < Recipe.Result.Length; i++)
             {
                 var ingredient = Recipe.Result[i];
                 var output = GetOutputOrEmpty(ingredient.Thing.Uid);
-                if (output == null)
+                // Each result without a stack of its own needs an empty cell of its own.
+                if (output == null || output.IsEmpty() && ++empty > Output.Count(f => f.IsEmpty()))
                 {
                     return -1;
                 }
@@ -126,7 +129,7 @@ namespace Manufactures
                     return -1;
                 }
                 var outSpace = ingredient.Item.StackSize - output.Quantity;
-                var steppables = Mathf.Min(ingredient.Amount, outSpace);
+                var steppables = outSpace / ingredient.Amount;
                 steps[i] = steppables;
             }
             return steps.Min();

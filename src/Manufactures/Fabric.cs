@@ -47,8 +47,9 @@ namespace Manufactures
                     // When more steps are due than fit, production stops at the cap and the extra
                     // time is discarded.
                     Produce(steps);
+                    var used = steps * Recipe.Duration - (int)Progress.Value;
                     Progress.Value = 0;
-                    return steps * Recipe.Duration - (int)Progress.Value;
+                    return used;
                 }
                 
                 if (need > 0)
@@ -73,16 +74,18 @@ namespace Manufactures
         
         /// <summary>
         /// Returns -1 if any result cannot take one more Amount; otherwise returns the minimum over
-        /// results of the smaller of Amount and the free stack space.
+        /// results of the whole Amounts the free stack space holds.
         /// </summary>
         public int CalculateSteps()
         {
             var steps = new int[Recipe.Result.Length];
+            var empty = 0;
             for (var i = 0; i < Recipe.Result.Length; i++)
             {
                 var ingredient = Recipe.Result[i];
                 var output = GetOutputOrEmpty(ingredient.Thing.Uid);
-                if (output == null)
+                // Each result without a stack of its own needs an empty cell of its own.
+                if (output == null || output.IsEmpty() && ++empty > Output.Count(f => f.IsEmpty()))
                 {
                     return -1;
                 }
@@ -92,7 +95,7 @@ namespace Manufactures
                     return -1;
                 }
                 var outSpace = ingredient.Item.StackSize - output.Quantity;
-                var steppables = Mathf.Min(ingredient.Amount, outSpace);
+                var steppables = outSpace / ingredient.Amount;
                 steps[i] = steppables;
             }
             return steps.Min();

@@ -94,8 +94,9 @@ namespace Manufactures
                     // Input and output limits cap production; time beyond the cap is discarded
                     // along with progress.
                     Produce(steps);
+                    var used = steps * Recipe.Duration - (int)Progress.Value;
                     Progress.Value = 0;
-                    return steps * Recipe.Duration - (int)Progress.Value;
+                    return used;
                 }
                 
                 if (need > 0)
@@ -152,11 +153,13 @@ namespace Manufactures
                 // Whole batches this ingredient allows. Example: 7 held, Amount 2 gives 3.
                 inputSteps[i] = input.Quantity / ingredient.Amount;
             }
+            var empty = 0;
             for (var i = 0; i < Recipe.Result.Length; i++)
             {
                 var ingredient = Recipe.Result[i];
                 var output = GetOutputOrEmpty(ingredient.Thing.Uid);
-                if (output == null)
+                // Each result without a stack of its own needs an empty cell of its own.
+                if (output == null || output.IsEmpty() && ++empty > Output.Count(f => f.IsEmpty()))
                 {
                     return -1;
                 }

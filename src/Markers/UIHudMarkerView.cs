@@ -334,10 +334,11 @@ namespace Markers
 
         private void Pause(bool pause)
         {
-            // An active attack takes priority. A pause signal during an attack is dropped and
-            // _isPause is left unchanged.
+            // An active attack takes priority: a pause signal during an attack is only recorded,
+            // and the markers stay as the attack set them.
             if (_isAttack)
             {
+                _isPause = pause;
                 return;
             }
             

@@ -23,9 +23,8 @@ namespace Observer
 
       public void RegisterObservable<T>(ref Observable<T> obj)
       {
-         // The unload subscription is set up before the duplicate check, so a discarded duplicate
-         // still listens and will remove the stored entry's Uid on unload.
-         if (obj.DisposeInNewScene)
+         // A discarded duplicate does not listen, so it cannot remove the stored entry on unload.
+         if (obj.DisposeInNewScene && !(_typesObservable.ContainsKey(typeof(T)) && _typesObservable[typeof(T)].ContainsKey(obj.Uid)))
          {
             obj.Listen(_unLoadLevel, Remove<T>);
          }

@@ -9,18 +9,25 @@ namespace Other
         [SerializeField] private AudioSource _cityAudioSource;
 
         [Inject] Pause _onPause;
+
+        private System.Action<bool> _onPauseListener;
         
         private void Start()
         {
-            // The lambda is never unlistened, so it keeps this source referenced after the object
-            // is destroyed.
-            _onPause.Listen(b =>
+            // The lambda is kept so that OnDestroy unlistens it.
+            _onPause.Listen(_onPauseListener = b =>
             {
                 if (b)
                     _cityAudioSource.Pause();
                 else
                     _cityAudioSource.UnPause();
             });
+        }
+
+        private void OnDestroy()
+        {
+            if (_onPauseListener != null)
+                _onPause.Unlisten(_onPauseListener);
         }
     }
 }

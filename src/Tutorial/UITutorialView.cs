@@ -94,7 +94,7 @@ namespace Tutorial
 
                 var data = new Dictionary<string, object>{{ "name", _currentElement.Uid }};
                 
-                _analytics.Event("tutorial.event.start", data);
+                _analytics.Event("tutorial.event.done", data);
                 
                 // Must be cleared before advancing, or the guard in StartTutorial(int) returns
                 // without showing the next step.

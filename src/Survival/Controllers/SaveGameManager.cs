@@ -103,8 +103,7 @@ namespace Survival.Controllers
             _playerStatus = playerStatus;
             _stationManager = stationManager;
 
-            // This static event subscription is never removed here, so the handler lives as long
-            // as the static event.
+            // This static event subscription is removed in Dispose, when the level unloads.
             SurvivalInstaller.OnQuit += SurvivalInstallerOnOnQuit;
             
             _worldTime = _observerManager.GetObserver<float>("WorldTime");
@@ -131,6 +130,7 @@ namespace Survival.Controllers
         {
             Save();
             _unLoadLevel.Unlisten(Dispose);
+            SurvivalInstaller.OnQuit -= SurvivalInstallerOnOnQuit;
         }
 
         private void SurvivalInstallerOnOnQuit()
@@ -334,9 +334,8 @@ namespace Survival.Controllers
             var backpack = _containers.Cell(new Settings {Uid = "Belt", Size = 5});
             _inventory = _containers.Cell(new Settings {Uid = "Backpack", Size = 20});
             
-            // If no cell is empty, firstFreeCell stays at 0 and items are put from the first cell
-            // on. The loop assumes later cells are free, for example free at 3 gives puts at 3, 4,
-            // 5 and so on.
+            // Items go to the empty cells from the first one on, skipping filled cells; items
+            // beyond the last empty cell are not put.
             int firstFreeCell = 0;
             for (int i = 0; i < _inventory.Storage.Cells.Length; i++)
             {
@@ -350,7 +349,7 @@ namespace Survival.Controllers
 
             foreach (var ingredient in _startIngredients.Backpack)
             {
-                _inventory.Put(firstFreeCell++, ingredient.Thing, ingredient.Amount);
+                PutInFreeCell(ref firstFreeCell, ingredient.Thing, ingredient.Amount);
             }
 
             for (var index = 0; index < _startIngredients.Belt.Length; index++)
@@ -374,11 +373,22 @@ namespace Survival.Controllers
 
                 foreach (var ingredient in saveItems.SavedItems)
                 {
-                    if (!UnnecessaryThing(ingredient.Thing.Uid)) _inventory.Put(firstFreeCell++, new ThingType(ingredient.Thing.Uid), ingredient.Amount);
+                    if (!UnnecessaryThing(ingredient.Thing.Uid)) PutInFreeCell(ref firstFreeCell, new ThingType(ingredient.Thing.Uid), ingredient.Amount);
                 }
             }
 
             _playerJson.Dublon = saveItems.Dublon;
+        }
+
+        /// <summary>
+        /// Puts into the first empty Backpack cell from index on and moves index past it; with no
+        /// empty cell left the item is not put.
+        /// </summary>
+        private void PutInFreeCell(ref int index, ThingType thing, int amount)
+        {
+            var cells = _inventory.Storage.Cells;
+            while (index < cells.Length && cells[index].Thing != null) index++;
+            if (index < cells.Length) _inventory.Put(index++, thing, amount);
         }
         
         /// <summary>
@@ -406,6 +416,7 @@ namespace Survival.Controllers
         {
             if (Time.realtimeSinceStartup - _previous <= 15) return;
 
+            _previous = Time.realtimeSinceStartup;
             _statisticsAdd.Fire("player.gameTime", 15);
             
             Save();

@@ -50,11 +50,13 @@ namespace Game.Tests.Enemies
             Assert.True(bar.activeSelf);
             Get<DamageManager>().DoDamage(zombie, 20);
             Get<DamageManager>().DoDamage(zombie, 20);
+            Get<DamageManager>().DoDamage(zombie, 20);
             Assert.False(bar.activeSelf);
             var uid = zombie.GetInstanceID().ToString();
             Assert.Null(Marker(uid));
             Engine.Run(1.1f);
             Assert.NotNull(Marker(uid));
+            Assert.Single(zombie.GetComponents<DropContainerComponent>());
 
             var body = zombie.GetComponent<DropContainerComponent>();
             Get<OnPickupDropContainer>().Fire(body);
@@ -77,6 +79,13 @@ namespace Game.Tests.Enemies
             Get<Pause>().Fire(false);
             Engine.Run(3f);
             Assert.NotEmpty(_hits);
+
+            // Switched off mid-attack and on again in reach, it attacks again.
+            zombie.SetActive(false);
+            zombie.SetActive(true);
+            var hits = _hits.Count;
+            Engine.Run(2f);
+            Assert.True(_hits.Count > hits);
         }
 
         [Fact]

@@ -41,14 +41,15 @@ namespace Game.Tests.Save
             Action charge = null;
             signals.DublonDelayedSubtract.Fire(30, done => charge = done, () => answers.Add("yes"));
             Assert.Equal(80, Balance());
+            signals.DublonAdd.Fire(10);
             charge();
-            Assert.Equal(50, Balance());
+            Assert.Equal(60, Balance());
             Assert.Equal("yes", answers[2]);
 
-            signals.DublonDelayedSubtract.Fire(60, done => answers.Add("asked"), () => { });
+            signals.DublonDelayedSubtract.Fire(70, done => answers.Add("asked"), () => { });
             Assert.Equal(3, answers.Count);
             Assert.Equal(3, windows.OpenWindows());
-            Assert.Equal(50, Balance());
+            Assert.Equal(60, Balance());
         }
     }
 }

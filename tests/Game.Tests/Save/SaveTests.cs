@@ -1,13 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Acme.Cloud.DataService;
 using Construct;
 using Containers.Controllers;
+using Installers;
 using LoadLevelManager;
 using Observer;
 using Save.Models;
 using Statistics;
 using Survival.Controllers;
 using Survival.Models;
+using Survival.Views;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,8 +26,9 @@ namespace Game.Tests.Save
             return new LocalDataService().GetObject<PlayerJson>("Player");
         }
 
-        // A saved new game whose player then died, keeping items, with an emptied backpack.
-        private void DieAfterNewGame(RespawnType respawn)
+        // A saved new game whose player then died, keeping items, with an emptied backpack or the
+        // one given.
+        private void DieAfterNewGame(RespawnType respawn, List<ItemEntry> backpack = null)
         {
             StartScene();
             Engine.Quit();
@@ -39,7 +44,8 @@ namespace Game.Tests.Save
             };
             data.SetObject("Player", player);
             data.SetObject("Player.Data", player);
-            data.Delete("Container.Backpack");
+            if (backpack == null) data.Delete("Container.Backpack");
+            else data.SetObject("Container.Backpack", backpack);
             data.Save();
             StartScene();
         }
@@ -78,6 +84,17 @@ namespace Game.Tests.Save
             Get<LevelManager>().LoadScene("Map");
             Assert.NotSame(worldTime, Get<ObserverManager>().GetObserver<float>("WorldTime"));
             Assert.InRange(Saved().CurrentWorldTime, quitTime + 3f, quitTime + 3.1f);
+            var onQuit = (System.Delegate)typeof(SurvivalInstaller).GetField("OnQuit", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(onQuit?.GetInvocationList() ?? new System.Delegate[0], handler => handler.Target is SaveGameManager);
+        }
+
+        [Fact]
+        public void WithoutThePlayerTheAutosaveStillWaitsItsInterval()
+        {
+            StartScene();
+            Object.Destroy(Get<Movement>());
+            Engine.Run(16);
+            Assert.Equal(1, Get<StatisticsManager>().Get("player.gameTime"));
         }
 
         [Fact]
@@ -96,6 +113,16 @@ namespace Game.Tests.Save
             Assert.Equal(new[] { "Wood:5", "Plastic:5", "CookedFish:2", "Rope:3" }, held);
             Assert.Equal("Hook", Belt[0].Thing.Uid.Uid);
             Assert.False(Saved().IsDie);
+        }
+
+        [Fact]
+        public void VideoRespawnPutsItemsOnlyInEmptyBackpackCells()
+        {
+            var backpack = Enumerable.Range(0, 20).Select(i => i == 1 || i == 19 ? new ItemEntry() : new ItemEntry { Uid = "Leaf", Count = 1 }).ToList();
+            DieAfterNewGame(RespawnType.Video, backpack);
+            var cells = Get<ContainersFactory>().Get("Backpack").Storage.Cells;
+            Assert.Equal(("Wood", "Plastic"), (cells[1].Thing.Uid.Uid, cells[19].Thing.Uid.Uid));
+            Assert.Equal(18, cells.Count(c => c.Thing.Uid.Uid == "Leaf"));
         }
 
         [Fact]

@@ -31,6 +31,14 @@ namespace Game.Tests.Save
             Assert.Equal(2, told.Count);
             Assert.NotSame(time, manager.GetObserver<float>("Time"));
             Assert.Equal(0, manager.GetObserver<float>("Time").Value);
+
+            // A duplicate of a kept observable does not take it away at unload.
+            var kept = new Observable<int>("Kept", false);
+            manager.RegisterObservable(ref kept);
+            var duplicate = new Observable<int>("Kept");
+            manager.RegisterObservable(ref duplicate);
+            unload.Fire();
+            Assert.Same(kept, manager.GetObserver<int>("Kept"));
         }
     }
 }

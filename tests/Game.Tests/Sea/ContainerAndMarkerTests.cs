@@ -130,6 +130,15 @@ namespace Game.Tests.Sea
             Get<Pause>().Fire(false);
             Assert.True(panel.activeSelf);
 
+            // The game goes on when it is resumed during an attack that began in the pause.
+            Get<Pause>().Fire(true);
+            Get<SharkAttacked>().Fire(true);
+            Get<Pause>().Fire(false);
+            Get<SharkAttacked>().Fire(false);
+            StandBack(8f);
+            Assert.False(panel.activeSelf);
+            StandBack(1.2f);
+
             panel.GetComponent<UISimpleButton>().Click();
             Engine.Run(1.1f);
             Assert.Equal(2, Windows.OpenWindows());

@@ -98,5 +98,45 @@ namespace Game.Tests.Stations
             Assert.Equal(38, manufacture.Input[0].Quantity);
             Assert.Equal(-1, manufacture.CalculateSteps());
         }
+
+        [Fact]
+        public void StationsWithoutInputFillTheirStackAndEachNewResultNeedsACellOfItsOwn()
+        {
+            var leaf = MakeItem("Leaf", 20);
+            var plastic = MakeItem("Plastic", 10);
+            var wood = MakeItem("Wood", 20);
+            var fabric = new Fabric("Garden", new AnalyticsManager())
+            {
+                Recipe = new StationRecipe { Result = new[] { Need(leaf, 3) }, Duration = 10 },
+                Output = new[] { Holding(leaf, 14) },
+                Progress = new LongEntry("Progress")
+            };
+            var collector = new Collector("Net", new AnalyticsManager())
+            {
+                Recipe = new StationRecipe { Result = new[] { Need(plastic, 2) }, Duration = 10 },
+                Output = new[] { Holding(plastic, 7) },
+                Progress = new LongEntry("Progress")
+            };
+
+            fabric.Execute(100);
+            collector.Execute(100);
+            Assert.Equal(20, fabric.Output[0].Quantity);
+            Assert.Equal(9, collector.Output[0].Quantity);
+
+            var two = new StationRecipe { Consume = new[] { Need(wood, 1) }, Result = new[] { Need(leaf, 1), Need(plastic, 1) }, Duration = 10 };
+            var manufacture = new Manufacture("Workbench", new AnalyticsManager(), (uid, count) => { })
+            {
+                Recipe = two, Input = new[] { Holding(wood, 5) }, Output = new[] { new Cell() }, Progress = new LongEntry("Progress")
+            };
+            fabric.Recipe = collector.Recipe = two;
+            fabric.Output = new[] { new Cell() };
+            collector.Output = new[] { new Cell() };
+            Assert.Equal(-1, manufacture.CalculateSteps());
+            Assert.Equal(-1, fabric.CalculateSteps());
+            Assert.Equal(-1, collector.CalculateSteps());
+            Assert.Equal(30, manufacture.Execute(30));
+            Assert.Equal(5, manufacture.Input[0].Quantity);
+            Assert.True(manufacture.Output[0].IsEmpty());
+        }
     }
 }

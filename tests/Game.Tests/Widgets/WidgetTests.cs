@@ -7,6 +7,7 @@ using InteractableDescription.Views;
 using Survival.Models;
 using Survival.Widgets;
 using Survival.Widgets.UI.Cells_Controllers;
+using Survival.Widgets.UI.Controll;
 using Things.Models;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -55,6 +56,15 @@ namespace Game.Tests.Widgets
             Input.PressKey(KeyCode.Alpha1);
             Engine.Step();
             Assert.True(belt.Cells[0].Selected && !Shown(cells[1], "selection"));
+
+            // A key action that binds another during dispatch leaves the next action its press.
+            var buttons = new GameObject("Keys").AddComponent<UIButtons>();
+            var pressed = 0;
+            buttons.Listen(new KeyAction(KeyCode.Alpha2, () => buttons.Listen(new KeyAction(KeyCode.Alpha3, () => { }))));
+            buttons.Listen(new KeyAction(KeyCode.Alpha2, () => pressed++));
+            Input.PressKey(KeyCode.Alpha2);
+            Engine.Step();
+            Assert.Equal(1, pressed);
 
             var count = cells.Count;
             display.Initialize(new Storage(new Storage.Settings { Size = 1 }));

@@ -90,6 +90,7 @@ namespace Survival.Ai.Behaviour.Components
         private void OnDisable()
         {
             CancelInvoke();
+            _attacking = false;
         }
 
         private void CanAttack()

@@ -29,12 +29,12 @@ namespace Survival.Ai.Behaviour.Components
         }
 
         /// <summary>
-        /// Returns true only on the hit that kills. When the component is disabled, damage is
-        /// ignored.
+        /// Returns true only on the hit that kills. When the component is disabled or the enemy is
+        /// already dead, damage is ignored.
         /// </summary>
         public bool Damage(float damage)
         {
-            if (enabled)
+            if (enabled && _health > 0)
             {
                 OnDamage();
                 _health -= damage;

@@ -25,12 +25,11 @@ namespace Survival.Widgets.UI.Controll
 
         private void Update()
         {
-            // A listener that adds or removes bindings during dispatch changes the list mid-loop;
-            // the resulting exception ends this frame's dispatch, so later actions wait until the
-            // next frame.
+            // Dispatches over a copy of the list, so a listener that adds or removes bindings
+            // during dispatch changes them from the next frame on.
             try
             {
-                foreach (var action in _actions)
+                foreach (var action in _actions.ToArray())
                 {
                     if (Input.GetKeyDown(action.KeyCode))
                     {
