@@ -13,8 +13,8 @@ namespace Acme.Gui.Controllers
     /// <summary>
     /// Keeps the open windows as a stack. A window type is resolved from the container and, when
     /// it is an IWindow, attached under Root and listened (a HUD panel is attached and
-    /// late-stepped); OnBack closes the top window. When the last window closes, or all but the HUD (IHud, opened at the start), the screen state goes back
-    /// to SURVIVAL.
+    /// late-stepped); OnBack closes the top window. When the last window closes, or all but the
+    /// HUD (IHud, opened at the start), the screen state goes back to SURVIVAL.
     /// </summary>
     public class WindowsController : ITickable, ILateTickable
     {
