@@ -173,10 +173,12 @@ namespace Markers
             
             _markers.Remove(marker);
             
-            // The list entry is already removed at this point, so a destroyed panel leaves its Uid
-            // in _objects. A later OnCreate with that Uid is then ignored.
+            // A destroyed panel's Uid leaves _objects too, so a later OnCreate with that Uid is shown.
             if (_objects[marker.Uid]==null)
+            {
+                _objects.Remove(marker.Uid);
                 return;
+            }
             
             _objects[marker.Uid].Destroy();
             _objects.Remove(marker.Uid);

@@ -137,6 +137,7 @@ namespace DefaultNamespace.Survival.Islands
 				int amount = max >= 2 ? Random.Range(2, max + 1) : 1;
 				Debug.Log("create drop containers, amount=" + amount);
 				int storageClose = 0;
+				var others = availableContainers.FindAll(c => c.Type != DropContainerManager.Container.ContainerType.StorageClose);
 
 				for (int i = 0; i < amount; i++)
 				{
@@ -149,9 +150,10 @@ namespace DefaultNamespace.Survival.Islands
 					}
 
 					// Выбираем новый, если их выпало больше 2
-					if (storageClose > 2)
+					if (storageClose > 2 && others.Count > 0)
 					{
-						randomThing = Random.Range(0, availableContainers.Count);
+						--storageClose;
+						randomThing = availableContainers.IndexOf(others[Random.Range(0, others.Count)]);
 					}
 
 					var dropsIsland = new DropContainersForIsland();
