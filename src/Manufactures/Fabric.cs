@@ -89,14 +89,12 @@ namespace Manufactures
                 {
                     return -1;
                 }
-                var res = output.Quantity + ingredient.Amount;
-                if (res > ingredient.Item.StackSize)
+                if (output.Quantity + ingredient.Amount > ingredient.Item.StackSize)
                 {
                     return -1;
                 }
                 var outSpace = ingredient.Item.StackSize - output.Quantity;
-                var steppables = outSpace / ingredient.Amount;
-                steps[i] = steppables;
+                steps[i] = outSpace / ingredient.Amount;
             }
             return steps.Min();
         }

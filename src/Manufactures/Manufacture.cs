@@ -163,27 +163,22 @@ namespace Manufactures
                 {
                     return -1;
                 }
-                var res = output.Quantity + ingredient.Amount;
-                if (res > ingredient.Item.StackSize)
+                if (output.Quantity + ingredient.Amount > ingredient.Item.StackSize)
                 {
                     return -1;
                 }
                 var outSpace = ingredient.Item.StackSize - output.Quantity;
-                foreach (var t in inputSteps)
+                foreach (var inputStep in inputSteps)
                 {
                     // Batches the free space can hold. Example: StackSize 20, 14 held, Amount 3
                     // gives 6 / 3 = 2.
-                    var s = outSpace / ingredient.Amount;
+                    var spaceSteps = outSpace / ingredient.Amount;
                     // Each input's batch count is scaled by the result Amount, and the smaller of
                     // that and the free-space limit is recorded.
-                    var steppables = Mathf.Min(ingredient.Amount * t, s);
-                    outputSteps.Add(steppables);
+                    outputSteps.Add(Mathf.Min(ingredient.Amount * inputStep, spaceSteps));
                 }
             }
-            var a = inputSteps.Min();
-            var b = outputSteps.Min();
-
-            return Mathf.Min(a, b);
+            return Mathf.Min(inputSteps.Min(), outputSteps.Min());
         }
         
         public void Reset()

@@ -28,7 +28,7 @@ namespace Survival.Controllers
 
         private static long Now
         {
-            get { return DateTime.Now.Ticks / 10000000; }
+            get { return DateTime.Now.Ticks / TimeSpan.TicksPerSecond; }
         }
 
         public bool IsLimit()

@@ -265,7 +265,7 @@ namespace Survival.Controllers
                     continue;
                 }
 
-                var left = (durations[i].Value - (DateTime.Now.Ticks - timestamps[i].Value)) / 10000000;
+                var left = (durations[i].Value - (DateTime.Now.Ticks - timestamps[i].Value)) / TimeSpan.TicksPerSecond;
                 if (left > 0 && (best == 0 || left < best))
                 {
                     best = left;

@@ -39,9 +39,9 @@ namespace Survival.Widgets
             _slots[index].SetState(condition);
         }
         
-        public void SetItem(int index, Item sprite, int count)
+        public void SetItem(int index, Item item, int count)
         {
-            _slots[index].SetItem(sprite, count);
+            _slots[index].SetItem(item, count);
         }
 
         public void ResetItem(int index)

@@ -63,7 +63,7 @@ namespace Survival.Widgets
 
         private UIItemCell Create()
         {
-            var cell = Instantiate(_prefab, _container, false).GetComponent<UIItemCell>();
+            var cell = Instantiate(_prefab, _container, false);
             // Pooled cells are instantiated at runtime and need injection so their dependencies
             // resolve.
             _di.InjectGameObject(cell.gameObject);

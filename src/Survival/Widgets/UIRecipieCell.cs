@@ -40,9 +40,7 @@ namespace Survival.Widgets
             _resources = new Image[count];
             for (var i = 0; i < count; i++)
             {
-                var child = _resourceGrid.transform.GetChild(i);
-                var image = child.GetComponent<Image>();
-                _resources[i] = image;
+                _resources[i] = _resourceGrid.transform.GetChild(i).GetComponent<Image>();
             }
 
             _button = GetComponent<UISimpleButton>();
@@ -85,8 +83,7 @@ namespace Survival.Widgets
             {
                 for (var i = index; i < _resources.Length; i++)
                 {
-                    var image = _resources[i];
-                    image.gameObject.SetActive(false);
+                    _resources[i].gameObject.SetActive(false);
                 }
             }
             

@@ -55,7 +55,7 @@ namespace Survival.Windows.Panels
         private StationInstance _instance;
         private Item[] _items;
         /// <summary>
-        /// Indexed by the number of closed slots, so the price of unlocking falls as fewer slots
+        /// Indexed by the number of closed slots, so the price of unlocking rises as fewer slots
         /// stay closed: three closed costs 15, one closed costs 75, none costs 0.
         /// </summary>
         private readonly int[] _costs = { 0, 75, 35, 15, 0 };
@@ -207,7 +207,7 @@ namespace Survival.Windows.Panels
                     }
 
                     // 10,000,000 ticks are one second, so 400,000,000 ticks show as 40 s.
-                    var seconds = (int)(delta / 10000000);
+                    var seconds = (int)(delta / TimeSpan.TicksPerSecond);
                     _view.SetTimer(i, seconds);
                     _speedUpCost[i] = Cost.GetInt(seconds);
                     _view.SetCostSpeedUp(i, _speedUpCost[i]);
@@ -475,7 +475,7 @@ namespace Survival.Windows.Panels
 
             // Recipe duration in seconds is converted to ticks, for example 30 s becomes
             // 300,000,000.
-            _cellDurations[index].Value = duration * 10000000L;
+            _cellDurations[index].Value = duration * TimeSpan.TicksPerSecond;
             _cellTimestamps[index].Value = DateTime.Now.Ticks;
 
             _instance.Manufacture.Recipe = null;
@@ -657,13 +657,13 @@ namespace Survival.Windows.Panels
         {
             var current = (_cellDurations[index].Value - (DateTime.Now.Ticks - _cellTimestamps[index].Value));
             // Remaining ticks are passed as whole seconds.
-            _processesManager.StartProcess(current / 10000000);
+            _processesManager.StartProcess(current / TimeSpan.TicksPerSecond);
         }
 
         private void DeleteProcess(int index)
         {
             var current = (_cellDurations[index].Value - (DateTime.Now.Ticks - _cellTimestamps[index].Value));
-            _processesManager.RemoveProcessByTime(current / 10000000);
+            _processesManager.RemoveProcessByTime(current / TimeSpan.TicksPerSecond);
         }
 
         /// <summary>
@@ -680,16 +680,16 @@ namespace Survival.Windows.Panels
         /// </summary>
         private int FindEmpty()
         {
-            var closed = -1;
+            var empty = -1;
             for (var i = 0; i < _cellConditions.Length; i++)
             {
                 if (_cellConditions[i].Value == 1)
                 {
-                    closed = i;
+                    empty = i;
                     break;
                 }
             }
-            return closed;
+            return empty;
         }
 
         private enum Condition { CanBuy, CanTake, InProgress }
@@ -744,16 +744,16 @@ namespace Survival.Windows.Panels
                     return;
                 }
             }
-            var max = long.MaxValue;
+            var least = long.MaxValue;
             var index = -1;
             for (var i = 0; i < _cellConditions.Length; i++)
             {
                 if (_cellConditions[i].Value == 2)
                 {
                     var current = (_cellDurations[i].Value - (DateTime.Now.Ticks - _cellTimestamps[i].Value));
-                    if (current < max)
+                    if (current < least)
                     {
-                        max = current;
+                        least = current;
                         index = i;
                     }
                 }

@@ -10,9 +10,9 @@ namespace Survival.Windows.Panels
         private readonly UIHudStatusBar _view;
         private readonly StatusSignals _status;
 
-        public StatusManager(UIHudStatusBar hide, Survival.Signals.StatusSignals status)
+        public StatusManager(UIHudStatusBar view, Survival.Signals.StatusSignals status)
         {
-            _view = hide;
+            _view = view;
             _status = status;
         }
 
@@ -29,7 +29,7 @@ namespace Survival.Windows.Panels
             {
                 // Unlisten on Show may raise a Zenject exception; it is logged so the rest of
                 // teardown still completes.
-                _status.Show.Unlisten(_view.ShowStatus); ;
+                _status.Show.Unlisten(_view.ShowStatus);
             }
             catch (ZenjectException e)
             {

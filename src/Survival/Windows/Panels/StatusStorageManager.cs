@@ -122,7 +122,7 @@ namespace Survival.Windows.Panels
                     duration = _localization.Get("Time." + "For") + " 1 " + _localization.Get("Time", "Minute");
                     // Shows regeneration per minute as 10 + 5 per level, for example level 2 gives
                     // 20 and the next level 25.
-                    level = (10 + (_currentLevel * 5)).ToString(); ;
+                    level = (10 + (_currentLevel * 5)).ToString();
                     nextLevel = (10 + ((_currentLevel + 1) * 5)).ToString();
                     break;
                 default:

@@ -57,7 +57,7 @@ namespace Survival.Widgets.UI.Controll
                 float x = Input.mousePosition.x;
                 // Integer division: the edge band is 2560/width + 5 pixels, for example 1280 wide
                 // gives 7 pixels, and a scroll step of 7/5 = 1 times _speed.
-                var acceleration = (int) 2560 / Screen.width + 5;
+                var acceleration = 2560 / Screen.width + 5;
                 if (x < acceleration)
                 {
                     Notify(-acceleration / 5 * _speed, 0);
@@ -70,7 +70,7 @@ namespace Survival.Widgets.UI.Controll
                 }
 
                 float y = Input.mousePosition.y;
-                acceleration = (int) 2560 / Screen.height + 5;
+                acceleration = 2560 / Screen.height + 5;
 
                 if (y < acceleration)
                 {
