@@ -34,7 +34,7 @@ namespace Markers
         private Transform _player;
         private Vector3 _lookDirection;
         private Vector3 _uiDirection;
-        private Vector3 _vector3;
+        private Vector3 _screenPoint;
         private Vector3 _vector3Max = Vector3.zero;
         private Vector3 _vector3Min = Vector3.zero;
         private List<Marker> _markers = new List<Marker>();
@@ -90,18 +90,18 @@ namespace Markers
                 return;
 
 
-            UIMarkerPanel temp = Instantiate(_marker, transform, false);
+            UIMarkerPanel panel = Instantiate(_marker, transform, false);
             
-            InteractableInterface.StandartView.InteractableComponentMarker interactableComponent = temp.transform.GetComponent<InteractableInterface.StandartView.InteractableComponentMarker>();
+            InteractableInterface.StandartView.InteractableComponentMarker interactableComponent = panel.transform.GetComponent<InteractableInterface.StandartView.InteractableComponentMarker>();
             interactableComponent.SetComponentUid(marker);
 
             if (!string.IsNullOrEmpty(marker.Icon))
-                temp.SetIcon(marker.Icon);
+                panel.SetIcon(marker.Icon);
             
             if (!string.IsNullOrEmpty(marker.NewRomb))
-                temp.SetRomb(marker.NewRomb);
+                panel.SetRomb(marker.NewRomb);
         
-            temp.SetColor(marker.IconColor, marker.CircleColor);
+            panel.SetColor(marker.IconColor, marker.CircleColor);
 
             if (marker.IsPulse)
             {
@@ -110,15 +110,15 @@ namespace Markers
             }
             
             if(marker.OnClick!=null)
-                temp.GetComponent<Survival.Widgets.UI.Button.UISimpleButton>().Listen(marker.OnClick);
+                panel.GetComponent<Survival.Widgets.UI.Button.UISimpleButton>().Listen(marker.OnClick);
             
             if(marker.OnClickWithUID != null)
-                temp.GetComponent<Survival.Widgets.UI.Button.UISimpleButton>().Listen(marker.OnClickWithUID, marker.Uid);
+                panel.GetComponent<Survival.Widgets.UI.Button.UISimpleButton>().Listen(marker.OnClickWithUID, marker.Uid);
             
             if(marker.WithArrow)
-                temp.CreateArrow(marker.Position, marker.ArrowSize == 0 ? 1f : marker.ArrowSize);
+                panel.CreateArrow(marker.Position, marker.ArrowSize == 0 ? 1f : marker.ArrowSize);
             
-            _objects.Add(marker.Uid, temp);
+            _objects.Add(marker.Uid, panel);
             
             _markers.Add(marker);
 
@@ -423,7 +423,7 @@ namespace Markers
                 return;
 
             panel.ShowArrow(true);
-            _vector3 = _uiPointer.WorldToScreenPoint(marker.Position);
+            _screenPoint = _uiPointer.WorldToScreenPoint(marker.Position);
             
             _lookDirection = marker.Position - _player.position;
             _dot = Vector3.Dot(_player.forward, _lookDirection.normalized);
@@ -454,7 +454,7 @@ namespace Markers
                 }
       
                 
-                panel.SetPosition(_vector3);
+                panel.SetPosition(_screenPoint);
 
                 if (marker.Scale != 1)
                     panel.Scale(marker.Scale);
@@ -469,16 +469,16 @@ namespace Markers
             else if (marker.IsAlwaysVisible)
             {
                 
-                _uiDirection = _vector3 - _uiPointer.UiPosition;
+                _uiDirection = _screenPoint - _uiPointer.UiPosition;
                 _uiDirection.z = 0;
 
                 // The scale factor is a ratio of squared lengths. A point at half the radius gets
                 // factor 4 and lands at twice the radius. A point on the centre divides by zero.
                 _vectorLenght = _uiDirection.sqrMagnitude > _circleRad ? 1 : _circleRad / _uiDirection.sqrMagnitude;
 
-                _vector3 = _uiPointer.UiPosition - _uiDirection * _vectorLenght;
+                _screenPoint = _uiPointer.UiPosition - _uiDirection * _vectorLenght;
 
-                _vector3 = UiPointer.ClampVector(_vector3, _vector3Min, _vector3Max);
+                _screenPoint = UiPointer.ClampVector(_screenPoint, _vector3Min, _vector3Max);
 
                 if (!panel.gameObject.activeSelf)
                 {
@@ -486,7 +486,7 @@ namespace Markers
                     _needUpdateInterface = true;
                 }
                 
-                panel.SetPosition(_vector3);
+                panel.SetPosition(_screenPoint);
 
                 if (marker.MarkerType == Marker.Type.Bubble)
                 {
@@ -550,8 +550,7 @@ namespace Markers
             
             TimeSpan timeSpan = TimeSpan.FromTicks(time);
             // Hours are dropped, so 1 h 2 min 5 s shows as 02:05.
-            string value = $"{timeSpan.Minutes:00}:{timeSpan.Seconds:00}";
-            return value;
+            return $"{timeSpan.Minutes:00}:{timeSpan.Seconds:00}";
         }
 
         private void OnDestroy()

@@ -17,7 +17,7 @@ namespace DefaultNamespace.Survival.Islands
 		{
 			public string IslandId;
 			/// <summary>
-			/// Local wall-clock ticks taken when the game was exited.
+			/// Local wall-clock ticks taken when the entry was saved.
 			/// </summary>
 			public long ExitFromGameTime; // DateTime Ticks
 			public float DistanceRemaining;

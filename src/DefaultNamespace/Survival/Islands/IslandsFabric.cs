@@ -292,8 +292,7 @@ namespace DefaultNamespace.Survival.Islands
 
 				if (list.FindIndex(x => x.Place == randomPlace) == -1)
 				{
-					var newTrash = new TrashForIsland(trashList[randomIndex], randomPlace);
-					list.Add(newTrash);
+					list.Add(new TrashForIsland(trashList[randomIndex], randomPlace));
 					list_count++;
 				}
 			}
@@ -324,10 +323,8 @@ namespace DefaultNamespace.Survival.Islands
 		private List<Enemy> CreateTutorialEnemyForIsland(List<Enemy> availableEnemies)
 		{
 			var list = new List<Enemy>();
-			var enemy = new Enemy();
 			// Requires at least two available enemies; the enemy at index 1 is used.
-			enemy = availableEnemies[1];
-			list.Add(enemy);
+			list.Add(availableEnemies[1]);
 			return list;
 		}
 	}

@@ -179,8 +179,7 @@ namespace DefaultNamespace.Survival.Islands
 			// still saved.
 			if (!_stopCreateTutorialIslands)
 			{
-				var islandManage = _fabric.CreateTutorialIsland();
-				_islandManagers.Add(islandManage);
+				_islandManagers.Add(_fabric.CreateTutorialIsland());
 			}
 
 			Save();
@@ -283,8 +282,7 @@ namespace DefaultNamespace.Survival.Islands
 					// CheckSwimToIsland finds the island of a loaded id by that id.
 					_loadedIds.Add(m.id);
 
-					var island = _fabric.CreateFromModel(m);
-					_islandManagers.Add(island);
+					_islandManagers.Add(_fabric.CreateFromModel(m));
 				}
 
 				log += " " + index.GetUid() + "." + m.TimerId;
