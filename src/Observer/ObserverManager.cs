@@ -21,37 +21,37 @@ namespace Observer
          _typesObservable = new Dictionary<Type, Dictionary<string, object>>();
       }
 
-      public void RegisterObservable<T>(ref Observable<T> obj)
+      public void RegisterObservable<T>(ref Observable<T> observable)
       {
          // A discarded duplicate does not listen, so it cannot remove the stored entry on unload.
-         if (obj.DisposeInNewScene && !(_typesObservable.ContainsKey(typeof(T)) && _typesObservable[typeof(T)].ContainsKey(obj.Uid)))
+         if (observable.DisposeInNewScene && !(_typesObservable.ContainsKey(typeof(T)) && _typesObservable[typeof(T)].ContainsKey(observable.Uid)))
          {
-            obj.Listen(_unLoadLevel, Remove<T>);
+            observable.Listen(_unLoadLevel, Remove<T>);
          }
          
          if (_typesObservable.ContainsKey(typeof(T)))
          {
             Dictionary<string, object> objects = _typesObservable[typeof(T)];
-            if (objects.ContainsKey(obj.Uid))
+            if (objects.ContainsKey(observable.Uid))
             {
-               D.Warning($"[ObserverManager] Dublicate key added: {obj.Uid}");
+               D.Warning($"[ObserverManager] Dublicate key added: {observable.Uid}");
                // On a duplicate, the caller's reference is replaced with the already-registered
                // instance, so both sides share one observable.
-               obj = (Observable<T>) objects[obj.Uid];
+               observable = (Observable<T>) objects[observable.Uid];
             }
             else
             {
-               objects.Add(obj.Uid, obj);
+               objects.Add(observable.Uid, observable);
             }
          }
          else
          {
-            Dictionary<string, object> list = new Dictionary<string, object>
+            Dictionary<string, object> objects = new Dictionary<string, object>
             {
-               {obj.Uid, obj}
+               {observable.Uid, observable}
             };
 
-            _typesObservable.Add(typeof(T), list);
+            _typesObservable.Add(typeof(T), objects);
          }
       }
 
@@ -63,13 +63,13 @@ namespace Observer
       {
          if (!_typesObservable.ContainsKey(typeof(T)))
          {
-            Observable<T> observableTemp = new Observable<T>(uid);
-            RegisterObservable(ref observableTemp);
+            Observable<T> observable = new Observable<T>(uid);
+            RegisterObservable(ref observable);
          }
          else if (!_typesObservable[typeof(T)].ContainsKey(uid))
          {
-            Observable<T> observableTemp = new Observable<T>(uid);
-            RegisterObservable(ref observableTemp);
+            Observable<T> observable = new Observable<T>(uid);
+            RegisterObservable(ref observable);
          }
 
          return (Interfaces.IObserver<T>) _typesObservable[typeof(T)][uid];

@@ -5,7 +5,7 @@ namespace Other
     public class AnimationMoveCircle : MonoBehaviour
     {
         private Vector3 _position;
-        private Vector3 _temp;
+        private Vector3 _offset;
 
         [SerializeField] private float _speed;
         [SerializeField] private float _radius;
@@ -19,10 +19,10 @@ namespace Other
         {
             // Moves in a circle of _radius in the XY plane around the start point. At time 0 it
             // sits at -_radius on Y.
-            _temp.x = -Mathf.Sin(Time.time * _speed) * _radius;
-            _temp.y = -Mathf.Cos(Time.time * _speed) * _radius;
+            _offset.x = -Mathf.Sin(Time.time * _speed) * _radius;
+            _offset.y = -Mathf.Cos(Time.time * _speed) * _radius;
 
-            transform.position = _position + _temp;
+            transform.position = _position + _offset;
         }
     }
 }

@@ -15,9 +15,9 @@ namespace Other
         private void Start()
         {
             // The lambda is kept so that OnDestroy unlistens it.
-            _onPause.Listen(_onPauseListener = b =>
+            _onPause.Listen(_onPauseListener = paused =>
             {
-                if (b)
+                if (paused)
                     _cityAudioSource.Pause();
                 else
                     _cityAudioSource.UnPause();

@@ -111,9 +111,9 @@ namespace Acme.Joys
             }
             else
             {
-                var newPos2 = newPos / newPos.magnitude * _radius;
-                _stick.localPosition = newPos2;
-                _move = newPos2 / _radius;
+                var clamped = newPos / newPos.magnitude * _radius;
+                _stick.localPosition = clamped;
+                _move = clamped / _radius;
             }
         }
 

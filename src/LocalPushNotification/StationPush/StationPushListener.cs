@@ -54,8 +54,7 @@ namespace LocalPushNotification.StationPush
         private void CreatePushes()
         {
             Debug.Log("[Raft] CREATE LOCAL PUSH");
-            var list = _stationManager.GetStationTimes();
-            foreach (var item in list)
+            foreach (var item in _stationManager.GetStationTimes())
             {
                 
                 Debug.Log("[Raft] name = " + item.StationName);

@@ -82,8 +82,7 @@ namespace Survival.Activities
 
         public bool IsActual(ScreenState state)
         {
-            // Drops the selection when leaving the survival screen, so selecting the spear again
-            // reloads its stats.
+            // Drops the selection when leaving the survival screen.
             if (state != ScreenState.SURVIVAL)
             {
                 if (_selected == null)

@@ -22,9 +22,7 @@ namespace Survival.Activities
         /// </summary>
         protected WeaponModel GetWeapon(string uid)
         {
-            WeaponModel model = _weaponsDB.Get(uid).Clone();
-
-            return model;
+            return _weaponsDB.Get(uid).Clone();
         }
     }
 }

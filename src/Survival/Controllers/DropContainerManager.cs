@@ -249,13 +249,13 @@ namespace Survival.Controllers
 
         public void CreateContainer(GameObject go)
         {
-            DropContainerComponent tempComponent = go.GetComponent<DropContainerComponent>();
-            if (tempComponent == null)
+            DropContainerComponent component = go.GetComponent<DropContainerComponent>();
+            if (component == null)
             {
                 Debug.LogError("Нет компонента на объекте!");
                 return;
             }
-            CreateContainer(tempComponent);
+            CreateContainer(component);
         }
 
         public void CreateContainer(DropContainerComponent cont)

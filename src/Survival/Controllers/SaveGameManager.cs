@@ -331,7 +331,7 @@ namespace Survival.Controllers
         /// </summary>
         private void LoadSavedItems()
         {
-            var backpack = _containers.Cell(new Settings {Uid = "Belt", Size = 5});
+            var belt = _containers.Cell(new Settings {Uid = "Belt", Size = 5});
             _inventory = _containers.Cell(new Settings {Uid = "Backpack", Size = 20});
             
             // Items go to the empty cells from the first one on, skipping filled cells; items
@@ -355,7 +355,7 @@ namespace Survival.Controllers
             for (var index = 0; index < _startIngredients.Belt.Length; index++)
             {
                 var item = _startIngredients.Belt[index];
-                backpack.Put(index, item.Thing, item.Amount);
+                belt.Put(index, item.Thing, item.Amount);
             }
 
             // The list is emptied before reading the stored copy, so kept items are added only
@@ -426,18 +426,18 @@ namespace Survival.Controllers
         /// Grid coordinates start at 15 and move in steps of 2 per tile, for example tile (1,2)
         /// becomes X=17, Y=19.
         /// </summary>
-        private void CreateThatchFoundation(Construction f, int xPos, int zPos)
+        private void CreateThatchFoundation(Construction foundation, int xPos, int zPos)
         {
             _builder.Create(new Section
             {
                 Uid = Guid.NewGuid().ToString(),
-                Element = f.Uid,
+                Element = foundation.Uid,
                 X = 15 + 2 * xPos,
                 Y = 15 + 2 * zPos,
                 Z = 0,
                 Position = new Vector3(xPos, 0, zPos),
                 Orientation = Air.Ground
-            }, f);
+            }, foundation);
         }
 
         /// <summary>
@@ -445,14 +445,14 @@ namespace Survival.Controllers
         /// </summary>
         private void CreateStartingRaft()
         {
-            var f = _constructions.Find("ThatchFoundation");
+            var foundation = _constructions.Find("ThatchFoundation");
             _builder.Load();
           
             for (int i = 0; i < 3; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    CreateThatchFoundation(f,i,j);
+                    CreateThatchFoundation(foundation,i,j);
                 }
             }
         }

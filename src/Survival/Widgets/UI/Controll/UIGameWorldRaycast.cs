@@ -119,7 +119,7 @@ namespace Survival.Widgets.UI.Controll
             _controls = FindObjectOfType<Views.UIView.UIHudControlsPanel>();
         }
 
-        private void CanHit()
+        private void StartHit()
         {
             StartCoroutine(DoHit());
         }
@@ -145,7 +145,7 @@ namespace Survival.Widgets.UI.Controll
             {
                 if (_movementController.IsOnIsland() || _sharkAttak)
                 {
-                    CanHit();
+                    StartHit();
                     return;
                 }
             }
