@@ -36,7 +36,7 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>The hidden "[DOTween]" object that advances the running tweens each frame.</summary>
+    /// <summary>The "[DOTween]" object that advances the running tweens each frame.</summary>
     internal class DOTweenComponent : MonoBehaviour
     {
         private static DOTweenComponent _instance;

@@ -11,7 +11,7 @@ namespace UnityEngine
     /// <summary>Stand-in only: the registry of live objects and the frame loop.</summary>
     public static class Engine
     {
-        private const double TimeEpsilon = 1e-5;
+        internal const double TimeEpsilon = 1e-5;
 
         private class InvokeTimer
         {
@@ -352,7 +352,7 @@ namespace UnityEngine
             {
                 if (_done) return false;
                 if (Time.frameCount <= _frame) return false;
-                return _resumeAt < 0 || Time._time + 1e-5 >= _resumeAt;
+                return _resumeAt < 0 || Time._time + Engine.TimeEpsilon >= _resumeAt;
             }
         }
 
@@ -412,7 +412,7 @@ namespace UnityEngine
         public bool MoveNext()
         {
             if (_waitUntil < 0) _waitUntil = Time._time + _seconds;
-            bool wait = Time._time + 1e-5 < _waitUntil;
+            bool wait = Time._time + Engine.TimeEpsilon < _waitUntil;
             if (!wait) _waitUntil = -1;
             return wait;
         }

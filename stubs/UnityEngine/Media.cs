@@ -38,7 +38,7 @@ namespace UnityEngine
 
         private static int ReadInt(byte[] data, int at) => (data[at] << 24) | (data[at + 1] << 16) | (data[at + 2] << 8) | data[at + 3];
 
-        // A transparent RGBA image of that size: signature, IHDR, one zlib IDAT of zero rows, IEND.
+        // A transparent RGBA image of that size: signature, IHDR, one zlib IDAT of rows of zero bytes, IEND.
         private static byte[] BlankPng(int width, int height)
         {
             MemoryStream png = new MemoryStream();

@@ -117,7 +117,7 @@ namespace Game.Tests.Controls
         [Fact]
         public void StationAndDropContainerInReachActAndSwimmingTakesOverAndStopsTheHook()
         {
-            var opened = (UIStationComponent)null;
+            UIStationComponent opened = null;
             Get<OpenStation>().Listen(s => opened = s);
             var station = Put<UIStationComponent>("Station", 0, 1.6f, 1.5f);
             Engine.Step();

@@ -15,7 +15,7 @@ namespace Game.Tests.Save
             var manager = new ObserverManager(unload);
             var time = (Observable<float>)manager.GetObserver<float>("Time");
             Assert.Same(time, manager.GetObserver<float>("Time"));
-            Assert.NotSame((object)time, manager.GetObserver<int>("Time"));
+            Assert.NotSame(time, manager.GetObserver<int>("Time"));
             var other = new Observable<float>("Time");
             manager.RegisterObservable(ref other);
             Assert.Same(time, other);

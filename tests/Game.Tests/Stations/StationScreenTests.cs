@@ -9,7 +9,7 @@ namespace Game.Tests.Stations
 {
     public class StationScreenTests : StationTest
     {
-        private const long Second = 10000000L;
+        private const long Second = System.TimeSpan.TicksPerSecond;
 
         [Fact]
         public void VideoOpensOneSlotOnceThenSlotsCostDublons()

@@ -61,7 +61,7 @@ namespace Game.Tests.Stations
             Assert.Equal(1, Entry("Bonfire", "Cell1").Value);
             Assert.Equal(105, Get<PlayerStatus>().Hunger.Maximum);
             Assert.Equal(103, Get<PlayerStatus>().Hunger.Value);
-            Entry("Bonfire", "Timestamp0").Value -= 30 * 10000000L;
+            Entry("Bonfire", "Timestamp0").Value -= 30 * System.TimeSpan.TicksPerSecond;
             Open("Bonfire");
             Engine.Step();
             Assert.Equal(3, Entry("Bonfire", "Cell0").Value);
